@@ -1,0 +1,15 @@
+using Fibers;
+using UnityEngine;
+
+/// <summary>
+/// Every boot subclass registers managers through ApplicationConfigurator and supplies only
+/// BootCompleted.
+/// </summary>
+public abstract class BBBBoot : BootBase
+{
+    protected override void RegisterManagers(Director director)
+    {
+        var x = new ApplicationConfigurator();
+        x.ConstructObjects(director); 
+    }
+}
