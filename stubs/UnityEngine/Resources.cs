@@ -1,0 +1,75 @@
+// Stand-in for Unity's UnityEngine.Resources: Load reads src/Resources/<path>.json (copied beside
+// the program) into the asset's serialized fields; a prefab or art that isn't there is a blank
+// placeholder built from the requested class.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+
+		internal static void ClearCache()
+		{
+			cache.Clear();
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return (T)Load(path, typeof(T));
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(GameObject));
+		}
+
+		public static Object Load(string path, Type type)
+		{
+			string key = type.FullName + ":" + path;
+			Object asset;
+			if (cache.TryGetValue(key, out asset) && asset)
+				return asset;
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			JsonElement? data = null;
+			if (File.Exists(file))
+			{
+				using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(file)))
+					data = document.RootElement.Clone();
+			}
+			asset = Create(Path.GetFileName(path), type, data);
+			cache[key] = asset;
+			return asset;
+		}
+
+		static Object Create(string name, Type type, JsonElement? data)
+		{
+			if (type.IsAbstract)
+				return null;
+			Object asset;
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject prefab = new GameObject(name, false);
+				asset = Serialization.AddPrefabComponent(prefab, type);
+			}
+			else if (type == typeof(GameObject) || type == typeof(Object))
+				return new GameObject(name, false);
+			else if (typeof(ScriptableObject).IsAssignableFrom(type))
+				asset = ScriptableObject.CreateInstance(type);
+			else
+				asset = (Object)Activator.CreateInstance(type, true);
+			asset.name = name;
+			if (data.HasValue)
+				Serialization.FromJson(asset, data.Value);
+			Serialization.FillBlanks(asset, true);
+			return asset;
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+		}
+	}
+}

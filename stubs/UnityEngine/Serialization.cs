@@ -1,0 +1,203 @@
+// Part of the engine stand-in: Unity's serialization rules. Which fields are serialized, the blank
+// values Unity never leaves null, prefab placeholders, and JSON asset data read into fields.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	internal static class Serialization
+	{
+		const int MaxPlaceholderDepth = 3;
+		static readonly Dictionary<Type, FieldInfo[]> serializedFields = new Dictionary<Type, FieldInfo[]>();
+
+		internal static FieldInfo[] Fields(Type type)
+		{
+			FieldInfo[] fields;
+			if (serializedFields.TryGetValue(type, out fields))
+				return fields;
+			List<FieldInfo> list = new List<FieldInfo>();
+			for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || f.Name.StartsWith("<"))
+						continue;
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType))
+						list.Add(f);
+				}
+			}
+			fields = list.ToArray();
+			serializedFields[type] = fields;
+			return fields;
+		}
+
+		static bool IsEngineBase(Type t)
+		{
+			return t == typeof(object) || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour)
+				|| t == typeof(MonoBehaviour) || t == typeof(ScriptableObject) || t == typeof(ValueType);
+		}
+
+		static bool IsSerializable(Type t)
+		{
+			if (t.IsArray)
+				return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return IsSerializable(t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || IsPlainSerializable(t)
+				|| (t.IsValueType && t.Namespace == "UnityEngine");
+		}
+
+		static bool IsPlainSerializable(Type t)
+		{
+			return t.IsSerializable && !t.IsGenericType && !t.IsAbstract && !t.IsPrimitive && !t.IsEnum
+				&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+				&& (t.Namespace == null || !t.Namespace.StartsWith("System"));
+		}
+
+		internal static Component AddPrefabComponent(GameObject prefab, Type type)
+		{
+			if (type == typeof(Transform))
+				return prefab.transform;
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.owner = prefab;
+			prefab.components.Add(c);
+			return c;
+		}
+
+		// Gives null serialized fields Unity's blank values. With buildObjects (a prefab or an asset
+		// from Resources) a field that refers to a component or GameObject gets a real child object,
+		// and one that refers to art or data gets a blank asset.
+		internal static void FillBlanks(object target, bool buildObjects)
+		{
+			FillBlanks(target, buildObjects, 0);
+		}
+
+		static void FillBlanks(object target, bool buildObjects, int depth)
+		{
+			foreach (FieldInfo f in Fields(target.GetType()))
+			{
+				object value = f.GetValue(target);
+				Type t = f.FieldType;
+				if (value == null || (value is Object && !(Object)value && buildObjects))
+				{
+					value = Blank(target, f.Name, t, buildObjects, depth);
+					if (value != null)
+						f.SetValue(target, value);
+				}
+				else if (IsPlainSerializable(t) && !t.IsValueType && depth < MaxPlaceholderDepth)
+					FillBlanks(value, buildObjects, depth + 1);
+			}
+		}
+
+		static object Blank(object owner, string fieldName, Type t, bool buildObjects, int depth)
+		{
+			if (t == typeof(string))
+				return "";
+			if (t.IsArray)
+				return Array.CreateInstance(t.GetElementType(), 0);
+			if (t.IsGenericType)
+				return Activator.CreateInstance(t);
+			if (t == typeof(AnimationCurve))
+				return new AnimationCurve();
+			if (IsPlainSerializable(t) && !t.IsValueType)
+			{
+				if (depth >= MaxPlaceholderDepth || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+					return null;
+				object plain = Activator.CreateInstance(t, true);
+				FillBlanks(plain, buildObjects, depth + 1);
+				return plain;
+			}
+			if (!buildObjects || t.IsAbstract || depth >= MaxPlaceholderDepth || !typeof(Object).IsAssignableFrom(t))
+				return null;
+			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+			{
+				Component ownerComponent = owner as Component;
+				GameObject child = new GameObject(fieldName, ownerComponent != null && ownerComponent.gameObject.inScene);
+				if (ownerComponent != null)
+					child.transform.SetParent(ownerComponent.transform, false);
+				if (t == typeof(GameObject))
+					return child;
+				Component c = AddPrefabComponent(child, t);
+				FillBlanks(c, buildObjects, depth + 1);
+				if (child.inScene)
+					Lifecycle.ComponentAdded(c);
+				return c;
+			}
+			if (typeof(ScriptableObject).IsAssignableFrom(t))
+			{
+				ScriptableObject data = ScriptableObject.CreateInstance(t);
+				FillBlanks(data, buildObjects, depth + 1);
+				return data;
+			}
+			Object art = (Object)Activator.CreateInstance(t, true);
+			art.name = fieldName;
+			return art;
+		}
+
+		internal static void FromJson(object target, JsonElement data)
+		{
+			if (data.ValueKind != JsonValueKind.Object)
+				return;
+			FieldInfo[] fields = Fields(target.GetType());
+			foreach (JsonProperty p in data.EnumerateObject())
+			{
+				FieldInfo f = Array.Find(fields, x => x.Name == p.Name);
+				if (f != null)
+					f.SetValue(target, Convert(p.Value, f.FieldType, f.GetValue(target)));
+			}
+		}
+
+		static object Convert(JsonElement e, Type t, object existing)
+		{
+			if (e.ValueKind == JsonValueKind.Null)
+				return t.IsValueType ? Activator.CreateInstance(t) : null;
+			if (t == typeof(string))
+				return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
+			if (t == typeof(bool))
+				return e.GetBoolean();
+			if (t.IsEnum)
+				return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
+			if (t.IsPrimitive)
+				return System.Convert.ChangeType(e.GetDouble(), t);
+			if (typeof(Object).IsAssignableFrom(t))
+				return e.ValueKind == JsonValueKind.String ? Resources.Load(e.GetString(), t) : null;
+			if (t == typeof(AnimationCurve))
+			{
+				JsonElement keys = e.ValueKind == JsonValueKind.Array ? e : e.GetProperty("keys");
+				List<Keyframe> frames = new List<Keyframe>();
+				foreach (JsonElement k in keys.EnumerateArray())
+					frames.Add(new Keyframe(Number(k, "time"), Number(k, "value"), Number(k, "inTangent"), Number(k, "outTangent")));
+				return new AnimationCurve(frames.ToArray());
+			}
+			if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+			{
+				Type elementType = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+				IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
+				foreach (JsonElement item in e.EnumerateArray())
+					items.Add(Convert(item, elementType, null));
+				if (!t.IsArray)
+					return items;
+				Array array = Array.CreateInstance(elementType, items.Count);
+				items.CopyTo(array, 0);
+				return array;
+			}
+			if (e.ValueKind == JsonValueKind.String)
+			{
+				MethodInfo fromString = t.GetMethod("op_Implicit", new[] { typeof(string) });
+				return fromString == null ? existing : fromString.Invoke(null, new object[] { e.GetString() });
+			}
+			object value = existing ?? Activator.CreateInstance(t, true);
+			FromJson(value, e);
+			return value;
+		}
+
+		static float Number(JsonElement e, string name)
+		{
+			JsonElement n;
+			return e.TryGetProperty(name, out n) ? n.GetSingle() : 0f;
+		}
+	}
+}
