@@ -1,0 +1,15 @@
+// Stand-in for the Spine runtime's Spine.Animation: a named animation and its length.
+namespace Spine {
+
+	public class Animation {
+
+		public Animation(string name, float duration) {
+			this.Name = name;
+			this.Duration = duration;
+		}
+
+		public string Name { get; private set; }
+
+		public float Duration { get; set; }
+	}
+}

@@ -1,0 +1,35 @@
+// Stand-in for the Spine runtime's Spine.TrackEntry: an animation playing on a track (time only; no animation data, so it ends at 0).
+namespace Spine {
+
+	public class TrackEntry {
+		public readonly string animationName;
+		public bool loop;
+		public float time;
+		public float endTime;
+		public float timeScale = 1f;
+		public float delay;
+		internal TrackEntry next;
+
+		public event AnimationState.EventDelegate Event;
+
+		public TrackEntry(string animationName, bool loop) {
+			this.animationName = animationName;
+			this.loop = loop;
+		}
+
+		public float Time {
+			get { return this.time; }
+			set { this.time = value; }
+		}
+
+		public float EndTime {
+			get { return this.endTime; }
+			set { this.endTime = value; }
+		}
+
+		public float TimeScale {
+			get { return this.timeScale; }
+			set { this.timeScale = value; }
+		}
+	}
+}
