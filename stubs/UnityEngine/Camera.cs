@@ -71,6 +71,28 @@ namespace UnityEngine
 				position.z - center.z);
 		}
 
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 screen = WorldToScreenPoint(position);
+			return new Vector3(screen.x / Screen.width, screen.y / Screen.height, screen.z);
+		}
+
+		// As in Unity, the camera's transform and layer are matched too.
+		public void CopyFrom(Camera other)
+		{
+			orthographic = other.orthographic;
+			orthographicSize = other.orthographicSize;
+			cullingMask = other.cullingMask;
+			depth = other.depth;
+			nearClipPlane = other.nearClipPlane;
+			farClipPlane = other.farClipPlane;
+			backgroundColor = other.backgroundColor;
+			clearFlags = other.clearFlags;
+			transform.position = other.transform.position;
+			transform.rotation = other.transform.rotation;
+			gameObject.layer = other.gameObject.layer;
+		}
+
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
