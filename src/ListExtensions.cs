@@ -25,10 +25,6 @@ public static class ListExtensions {
 		return list[UnityEngine.Random.Range(0, list.Count)];
 	}
 
-	public static T Last<T>(this List<T> list) {
-		return list[list.Count - 1];
-	}
-
 	static void Swap<T>(IList<T> list, int a, int b) {
 		T item = list[a];
 		list[a] = list[b];
