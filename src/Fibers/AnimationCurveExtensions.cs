@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Fibers {
+
+	public static class AnimationCurveExtensions {
+
+		/// <summary>
+		/// The time of the last key; 0 for a curve without keys.
+		/// </summary>
+		public static float Duration(this AnimationCurve curve) {
+			Keyframe[] keys = curve.keys;
+			return keys.Length == 0 ? 0f : keys[keys.Length - 1].time;
+		}
+	}
+}
