@@ -299,7 +299,8 @@ namespace Synetro {
 
 		/// <summary>
 		/// Gives the view a button for each of its handlers (a method taking one UIEvent) that no
-		/// button in it targets yet, as its prefab would.
+		/// button in it targets yet, as its prefab would. It has no collider: pressed by the host's
+		/// click, it can't take a tap meant for what lies under the view's centre.
 		/// </summary>
 		static void AddHandlerButtons(UIView view) {
 			HashSet<string> wired = new HashSet<string>();
@@ -314,7 +315,6 @@ namespace Synetro {
 						continue;
 					GameObject go = new GameObject(method.Name);
 					go.transform.SetParent(view.transform, false);
-					go.AddComponent<BoxCollider>();
 					UIButton button = go.AddComponent<UIButton>();
 					button.receiver = view.gameObject;
 					button.methodName = method.Name;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Fibers {
+namespace FiberUtils {
 
 	public static class AnimationCurveExtensions {
 
