@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 namespace Fibers {
@@ -160,8 +161,18 @@ namespace Fibers {
 			return false;
 		}
 
+		private static FieldInfo secondsField;
+
+		// Unity keeps the seconds of a WaitForSeconds in its only, non-public, float field.
 		private static float SecondsOf(WaitForSeconds wait) {
-			return 0f; // TODO after engine core
+			if (secondsField == null) {
+				foreach (FieldInfo field in typeof(WaitForSeconds).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+					if (field.FieldType == typeof(float)) {
+						secondsField = field;
+					}
+				}
+			}
+			return (float)secondsField.GetValue(wait);
 		}
 	}
 }

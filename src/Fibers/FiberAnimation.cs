@@ -63,7 +63,7 @@ namespace Fibers {
 		}
 
 		public static IEnumerator RotateTransform(Transform transform, Quaternion from, Quaternion to, AnimationCurve curve, float duration) {
-			return Animate(duration, curve, t => transform.localRotation = Quaternion.SlerpUnclamped(from, to, t));
+			return Animate(duration, curve, t => transform.localRotation = Quaternion.Slerp(from, to, t));
 		}
 
 		/// <summary>

@@ -1,11 +1,9 @@
-using System;
 using System.Collections;
-using System.IO;
 using Fibers;
 using UnityEngine;
 using Xunit;
 
-public class FlowTests
+public class FlowTests : EngineTest
 {
 	private class CountingFlow : Flow
 	{
@@ -21,11 +19,6 @@ public class FlowTests
 				yield return null;
 			}
 		}
-	}
-
-	public FlowTests()
-	{
-		EngineHost.Reset(Path.Combine(Path.GetTempPath(), "t" + Guid.NewGuid()), 1);
 	}
 
 	[Fact]
