@@ -115,6 +115,9 @@ namespace UnityEngine
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
 				Component ownerComponent = owner as Component;
+				// A field of the component's own kind points at the component itself.
+				if (t.IsInstanceOfType(owner))
+					return owner;
 				GameObject child = new GameObject(fieldName, ownerComponent != null && ownerComponent.gameObject.inScene);
 				if (ownerComponent != null)
 					child.transform.SetParent(ownerComponent.transform, false);
