@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using FiberUtils;
 using UnityEngine;
 
 namespace Fibers {
@@ -15,34 +16,33 @@ namespace Fibers {
 		/// value at the end.
 		/// </summary>
 		public static IEnumerator Animate(float duration, AnimationCurve curve, Action<float> step, bool ignoreTimeScale = false) {
-			float curveDuration = curve != null ? curve.Duration() : 1f;
-			duration = DurationOf(duration, curve, curveDuration);
+			duration = DurationOf(duration, curve);
 			float elapsed = 0f;
 			while (elapsed < duration) {
-				step(Evaluate(curve, curveDuration, elapsed / duration));
+				step(Evaluate(curve, elapsed / duration));
 				yield return null;
 				elapsed += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 			}
-			step(Evaluate(curve, curveDuration, 1f));
+			step(Evaluate(curve, 1f));
 		}
 
 		public static IEnumerator Animate(float duration, Action<float> step) {
 			return Animate(duration, null, step);
 		}
 
-		private static float DurationOf(float duration, AnimationCurve curve, float curveDuration) {
-			return duration > 0f || curve == null ? duration : curveDuration;
+		private static float DurationOf(float duration, AnimationCurve curve) {
+			return duration > 0f || curve == null ? duration : curve.Duration();
 		}
 
-		private static float Evaluate(AnimationCurve curve, float curveDuration, float t) {
-			return curve != null ? curve.Evaluate(t * curveDuration) : t;
+		private static float Evaluate(AnimationCurve curve, float t) {
+			return curve != null ? curve.EvaluateNormalized(t) : t;
 		}
 
 		public static Vector3 LerpNoClamp(Vector3 from, Vector3 to, float t) {
 			return from + (to - from) * t;
 		}
 
-		public static IEnumerator ScaleTransform(Transform transform, Vector3 from, Vector3 to, AnimationCurve curve, float duration = 0f) {
+		public static IEnumerator ScaleTransform(this Transform transform, Vector3 from, Vector3 to, AnimationCurve curve, float duration = 0f) {
 			return Animate(duration, curve, t => transform.localScale = LerpNoClamp(from, to, t));
 		}
 
@@ -72,11 +72,10 @@ namespace Fibers {
 		/// offsets the shake so that objects shaken together differ.
 		/// </summary>
 		public static IEnumerator ShakeLocalPosition(Transform transform, Vector3 origin, AnimationCurve curve, float duration, float amount, float tremor, float seed = 0f) {
-			float curveDuration = curve != null ? curve.Duration() : 1f;
-			duration = DurationOf(duration, curve, curveDuration);
+			duration = DurationOf(duration, curve);
 			float elapsed = 0f;
 			while (elapsed < duration) {
-				float strength = curve != null ? Evaluate(curve, curveDuration, elapsed / duration) : 1f - elapsed / duration;
+				float strength = curve != null ? curve.EvaluateNormalized(elapsed / duration) : 1f - elapsed / duration;
 				float phase = seed + elapsed * tremor;
 				transform.localPosition = origin + new Vector3(Mathf.Sin(phase), Mathf.Cos(phase * 1.3f), 0f) * amount * strength;
 				yield return null;
