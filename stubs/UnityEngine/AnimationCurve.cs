@@ -111,9 +111,5 @@ namespace UnityEngine {
 				return new AnimationCurve(new Keyframe(timeStart, valueStart));
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value) {
-			return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
-		}
 	}
 }

@@ -69,15 +69,6 @@ namespace UnityEngine {
 			return (float)degrees;
 		}
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis) {
-			float mag = axis.magnitude;
-			if (mag < Vector3.kEpsilon)
-				return identity;
-			double half = angle * Mathf.Deg2Rad * 0.5;
-			double s = Math.Sin(half) / mag;
-			return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
-		}
-
 		public static Quaternion Inverse(Quaternion rotation) {
 			return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
 		}

@@ -50,13 +50,5 @@ namespace UnityEngine {
 				return (int)(min - (long)(Next() % (uint)((long)min - max)));
 			return min;
 		}
-
-		public static Vector2 insideUnitCircle {
-			get {
-				float length = (float)Math.Sqrt(Range(0f, 1f));
-				float angle = Range(0f, Mathf.PI * 2f);
-				return new Vector2(Mathf.Cos(angle) * length, Mathf.Sin(angle) * length);
-			}
-		}
 	}
 }
