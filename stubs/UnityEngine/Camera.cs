@@ -4,43 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
-
 	public class Camera : Behaviour
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public int cullingMask = -1;
 		public float depth;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public Color backgroundColor;
-		public CameraClearFlags clearFlags = CameraClearFlags.Depth;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-
-		public int pixelWidth { get { return Screen.width; } }
-
-		public int pixelHeight { get { return Screen.height; } }
-
-		public static Camera main
-		{
-			get
-			{
-				foreach (Camera c in allCameras)
-				{
-					if (c.CompareTag("MainCamera"))
-						return c;
-				}
-				return null;
-			}
-		}
 
 		public static Camera[] allCameras
 		{
@@ -84,23 +55,14 @@ namespace UnityEngine
 			orthographicSize = other.orthographicSize;
 			cullingMask = other.cullingMask;
 			depth = other.depth;
-			nearClipPlane = other.nearClipPlane;
-			farClipPlane = other.farClipPlane;
-			backgroundColor = other.backgroundColor;
-			clearFlags = other.clearFlags;
 			transform.position = other.transform.position;
 			transform.rotation = other.transform.rotation;
 			gameObject.layer = other.gameObject.layer;
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
-		}
-
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)), Vector3.forward);
+			return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), Vector3.forward);
 		}
 	}
 }

@@ -51,7 +51,6 @@ namespace UnityEngine
 			map[source] = clone;
 			map[source.transform] = clone.transform;
 			clone.layer = source.layer;
-			clone.tag = source.tag;
 			clone.transform.localPosition = source.transform.localPosition;
 			clone.transform.localRotation = source.transform.localRotation;
 			clone.transform.localScale = source.transform.localScale;

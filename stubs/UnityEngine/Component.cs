@@ -17,13 +17,6 @@ namespace UnityEngine
 			set { if (owner == null) base.name = value; else owner.name = value; }
 		}
 
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
-
-		public bool CompareTag(string tag)
-		{
-			return owner.CompareTag(tag);
-		}
-
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
@@ -38,14 +31,10 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
-		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, parameter, options); }
 	}
 }

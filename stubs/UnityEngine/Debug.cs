@@ -10,16 +10,6 @@ namespace UnityEngine
 			Console.Out.WriteLine(message);
 		}
 
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
-		}
-
-		public static void LogWarning(object message)
-		{
-			Log("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Log("Error: " + message);

@@ -20,15 +20,4 @@ namespace UnityEngine
 		RequireReceiver,
 		DontRequireReceiver
 	}
-
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
-	}
 }

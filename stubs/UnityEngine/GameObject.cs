@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public string tag { get; set; }
-
 		public GameObject() : this("New Game Object")
 		{
 		}
@@ -29,7 +27,6 @@ namespace UnityEngine
 		internal GameObject(string name, bool inScene)
 		{
 			this.name = name;
-			this.tag = "Untagged";
 			this.inScene = inScene;
 			ownTransform = new Transform();
 			ownTransform.owner = this;
@@ -51,11 +48,6 @@ namespace UnityEngine
 				Transform parent = ownTransform.parent;
 				return active && (parent == null || parent.gameObject.activeInHierarchy);
 			}
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public void SetActive(bool value)
@@ -113,16 +105,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			{
-				if (c.GetType().Name == type && !c.destroyed)
-					return c;
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> result = new List<T>();
@@ -166,17 +148,6 @@ namespace UnityEngine
 				CollectInChildren(child.gameObject, includeInactive, result);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T found = t.gameObject.GetComponent<T>();
-				if (found != null)
-					return found;
-			}
-			return default(T);
-		}
-
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -202,21 +173,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (GameObject go in GetAllInHierarchy(this))
-				go.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-		}
-
-		static List<GameObject> GetAllInHierarchy(GameObject root)
-		{
-			List<GameObject> result = new List<GameObject>();
-			result.Add(root);
-			foreach (Transform child in root.transform)
-				result.AddRange(GetAllInHierarchy(child.gameObject));
-			return result;
 		}
 
 		public static GameObject Find(string name)

@@ -11,29 +11,12 @@ namespace UnityEngine
 		internal bool enableCalled;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			Coroutine c = new Coroutine(routine);
 			coroutines.Add(c);
 			c.Resume();
 			return c;
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-				routine.done = true;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines)
-			{
-				if (c.Runs(routine))
-					c.done = true;
-			}
 		}
 
 		public void StopAllCoroutines()
@@ -48,11 +31,6 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 				c.Resume();
 			coroutines.RemoveAll(c => c.done);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

@@ -74,13 +74,6 @@ namespace UnityEngine
 			EngineHost.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj))
-				return;
-			EngineHost.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			// The stand-in loads no other scene, so every object already survives.
@@ -126,13 +119,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Instantiate((Object)original, position, rotation);
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (T found in FindObjectsOfType<T>())
-				return found;
-			return null;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -35,18 +35,6 @@ namespace UnityEngine
 			return values.ContainsKey(key);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			values.Clear();
-			Save();
-		}
-
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			JsonElement e;
@@ -54,17 +42,6 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value)
-		{
-			Put(key, value);
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			JsonElement e;
-			return values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
 		{
 			Put(key, value);
 		}

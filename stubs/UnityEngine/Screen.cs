@@ -23,15 +23,8 @@ namespace UnityEngine
 
 		public static int height { get { return 1136; } }
 
-		public static float dpi { get { return 326f; } }
-
 		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-
-		public static bool autorotateToPortrait = true;
-		public static bool autorotateToPortraitUpsideDown = true;
-		public static bool autorotateToLandscapeLeft;
-		public static bool autorotateToLandscapeRight;
 	}
 }
