@@ -58,13 +58,15 @@ namespace UnityEngine
 			else if (type == typeof(GameObject) || type == typeof(Object))
 				return new GameObject(name, false);
 			else if (typeof(ScriptableObject).IsAssignableFrom(type))
-				asset = ScriptableObject.CreateInstance(type);
+				asset = ScriptableObject.Blank(type);
 			else
 				asset = (Object)Activator.CreateInstance(type, true);
 			asset.name = name;
 			if (data.HasValue)
 				Serialization.FromJson(asset, data.Value);
 			Serialization.FillBlanks(asset, true);
+			if (asset is ScriptableObject)
+				ScriptableObject.Wake((ScriptableObject)asset);
 			return asset;
 		}
 

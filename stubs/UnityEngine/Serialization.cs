@@ -131,8 +131,9 @@ namespace UnityEngine
 			}
 			if (typeof(ScriptableObject).IsAssignableFrom(t))
 			{
-				ScriptableObject data = ScriptableObject.CreateInstance(t);
+				ScriptableObject data = ScriptableObject.Blank(t);
 				FillBlanks(data, buildObjects, depth + 1);
+				ScriptableObject.Wake(data);
 				return data;
 			}
 			Object art = (Object)Activator.CreateInstance(t, true);
