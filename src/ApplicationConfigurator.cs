@@ -1,11 +1,40 @@
+using System.Linq;
+using PuzzleGame;
+using Synetro;
+using UnityEngine;
+
 /// <summary>
 /// The composition root: constructs the game's managers at boot and registers in the Director those
 /// that Director.Get asks for. The view manager, the effect pool and the audio manager make
-/// themselves on first use.
+/// themselves on first use, as do the map's popup and gate managers.
 /// </summary>
 public class ApplicationConfigurator
 {
+	static readonly string[] inventoryItems = { "BoosterBomb", "BoosterMagic", "BoosterBeecasso", "BoosterClearSingle", "BoosterExtraMoves" };
+
 	public void ConstructObjects(Director director)
 	{
+		new Analytics();
+		new GameEventManager();
+		new UserSettingsManager();
+		director.Register(new ConfigurationManager());
+		new InventoryManager(inventoryItems.Select(id => Resources.Load<InventoryItemMetaData>("Boosters/" + id)));
+		new LivesManager();
+		new ShopManager(null);
+		new FeatureManager();
+		new UserCareManager();
+		new GameSessionManager();
+		new LeaderboardManager();
+		new SpecialOffersManager();
+		new StarTournamentManagerBase();
+		new CrossPromotionManager();
+		director.Register(new CloudSynchronizer());
+		director.Register(new ReviewManager());
+		director.Register(new AssetBundleManager());
+		director.Register(new FacebookClient());
+		new BoosterManager();
+		LevelRushManagerBase.CreateInstance<LevelRushManager>(FeatureManager.Instance);
+		BonusDropManager.CreateInstance();
+		director.Register(new AdManager(new AdManagerStateProvider(), null));
 	}
 }

@@ -55,7 +55,7 @@ public class AwesomeMessageEvaluator
 				return;
 			}
 			
-			if (session.State != LevelSession.StateEnum.PlayerTurn)
+			if (session.State != LevelSession.SessionState.Playing)
 			{
 				return;
 			}

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Clusters;
+using static Clusters;
 using Fibers;
 using U = UnityEngine.Object;
 

@@ -19,7 +19,7 @@ public class TimeBombModule : LogicModule
         this.turnLogic.Session.StateChanged += delegate(LevelSession obj)
         {
             // Bomb timers reset whenever the session returns to Playable.
-            if (this.turnLogic.Session.State == LevelSession.SessionState.Playable)
+            if (this.turnLogic.Session.State == LevelSession.SessionState.Playing)
             {
                 ResetBombs();
             }
@@ -31,7 +31,7 @@ public class TimeBombModule : LogicModule
     {
         // The loss is applied only after the drop settles and only if the session is still
         // Playable, so a win reached in the same drop is kept.
-        if (anyBombAboutToExplode && turnLogic.Session.State == LevelSession.SessionState.Playable)
+        if (anyBombAboutToExplode && turnLogic.Session.State == LevelSession.SessionState.Playing)
         {
             turnLogic.Session.SetState(LevelSession.SessionState.BombsTimedOut);
         }
@@ -40,7 +40,7 @@ public class TimeBombModule : LogicModule
     public override IEnumerator ResolveAfterInteraction()
     {
         // Timers do not tick once the session has left Playable.
-        if (this.turnLogic.Session.State != LevelSession.SessionState.Playable)
+        if (this.turnLogic.Session.State != LevelSession.SessionState.Playing)
         {
             yield break;
         }

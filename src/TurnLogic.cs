@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 using Fibers;
 
-using Clusters;
+using static Clusters;
 
 using Object = UnityEngine.Object;
 
@@ -225,7 +225,7 @@ public class TurnLogic
 			if (removeNow)
 			{
 				PieceCleared(p, 0, new HitMark(), false);
-				yield return p.AnimateRemoval(animate:false);
+				yield return p.AnimateRemoval(byPower:false);
 				Board.DespawnPiece(p);
 			}
 			if (isMergeCollectGoal)

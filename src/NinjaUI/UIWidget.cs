@@ -24,5 +24,14 @@ namespace NinjaUI {
 		// Asks for the widget's mesh to be built again; the widgets here build no mesh.
 		public void MarkAsChanged() {
 		}
+
+		// The material the widget's mesh is drawn with.
+		protected virtual Material GetMaterial() {
+			return null;
+		}
+
+		// Adds the widget's geometry to data when its mesh is built.
+		protected virtual void OnFill(MeshData data) {
+		}
 	}
 }

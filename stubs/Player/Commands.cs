@@ -2,6 +2,7 @@
 // buttons of the open views, and the printout of the screen.
 using System;
 using System.IO;
+using System.Linq;
 using NinjaUI;
 using Synetro;
 using UnityEngine;
@@ -67,6 +68,22 @@ static class Commands
 				output.WriteLine("  label " + label.name + ": " + label.text);
 			foreach (UISprite sprite in layer.View.GetComponentsInChildren<UISprite>())
 				output.WriteLine("  sprite " + sprite.name + ": " + sprite.SpriteName);
+		}
+		PrintBoard(output);
+	}
+
+	// The open level's board: each cell that isn't a hole, by index, with the pieces on it from the top.
+	static void PrintBoard(TextWriter output)
+	{
+		GameBoard board = GameBoard.Instance;
+		if (board == null || !board.BoardIsBuilt)
+			return;
+		output.WriteLine("board");
+		foreach (Hex cell in board.ActiveCells)
+		{
+			string pieces = string.Join(", ", cell.Pieces.Where(p => p != null && p.gameObject.activeSelf)
+				.Select(p => p.MatchFlag == (MatchFlag)"" ? p.GetType().Name : p.GetType().Name + " " + p.MatchFlag));
+			output.WriteLine("  cell " + cell.Index + ": " + (pieces.Length == 0 ? "empty" : pieces));
 		}
 	}
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace Spine.Unity {
 
+	[RequireComponent(typeof(MeshRenderer), typeof(MeshFilter))]
 	public class SkeletonRenderer : MonoBehaviour {
 		public SkeletonDataAsset skeletonDataAsset;
 

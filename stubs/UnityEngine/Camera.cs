@@ -33,6 +33,11 @@ namespace UnityEngine
 				center.z + position.z);
 		}
 
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
+		}
+
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 center = transform.position;

@@ -65,7 +65,7 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.destroyed)
 					continue;
-				Component copy = Serialization.AddPrefabComponent(clone, c.GetType());
+				Component copy = Serialization.AddPrefabComponent(clone, c.GetType(), false);
 				Behaviour b = c as Behaviour;
 				if (b != null)
 					((Behaviour)copy).isEnabled = b.isEnabled;

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -34,6 +35,9 @@ namespace UnityEngine
 			if (cache.TryGetValue(key, out asset) && asset)
 				return asset;
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			// A text asset is the file's text; as in Unity, one that isn't there is null.
+			if (type == typeof(TextAsset))
+				return File.Exists(file) ? new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) } : null;
 			JsonElement? data = null;
 			if (File.Exists(file))
 			{
@@ -47,6 +51,7 @@ namespace UnityEngine
 
 		static Object Create(string name, Type type, JsonElement? data)
 		{
+			type = ScriptClass(type, data);
 			if (type.IsAbstract)
 				return null;
 			Object asset;
@@ -68,6 +73,22 @@ namespace UnityEngine
 			if (asset is ScriptableObject)
 				ScriptableObject.Wake((ScriptableObject)asset);
 			return asset;
+		}
+
+		// As a Unity asset file names its script, "m_Script" in the data names the class of the asset
+		// (or of the prefab's component) when the caller asks for one of its base classes.
+		static Type ScriptClass(Type type, JsonElement? data)
+		{
+			JsonElement script;
+			if (!data.HasValue || data.Value.ValueKind != JsonValueKind.Object || !data.Value.TryGetProperty("m_Script", out script))
+				return type;
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = assembly.GetType(script.GetString());
+				if (t != null && type.IsAssignableFrom(t))
+					return t;
+			}
+			return type;
 		}
 
 		public static void UnloadAsset(Object assetToUnload)

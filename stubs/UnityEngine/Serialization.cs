@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -57,13 +58,23 @@ namespace UnityEngine
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System"));
 		}
 
-		internal static Component AddPrefabComponent(GameObject prefab, Type type)
+		internal static Component AddPrefabComponent(GameObject prefab, Type type, bool addRequired = true)
 		{
 			if (type == typeof(Transform))
 				return prefab.transform;
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.owner = prefab;
 			prefab.components.Add(c);
+			if (!addRequired)
+				return c;
+			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				foreach (Type t in new[] { required.m_Type0, required.m_Type1 })
+				{
+					if (t != null && prefab.GetComponent(t) == null)
+						FillBlanks(AddPrefabComponent(prefab, t), true);
+				}
+			}
 			return c;
 		}
 
@@ -114,19 +125,16 @@ namespace UnityEngine
 				return null;
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
-				Component ownerComponent = owner as Component;
 				// A field of the component's own kind points at the component itself.
 				if (t.IsInstanceOfType(owner))
 					return owner;
-				GameObject child = new GameObject(fieldName, ownerComponent != null && ownerComponent.gameObject.inScene);
-				if (ownerComponent != null)
-					child.transform.SetParent(ownerComponent.transform, false);
-				if (t == typeof(GameObject))
-					return child;
-				Component c = AddPrefabComponent(child, t);
+				object made = Child(owner, fieldName, t);
+				Component c = made as Component;
+				if (c == null)
+					return made;
 				FillBlanks(c, buildObjects, depth + 1);
-				if (child.inScene)
-					Lifecycle.ComponentAdded(c);
+				if (c.gameObject.inScene)
+					c.gameObject.components.ForEach(Lifecycle.ComponentAdded);
 				return c;
 			}
 			if (typeof(ScriptableObject).IsAssignableFrom(t))
@@ -141,6 +149,29 @@ namespace UnityEngine
 			return art;
 		}
 
+		static Type ComponentType(string name)
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = assembly.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
+				if (t != null)
+					return t;
+			}
+			return null;
+		}
+
+		// A child object of the owner holding a component of the field's type (or the GameObject itself).
+		static object Child(object owner, string fieldName, Type t)
+		{
+			Component ownerComponent = owner as Component;
+			GameObject child = new GameObject(fieldName, ownerComponent != null && ownerComponent.gameObject.inScene);
+			if (ownerComponent != null)
+				child.transform.SetParent(ownerComponent.transform, false);
+			if (t == typeof(GameObject))
+				return child;
+			return AddPrefabComponent(child, t);
+		}
+
 		internal static void FromJson(object target, JsonElement data)
 		{
 			if (data.ValueKind != JsonValueKind.Object)
@@ -149,8 +180,28 @@ namespace UnityEngine
 			foreach (JsonProperty p in data.EnumerateObject())
 			{
 				FieldInfo f = Array.Find(fields, x => x.Name == p.Name);
-				if (f != null)
+				if (f != null && p.Value.ValueKind == JsonValueKind.Object && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+				{
+					// A prefab's child object, written out in place: its component's fields.
+					object child = f.GetValue(target) as Object ? f.GetValue(target) : Child(target, f.Name, f.FieldType);
+					f.SetValue(target, child);
+					FromJson(child, p.Value);
+					if (child is Component)
+						((Component)child).gameObject.components.ForEach(c => FillBlanks(c, true));
+				}
+				else if (f != null)
 					f.SetValue(target, Convert(p.Value, f.FieldType, f.GetValue(target)));
+				else if (target is Component || target is GameObject)
+				{
+					// Another component on the same object, by its class name.
+					GameObject owner = target is GameObject ? (GameObject)target : ((Component)target).gameObject;
+					Component other = owner.components.Find(c => c.GetType().Name == p.Name);
+					Type type = other != null ? null : ComponentType(p.Name);
+					if (type != null)
+						other = AddPrefabComponent(owner, type);
+					if (other != null)
+						FromJson(other, p.Value);
+				}
 			}
 		}
 
@@ -168,6 +219,8 @@ namespace UnityEngine
 				return System.Convert.ChangeType(e.GetDouble(), t);
 			if (typeof(Object).IsAssignableFrom(t))
 				return e.ValueKind == JsonValueKind.String ? Resources.Load(e.GetString(), t) : null;
+			if (t == typeof(Rect))
+				return new Rect(Number(e, "x"), Number(e, "y"), Number(e, "width"), Number(e, "height"));
 			if (t == typeof(AnimationCurve))
 			{
 				JsonElement keys = e.ValueKind == JsonValueKind.Array ? e : e.GetProperty("keys");

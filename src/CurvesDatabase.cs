@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Shared animation curves for effects and boosters.
+/// </summary>
+public class CurvesDatabase : SingletonAsset<CurvesDatabase> {
+	public AnimationCurve easeInOut;
+	public AnimationCurve wobblyScaleIn;
+	public AnimationCurve bonusBuzzMovesWobble;
+	// Stands in for the music's loudness when the singing bee has no sound to follow.
+	public AnimationCurve SingingCurveNoSound;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The kind of goal a level has, as shown by its map dot.
+/// </summary>
+public enum GoalType {
+	CollectColors,
+	CollectDrops,
+	ClearBlockers
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The buttons over the main map, a view of their own shown on top of it while the map is open.
+/// </summary>
+public class MainMapButtonsView : UIView
+{
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Synetro;
+
+/// <summary>
+/// The shop's items and their prices.
+/// </summary>
+[ConfigProvider("ShopConfig")]
+public class ShopConfig {
+	[JsonSerializable("ShopItems", typeof(ShopItem))]
+	public List<ShopItem> ShopItems { get; set; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How a purchase ended.
+/// </summary>
+public enum ShopItemResult {
+	Bought,
+	Cancelled
+}

@@ -1,0 +1,8 @@
+namespace Synetro {
+
+	/// <summary>
+	/// The framework's handle on the game's analytics, handed to framework code that logs.
+	/// </summary>
+	public abstract class AnalyticsBase {
+	}
+}

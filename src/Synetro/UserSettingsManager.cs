@@ -1,0 +1,117 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using Synetro.Json;
+
+namespace Synetro {
+
+	/// <summary>
+	/// The player's settings: one object per [SettingsProvider] class, made on first use and filled
+	/// from what was saved. Saved in PlayerPrefs and synced with the cloud save.
+	/// </summary>
+	public class UserSettingsManager {
+		const string PREFS_KEY = "UserSettings";
+
+		public static UserSettingsManager Instance { get; private set; }
+
+		public event Action<UserSettingsManager> SettingsSynced;
+
+		// The saved settings by key, including parts that have not been asked for yet.
+		readonly Hashtable stored;
+		readonly Dictionary<Type, object> settings = new Dictionary<Type, object>();
+		Hashtable lastCloud = new Hashtable();
+
+		public UserSettingsManager() {
+			Instance = this;
+			stored = SynetroPlayerPrefs.GetSecuredString(PREFS_KEY, "{}").hashtableFromJson();
+		}
+
+		public static T Get<T>() {
+			return Instance.GetSettings<T>();
+		}
+
+		/// <summary>
+		/// The live object: changes to it are kept by the next SaveLocalSettings.
+		/// </summary>
+		public T GetSettings<T>() {
+			return (T)GetSettings(typeof(T));
+		}
+
+		public void ResetSettings<T>() {
+			settings[typeof(T)] = Activator.CreateInstance(typeof(T), true);
+		}
+
+		public void SaveLocalSettings() {
+			foreach (var pair in settings) {
+				stored[Key(pair.Key)] = pair.Value;
+			}
+			SynetroPlayerPrefs.SetSecuredString(PREFS_KEY, JsonWriter.ToJson(stored));
+		}
+
+		/// <summary>
+		/// Brings in the cloud save and uploads the result. A part this device has never saved is taken
+		/// from the cloud; a saved one is merged when its class has MergeFromOther(newState,
+		/// lastCloudState), and is kept as it is otherwise.
+		/// </summary>
+		public IEnumerator SyncUserSettingsCr() {
+			string cloudSave = CloudSaveServer.Download();
+			Hashtable cloud = cloudSave != null ? cloudSave.hashtableFromJson() : new Hashtable();
+			foreach (DictionaryEntry entry in cloud) {
+				string key = (string)entry.Key;
+				Type type = FindSettingsType(key);
+				if (!stored.ContainsKey(key)) {
+					stored[key] = entry.Value;
+					if (type != null) {
+						settings.Remove(type);
+					}
+					continue;
+				}
+				MethodInfo merge = type != null ? type.GetMethod("MergeFromOther", new[] { type, type }) : null;
+				if (merge != null) {
+					merge.Invoke(GetSettings(type), new[] { FromTable(type, entry.Value), FromTable(type, lastCloud[key]) });
+				}
+			}
+			SaveLocalSettings();
+			string save = JsonWriter.ToJson(stored);
+			CloudSaveServer.Upload(save);
+			lastCloud = save.hashtableFromJson();
+			if (SettingsSynced != null) {
+				SettingsSynced(this);
+			}
+			yield break;
+		}
+
+		object GetSettings(Type type) {
+			object value;
+			if (!settings.TryGetValue(type, out value)) {
+				value = FromTable(type, stored[Key(type)]);
+				settings[type] = value;
+			}
+			return value;
+		}
+
+		static object FromTable(Type type, object data) {
+			object value = Activator.CreateInstance(type, true);
+			var table = data as Hashtable;
+			if (table != null) {
+				JsonSerializer.HashtableToObject(value, table);
+			}
+			return value;
+		}
+
+		static string Key(Type type) {
+			return type.GetCustomAttribute<SettingsProviderAttribute>().Key;
+		}
+
+		static Type FindSettingsType(string key) {
+			foreach (Type type in typeof(UserSettingsManager).Assembly.GetTypes()) {
+				var attribute = type.GetCustomAttribute<SettingsProviderAttribute>();
+				if (attribute != null && attribute.Key == key) {
+					return type;
+				}
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The levels of a treasure hunt. Only told apart from other collections so far; the hunt's
+/// progress is kept by the treasure hunt feature.
+/// </summary>
+public abstract class TreasureHuntCollectionAsset : LevelDatabase {
+}
