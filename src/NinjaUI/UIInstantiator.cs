@@ -12,7 +12,10 @@ namespace NinjaUI {
 
 		public T GetInstance<T>() where T : Component {
 			if (instance == null) {
-				instance = Instantiate(Resources.Load<T>(typeof(T).Name), transform).gameObject;
+				T component = Instantiate(Resources.Load<T>(typeof(T).Name), transform);
+				instance = component.gameObject;
+				if (component is MonoBehaviour)
+					Synetro.UIViewManager.AddHandlerButtons((MonoBehaviour)(Component)component);
 				instance.SetLayerRecursively(gameObject.layer);
 			}
 			return instance.GetComponent<T>();

@@ -298,17 +298,17 @@ namespace Synetro {
 		}
 
 		/// <summary>
-		/// Gives the view a button for each of its handlers (a method taking one UIEvent) that no
-		/// button in it targets yet, as its prefab would. It has no collider: pressed by the host's
-		/// click, it can't take a tap meant for what lies under the view's centre.
+		/// Gives a view (or a part of a view) a button for each of its handlers (a method taking one
+		/// UIEvent) that no button in it targets yet, as its prefab would. It has no collider: pressed
+		/// by the host's click, it can't take a tap meant for what lies under the view's centre.
 		/// </summary>
-		static void AddHandlerButtons(UIView view) {
+		internal static void AddHandlerButtons(MonoBehaviour view) {
 			HashSet<string> wired = new HashSet<string>();
 			foreach (UIButton button in view.GetComponentsInChildren<UIButton>(true)) {
 				if (button.receiver == view.gameObject)
 					wired.Add(button.methodName);
 			}
-			for (Type type = view.GetType(); type != typeof(UIView); type = type.BaseType) {
+			for (Type type = view.GetType(); type != typeof(UIView) && type != typeof(MonoBehaviour); type = type.BaseType) {
 				foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					ParameterInfo[] ps = method.GetParameters();
 					if (ps.Length != 1 || ps[0].ParameterType != typeof(UIEvent) || !wired.Add(method.Name))

@@ -149,6 +149,12 @@ namespace UnityEngine
 			return art;
 		}
 
+		static bool IsObjectList(Type t)
+		{
+			Type element = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+			return element != null && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element));
+		}
+
 		static Type ComponentType(string name)
 		{
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
@@ -189,6 +195,31 @@ namespace UnityEngine
 					if (child is Component)
 						((Component)child).gameObject.components.ForEach(c => FillBlanks(c, true));
 				}
+				else if (f != null && p.Value.ValueKind == JsonValueKind.Array && IsObjectList(f.FieldType))
+				{
+					// The prefab's child objects, one an element, written out in place.
+					Type elementType = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+					IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
+					foreach (JsonElement item in p.Value.EnumerateArray())
+					{
+						object child = item.ValueKind == JsonValueKind.String ? Convert(item, elementType, null) : Child(target, f.Name + items.Count, elementType);
+						if (item.ValueKind == JsonValueKind.Object)
+						{
+							FromJson(child, item);
+							if (child is Component)
+								((Component)child).gameObject.components.ForEach(c => FillBlanks(c, true));
+						}
+						items.Add(child);
+					}
+					if (f.FieldType.IsArray)
+					{
+						Array array = Array.CreateInstance(elementType, items.Count);
+						items.CopyTo(array, 0);
+						f.SetValue(target, array);
+					}
+					else
+						f.SetValue(target, items);
+				}
 				else if (f != null)
 					f.SetValue(target, Convert(p.Value, f.FieldType, f.GetValue(target)));
 				else if (target is Component || target is GameObject)
@@ -201,6 +232,13 @@ namespace UnityEngine
 						other = AddPrefabComponent(owner, type);
 					if (other != null)
 						FromJson(other, p.Value);
+					else if (p.Value.ValueKind == JsonValueKind.Object)
+					{
+						// A child object of the prefab, by its name, with its components.
+						GameObject child = new GameObject(p.Name, owner.inScene);
+						child.transform.SetParent(owner.transform, false);
+						FromJson(child, p.Value);
+					}
 				}
 			}
 		}
