@@ -229,6 +229,8 @@ namespace Synetro {
 			}
 		}
 
+		int opening;
+
 		ViewLayer Open<T>(object[] parameters, bool overlay) where T : UIView {
 			int layerNumber = layers.Count > 0 ? layers[0].Layer + LayerStep : FirstLayer;
 
@@ -260,10 +262,13 @@ namespace Synetro {
 			view.viewLayer = layer;
 			layers.Insert(0, layer);
 
+			// A view that opens an overlay while it appears gets the focus once it has appeared.
+			opening++;
 			view.Load(parameters ?? new object[0]);
 			view.WillAppear();
 			view.DidAppear();
-			RefreshFocus();
+			if (--opening == 0)
+				RefreshFocus();
 			return layer;
 		}
 

@@ -125,9 +125,9 @@ namespace UnityEngine
 			else if (component != null)
 			{
 				Lifecycle.Destroyed(component);
-				component.destroyed = true;
 				component.gameObject.components.Remove(component);
 				behaviours.Remove(component as MonoBehaviour);
+				component.destroyed = true;
 			}
 			else
 				obj.destroyed = true;
@@ -139,13 +139,14 @@ namespace UnityEngine
 				Lifecycle.Destroyed(c);
 			foreach (Transform child in go.transform)
 				DestroyHierarchy(child.gameObject);
-			go.destroyed = true;
+			// Removed before they are marked: destroyed objects equal each other, as they equal null.
+			scene.Remove(go);
 			foreach (Component c in go.components)
 			{
-				c.destroyed = true;
 				behaviours.Remove(c as MonoBehaviour);
+				c.destroyed = true;
 			}
-			scene.Remove(go);
+			go.destroyed = true;
 		}
 	}
 }

@@ -53,7 +53,7 @@ namespace UnityEngine
 
 		static bool IsPlainSerializable(Type t)
 		{
-			return t.IsSerializable && !t.IsGenericType && !t.IsAbstract && !t.IsPrimitive && !t.IsEnum
+			return t.IsSerializable && !t.IsArray && !t.IsGenericType && !t.IsAbstract && !t.IsPrimitive && !t.IsEnum
 				&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System"));
 		}
@@ -83,10 +83,12 @@ namespace UnityEngine
 		// and one that refers to art or data gets a blank asset.
 		internal static void FillBlanks(object target, bool buildObjects)
 		{
-			FillBlanks(target, buildObjects, 0);
+			FillBlanks(target, buildObjects, 0, target as Component);
 		}
 
-		static void FillBlanks(object target, bool buildObjects, int depth)
+		// The host is the component whose object gets the children built for fields of the plain
+		// classes it holds.
+		static void FillBlanks(object target, bool buildObjects, int depth, Component host)
 		{
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
@@ -94,16 +96,24 @@ namespace UnityEngine
 				Type t = f.FieldType;
 				if (value == null || (value is Object && !(Object)value && buildObjects))
 				{
-					value = Blank(target, f.Name, t, buildObjects, depth);
+					value = Blank(target, host, f.Name, t, buildObjects, depth);
 					if (value != null)
 						f.SetValue(target, value);
 				}
 				else if (IsPlainSerializable(t) && !t.IsValueType && depth < MaxPlaceholderDepth)
-					FillBlanks(value, buildObjects, depth + 1);
+					FillBlanks(value, buildObjects, depth + 1, host);
+				else if (value is IList && depth < MaxPlaceholderDepth)
+				{
+					foreach (object item in (IList)value)
+					{
+						if (item != null && IsPlainSerializable(item.GetType()))
+							FillBlanks(item, buildObjects, depth + 1, host);
+					}
+				}
 			}
 		}
 
-		static object Blank(object owner, string fieldName, Type t, bool buildObjects, int depth)
+		static object Blank(object owner, Component host, string fieldName, Type t, bool buildObjects, int depth)
 		{
 			if (t == typeof(string))
 				return "";
@@ -118,7 +128,7 @@ namespace UnityEngine
 				if (depth >= MaxPlaceholderDepth || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
 					return null;
 				object plain = Activator.CreateInstance(t, true);
-				FillBlanks(plain, buildObjects, depth + 1);
+				FillBlanks(plain, buildObjects, depth + 1, host);
 				return plain;
 			}
 			if (!buildObjects || t.IsAbstract || depth >= MaxPlaceholderDepth || !typeof(Object).IsAssignableFrom(t))
@@ -128,11 +138,11 @@ namespace UnityEngine
 				// A field of the component's own kind points at the component itself.
 				if (t.IsInstanceOfType(owner))
 					return owner;
-				object made = Child(owner, fieldName, t);
+				object made = Child(host, fieldName, t);
 				Component c = made as Component;
 				if (c == null)
 					return made;
-				FillBlanks(c, buildObjects, depth + 1);
+				FillBlanks(c, buildObjects, depth + 1, c);
 				if (c.gameObject.inScene)
 					c.gameObject.components.ForEach(Lifecycle.ComponentAdded);
 				return c;
@@ -140,7 +150,7 @@ namespace UnityEngine
 			if (typeof(ScriptableObject).IsAssignableFrom(t))
 			{
 				ScriptableObject data = ScriptableObject.Blank(t);
-				FillBlanks(data, buildObjects, depth + 1);
+				FillBlanks(data, buildObjects, depth + 1, null);
 				ScriptableObject.Wake(data);
 				return data;
 			}
@@ -167,9 +177,8 @@ namespace UnityEngine
 		}
 
 		// A child object of the owner holding a component of the field's type (or the GameObject itself).
-		static object Child(object owner, string fieldName, Type t)
+		static object Child(Component ownerComponent, string fieldName, Type t)
 		{
-			Component ownerComponent = owner as Component;
 			GameObject child = new GameObject(fieldName, ownerComponent != null && ownerComponent.gameObject.inScene);
 			if (ownerComponent != null)
 				child.transform.SetParent(ownerComponent.transform, false);
@@ -189,7 +198,7 @@ namespace UnityEngine
 				if (f != null && p.Value.ValueKind == JsonValueKind.Object && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
 				{
 					// A prefab's child object, written out in place: its component's fields.
-					object child = f.GetValue(target) as Object ? f.GetValue(target) : Child(target, f.Name, f.FieldType);
+					object child = f.GetValue(target) as Object ? f.GetValue(target) : Child(target as Component, f.Name, f.FieldType);
 					f.SetValue(target, child);
 					FromJson(child, p.Value);
 					if (child is Component)
@@ -202,7 +211,7 @@ namespace UnityEngine
 					IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
 					foreach (JsonElement item in p.Value.EnumerateArray())
 					{
-						object child = item.ValueKind == JsonValueKind.String ? Convert(item, elementType, null) : Child(target, f.Name + items.Count, elementType);
+						object child = item.ValueKind == JsonValueKind.String ? Convert(item, elementType, null) : Child(target as Component, f.Name + items.Count, elementType);
 						if (item.ValueKind == JsonValueKind.Object)
 						{
 							FromJson(child, item);
