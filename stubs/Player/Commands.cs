@@ -7,7 +7,7 @@ using NinjaUI;
 using Synetro;
 using UnityEngine;
 
-static class Commands
+public static class Commands
 {
 	// Touches the screen where the named active object is seen, for a frame, then lifts.
 	public static void Tap(string name)
@@ -38,7 +38,7 @@ static class Commands
 	}
 
 	// Presses the button of the top-most open view that is wired to the handler.
-	public static void Click(string handler)
+	public static bool Click(string handler)
 	{
 		foreach (UIViewManager.ViewLayer layer in UIViewManager.Instance.LayersTopFirst)
 		{
@@ -50,11 +50,12 @@ static class Commands
 				{
 					button.SendMessage("OnClick");
 					EngineHost.Frame();
-					return;
+					return true;
 				}
 			}
 		}
 		Console.Error.WriteLine("No open view has a button for " + handler + ".");
+		return false;
 	}
 
 	public static void PrintScreen(TextWriter output)

@@ -1,0 +1,37 @@
+using Xunit;
+
+public class LevelPlayTests : LevelTest
+{
+	[Fact]
+	public void StartLevelPlaysTheLevel()
+	{
+		OpenLevel(1);
+		Assert.True(Open<LevelStartView>());
+		Click("StartLevel");
+		Wait(3f);
+		Assert.True(Open<GameView>());
+		Assert.Equal(20, Session.MovesLeft);
+	}
+
+	[Fact]
+	public void DismissLeavesTheLevelUnplayed()
+	{
+		OpenLevel(1);
+		Click("DismissClicked");
+		Wait(3f);
+		Assert.False(Open<GameView>());
+		Assert.False(Level(1).IsCompleted);
+	}
+
+	[Fact]
+	public void TapOnAGroupClearsItAndUsesAMove()
+	{
+		PlayLevel(1);
+		Hex cell = GroupCell();
+		Tap(cell.Index);
+		Wait(3f);
+		Assert.Equal(19, Session.MovesLeft);
+		Assert.True(Session.Points > 0);
+		Assert.All(GameBoard.Instance.ActiveCells, c => Assert.NotNull(c.piece));
+	}
+}

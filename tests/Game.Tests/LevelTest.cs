@@ -1,0 +1,76 @@
+using System.Linq;
+using Fibers;
+using Synetro;
+using UnityEngine;
+
+// Base of the tests that play levels: the managers constructed as at boot, a level flow started
+// as the map starts it, and input sent as the Player sends it.
+public abstract class LevelTest : EngineTest
+{
+	protected LevelTest()
+	{
+		// The level rush manager may be made once a process, and each test is a new start.
+		typeof(LevelRushManagerBase).GetProperty("Instance").SetValue(null, null);
+		new ApplicationConfigurator().ConstructObjects(Director.Create());
+	}
+
+	protected static LevelProxy Level(int index)
+	{
+		return MapsAndLevelsBundle.Instance.GetLevelDatabase<MainLevelDatabase>().GetLevel(index);
+	}
+
+	// Opens the level's start view through NormalLevelFlow.
+	protected static void OpenLevel(int index)
+	{
+		Flow.Start(new NormalLevelFlow(Level(index)));
+		Wait(2f);
+	}
+
+	// Opens the level and plays it, past its start view and its objective popup.
+	protected static void PlayLevel(int index)
+	{
+		OpenLevel(index);
+		Click("StartLevel");
+		Wait(3f);
+		if (Open<LevelObjectiveView>())
+			Click("CloseClicked");
+		Wait(2f);
+	}
+
+	protected static void Wait(float seconds)
+	{
+		EngineHost.Run(seconds);
+	}
+
+	protected static void Click(string handler)
+	{
+		Xunit.Assert.True(Commands.Click(handler), "no button for " + handler);
+	}
+
+	protected static void Tap(int cell)
+	{
+		Commands.Tap(cell.ToString());
+	}
+
+	protected static bool Open<T>() where T : NinjaUI.UIView
+	{
+		return UIViewManager.Instance.FindView<T>() != null;
+	}
+
+	protected static LevelSession Session
+	{
+		get { return GameBoard.Instance.LevelSession; }
+	}
+
+	// A cell whose flower has a neighbour of its colour.
+	protected static Hex GroupCell()
+	{
+		return GameBoard.Instance.ActiveCells.First(c => c.piece is Normal && c.GetActiveNeighboors().Any(n => n.piece is Normal && n.piece.MatchFlag == c.piece.MatchFlag));
+	}
+
+	// A cell whose flower has no neighbour of its colour.
+	protected static Hex LoneCell()
+	{
+		return GameBoard.Instance.ActiveCells.First(c => c.piece is Normal && !c.GetActiveNeighboors().Any(n => n.piece != null && n.piece.MatchFlag == c.piece.MatchFlag));
+	}
+}
