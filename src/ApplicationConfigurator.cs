@@ -20,7 +20,7 @@ public class ApplicationConfigurator
 		director.Register(new ConfigurationManager());
 		new InventoryManager(inventoryItems.Select(id => Resources.Load<InventoryItemMetaData>("Boosters/" + id)));
 		new LivesManager();
-		new ShopManager(null);
+		new ShopManager(new ShopManagerInterface());
 		new FeatureManager();
 		new UserCareManager();
 		new GameSessionManager();

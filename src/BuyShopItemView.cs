@@ -23,6 +23,16 @@ public class BuyShopItemView : UIView
 		priceLabel.text = shopItem.CurrencyPrice.ToString();
 	}
 
+	protected override void ViewWillAppear()
+	{
+		ObtainOverlay<CurrencyOverlay>();
+	}
+
+	protected override void ViewDidDisappear()
+	{
+		ReleaseOverlay<CurrencyOverlay>();
+	}
+
 	private void BuyClicked(UIEvent e)
 	{
 		if (!buying)

@@ -18,6 +18,16 @@ public class NoMoreLivesView : UIView
 		priceLabel.text = refillItem.CurrencyPrice.ToString();
 	}
 
+	protected override void ViewWillAppear()
+	{
+		ObtainOverlay<CurrencyOverlay>();
+	}
+
+	protected override void ViewDidDisappear()
+	{
+		ReleaseOverlay<CurrencyOverlay>();
+	}
+
 	private void RefillClicked(UIEvent e)
 	{
 		if (!buying)

@@ -13,12 +13,18 @@ public class OutOfMovesView : UIView
 		IncreaseMovesPressed,
 	}
 
-	[SerializeField] private UILabel priceLabel;
+	[SerializeField] protected UILabel priceLabel;
 	// Says a bomb went off, in place of the out-of-moves text.
 	[SerializeField] private GameObject bombsTimedOut;
 
-	private ShopItem continueItem;
+	protected ShopItem continueItem;
 	private bool buying;
+
+	// What the view closes with once the offer is paid for.
+	protected virtual object BoughtResult
+	{
+		get { return ClosingResult.IncreaseMovesPressed; }
+	}
 
 	protected override void ViewLoad(object[] parameters)
 	{
@@ -27,6 +33,17 @@ public class OutOfMovesView : UIView
 		bombsTimedOut.SetActive(bombs);
 		continueItem = ShopManager.Instance.GetShopItem(bombs ? "ShopItemContinueAfterBombs" : "ShopItemContinue");
 		priceLabel.text = continueItem.CurrencyPrice.ToString();
+	}
+
+	// The coins the player has show while the offer is open.
+	protected override void ViewWillAppear()
+	{
+		ObtainOverlay<CurrencyOverlay>();
+	}
+
+	protected override void ViewDidDisappear()
+	{
+		ReleaseOverlay<CurrencyOverlay>();
 	}
 
 	private void IncreaseMovesClicked(UIEvent e)
@@ -53,7 +70,7 @@ public class OutOfMovesView : UIView
 		buying = false;
 		if (result == ShopItemResult.Bought)
 		{
-			Close(ClosingResult.IncreaseMovesPressed);
+			Close(BoughtResult);
 		}
 	}
 }

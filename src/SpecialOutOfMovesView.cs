@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -6,14 +5,16 @@ using UnityEngine;
 /// coins. Closes with the booster once paid for, or OutOfMovesView.ClosingResult.Close when the
 /// player gives up.
 /// </summary>
-public class SpecialOutOfMovesView : UIView
+public class SpecialOutOfMovesView : OutOfMovesView
 {
 	[SerializeField] private UISprite boosterIcon;
-	[SerializeField] private UILabel priceLabel;
 
 	private InventoryItem offeredBooster;
-	private ShopItem continueItem;
-	private bool buying;
+
+	protected override object BoughtResult
+	{
+		get { return offeredBooster; }
+	}
 
 	protected override void ViewLoad(object[] parameters)
 	{
@@ -21,33 +22,5 @@ public class SpecialOutOfMovesView : UIView
 		boosterIcon.SpriteName = Synetro.InventoryManager.Instance.GetMetaData<BoosterMetaData>(offeredBooster).IconSpriteName;
 		continueItem = ShopManager.Instance.GetShopItem("ShopItemContinueSpecial");
 		priceLabel.text = continueItem.CurrencyPrice.ToString();
-	}
-
-	private void IncreaseMovesClicked(UIEvent e)
-	{
-		if (!buying)
-		{
-			FiberCtrl.Pool.Run(Buy(e.sender), false);
-		}
-	}
-
-	private void GiveUpClicked(UIEvent e)
-	{
-		if (!buying)
-		{
-			Close(OutOfMovesView.ClosingResult.Close);
-		}
-	}
-
-	private IEnumerator Buy(GameObject sender)
-	{
-		buying = true;
-		ShopItemResult result = ShopItemResult.Cancelled;
-		yield return ShopManager.Instance.BuyShopItem(continueItem, sender, r => result = r);
-		buying = false;
-		if (result == ShopItemResult.Bought)
-		{
-			Close(offeredBooster);
-		}
 	}
 }

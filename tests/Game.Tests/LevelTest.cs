@@ -12,6 +12,15 @@ public abstract class LevelTest : EngineTest
 		// The level rush manager may be made once a process, and each test is a new start.
 		typeof(LevelRushManagerBase).GetProperty("Instance").SetValue(null, null);
 		new ApplicationConfigurator().ConstructObjects(Director.Create());
+		// Level assets stay cached in the level database: each test starts from the files.
+		for (int i = 0; i < 4; i++)
+			Level(i).UnLoad();
+	}
+
+	// The level's data, to change before it is played.
+	protected static Level LevelData(int index)
+	{
+		return (Level)Level(index).LevelAsset;
 	}
 
 	protected static LevelProxy Level(int index)
@@ -50,6 +59,15 @@ public abstract class LevelTest : EngineTest
 	protected static void Tap(int cell)
 	{
 		Commands.Tap(cell.ToString());
+	}
+
+	// Taps cells of the goal's colour until a move is made.
+	protected static void TapGroupOf(MatchFlag color)
+	{
+		Hex cell = GameBoard.Instance.ActiveCells.First(c => c.piece is Normal && c.piece.MatchFlag == color
+			&& c.GetActiveNeighboors().Any(n => n.piece is Normal && n.piece.MatchFlag == color));
+		Tap(cell.Index);
+		Wait(3f);
 	}
 
 	protected static bool Open<T>() where T : NinjaUI.UIView
