@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// The composition root: constructs the game's managers at boot and registers in the Director those
 /// that Director.Get asks for. The view manager, the effect pool and the audio manager make
-/// themselves on first use, as do the map's popup and gate managers.
+/// themselves on first use.
 /// </summary>
 public class ApplicationConfigurator
 {
@@ -22,6 +22,8 @@ public class ApplicationConfigurator
 		new LivesManager();
 		new ShopManager(new ShopManagerInterface());
 		new FeatureManager();
+		new MapPopupManager();
+		new GateManager();
 		new UserCareManager();
 		new GameSessionManager();
 		new LeaderboardManager();

@@ -4,21 +4,15 @@
 /// </summary>
 public class GateManager
 {
-	static GateManager instance;
 
 	// The current gate when UpdateGate last looked.
 	LevelProxy lastGate;
 
-	public static GateManager Instance
+	public static GateManager Instance { get; private set; }
+
+	public GateManager()
 	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = new GateManager();
-			}
-			return instance;
-		}
+		Instance = this;
 	}
 
 	public LevelProxy GetCurrentGate()

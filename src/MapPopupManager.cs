@@ -54,21 +54,14 @@ public class MapPopupManager
 		public bool flowBroken;
 	}
 
-	static MapPopupManager instance;
-
 	readonly List<IMapPopup> popupObjects = new List<IMapPopup>();
 	bool newSessionDuringRun;
 
-	public static MapPopupManager Instance
+	public static MapPopupManager Instance { get; private set; }
+
+	public MapPopupManager()
 	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = new MapPopupManager();
-			}
-			return instance;
-		}
+		Instance = this;
 	}
 
 	public PopupResult popupResult { get; private set; }

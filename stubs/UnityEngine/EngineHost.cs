@@ -26,7 +26,6 @@ namespace UnityEngine
 			scene.Clear();
 			behaviours.Clear();
 			pendingDestroys.Clear();
-			Resources.ClearCache();
 			Time.timeScale = 1f;
 			Time.time = 0f;
 			Time.unscaledTime = 0f;

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -12,11 +13,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-
-		internal static void ClearCache()
-		{
-			cache.Clear();
-		}
 
 		public static T Load<T>(string path) where T : Object
 		{
@@ -91,8 +87,11 @@ namespace UnityEngine
 			return type;
 		}
 
+		// The next Load reads the asset from its file again.
 		public static void UnloadAsset(Object assetToUnload)
 		{
+			foreach (string key in cache.Where(e => ReferenceEquals(e.Value, assetToUnload)).Select(e => e.Key).ToList())
+				cache.Remove(key);
 		}
 	}
 }

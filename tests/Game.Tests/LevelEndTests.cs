@@ -8,15 +8,8 @@ public class LevelEndTests : LevelTest
 	[Fact]
 	public void ReachingTheGoalsCompletesTheLevelWithStarsFromThePoints()
 	{
-		Level data = LevelData(1);
-		data.collectGoals.RemoveAt(1);
-		data.collectGoals[0].amount = 2;
-		PlayLevel(1);
-		MatchFlag blue = data.collectGoals[0].pieceId.MatchFlag;
-		TapGroupOf(blue);
-		Assert.Equal(0, Session.TotalGoalAmountLeft);
-		LevelSession session = Session;
-		Wait(40f);
+		LevelSession session = CompleteLevel(1);
+		Assert.Equal(0, session.TotalGoalAmountLeft);
 		Assert.Equal(LevelSession.SessionState.Completed, session.State);
 		Assert.True(Open<LevelResultView>());
 		Assert.True(Level(1).IsCompleted);
@@ -31,6 +24,9 @@ public class LevelEndTests : LevelTest
 		TapGroupOf(Session.LevelAsset.collectGoals[0].pieceId.MatchFlag);
 		Wait(2f);
 		Assert.True(Open<OutOfMovesView>());
+		int points = Session.Points;
+		Tap(GroupCell().Index);
+		Assert.Equal(points, Session.Points);
 		int coins = InventoryManager.Instance.GetAmount(InventoryItem.Coin);
 		Click("IncreaseMovesClicked");
 		Wait(6f);
@@ -42,15 +38,7 @@ public class LevelEndTests : LevelTest
 	[Fact]
 	public void DecliningTheOfferFailsTheLevel()
 	{
-		LevelData(1).moves = 1;
-		PlayLevel(1);
-		LevelSession session = Session;
-		TapGroupOf(Session.LevelAsset.collectGoals[0].pieceId.MatchFlag);
-		Wait(2f);
-		Tap(GroupCell().Index);
-		Assert.Equal(0, session.MovesLeft);
-		Click("GiveUpClicked");
-		Wait(3f);
+		LevelSession session = FailLevel(1);
 		Assert.Equal(LevelSession.SessionState.Failed, session.State);
 		Assert.True(Open<LevelFailedView>());
 	}
@@ -73,5 +61,39 @@ public class LevelEndTests : LevelTest
 		Wait(3f);
 		Assert.Equal(LevelSession.SessionState.Abandoned, session.State);
 		Assert.Equal(lives - 1, InventoryManager.Instance.GetAmount(InventoryItem.Life));
+	}
+
+	[Fact]
+	public void TheResultViewsNextButtonOpensTheNextLevel()
+	{
+		LevelSession session = CompleteLevel(1);
+		Assert.Equal(session.Points.ToString("N0"), Label<LevelResultView>("scoreLabel"));
+		Click("NextButtonClicked");
+		Wait(6f);
+		while (Open<BoosterUnlockedView>())
+		{
+			Click("ContinueClicked");
+			Wait(3f);
+		}
+		Assert.Equal("Level 3", Label<LevelStartView>("levelLabel"));
+	}
+
+	[Fact]
+	public void TheFailedViewRetriesTheLevelOrGoesToTheMap()
+	{
+		for (int i = 0; i < 3; i++)
+			Level(i).SaveSessionAccomplishment(5000);
+		FailLevel(1);
+		Assert.True(Open<LevelFailedView>());
+		Click("RetryButtonClicked");
+		Wait(8f);
+		Assert.Equal("Level 2", Label<LevelStartView>("levelLabel"));
+		Click("DismissClicked");
+		Wait(3f);
+		FailLevel(1);
+		Click("DismissClicked");
+		Wait(8f);
+		Assert.True(Open<MainMapView>());
+		Assert.False(Open<LevelStartView>());
 	}
 }

@@ -7,11 +7,23 @@ using UnityEngine;
 // as the map starts it, and input sent as the Player sends it.
 public abstract class LevelTest : EngineTest
 {
+	class NoFlow : Flow
+	{
+		protected override System.Collections.IEnumerator Logic()
+		{
+			yield break;
+		}
+	}
+
 	protected LevelTest()
 	{
 		// The level rush manager may be made once a process, and each test is a new start.
 		typeof(LevelRushManagerBase).GetProperty("Instance").SetValue(null, null);
+		// As is input, which a test may leave disabled in the middle of an animation.
+		typeof(NinjaUI.UICamera).GetField("disableCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
 		new ApplicationConfigurator().ConstructObjects(Director.Create());
+		// The flow an earlier test left running ends now, as it would with its process.
+		Flow.Start(new NoFlow());
 		// Level assets stay cached in the level database: each test starts from the files.
 		for (int i = 0; i < 4; i++)
 			Level(i).UnLoad();
@@ -68,6 +80,38 @@ public abstract class LevelTest : EngineTest
 			&& c.GetActiveNeighboors().Any(n => n.piece is Normal && n.piece.MatchFlag == color));
 		Tap(cell.Index);
 		Wait(3f);
+	}
+
+	// The text of the open view's label of that name.
+	protected static string Label<T>(string name) where T : NinjaUI.UIView
+	{
+		return UIViewManager.Instance.FindView<T>().GetComponentsInChildren<NinjaUI.UILabel>().First(l => l.name == name).text;
+	}
+
+	// Completes the level's first goal with one tap and waits for the aftermath and the result view.
+	protected static LevelSession CompleteLevel(int index)
+	{
+		Level data = LevelData(index);
+		data.collectGoals.RemoveRange(1, data.collectGoals.Count - 1);
+		data.collectGoals[0].amount = 2;
+		PlayLevel(index);
+		LevelSession session = Session;
+		TapGroupOf(data.collectGoals[0].pieceId.MatchFlag);
+		Wait(40f);
+		return session;
+	}
+
+	// Uses the level's only move and declines the offer of more.
+	protected static LevelSession FailLevel(int index)
+	{
+		LevelData(index).moves = 1;
+		PlayLevel(index);
+		LevelSession session = Session;
+		TapGroupOf(GroupCell().piece.MatchFlag);
+		Wait(2f);
+		Click("GiveUpClicked");
+		Wait(3f);
+		return session;
 	}
 
 	protected static bool Open<T>() where T : NinjaUI.UIView
