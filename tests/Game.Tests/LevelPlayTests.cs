@@ -34,4 +34,19 @@ public class LevelPlayTests : LevelTest
 		Assert.True(Session.Points > 0);
 		Assert.All(GameBoard.Instance.ActiveCells, c => Assert.NotNull(c.piece));
 	}
+
+	[Fact]
+	public void ALoneFlowerOrATapBesideTheBoardUsesNoMove()
+	{
+		PlayLevel(1);
+		Tap(LoneCell().Index);
+		Wait(2f);
+		UnityEngine.Vector3 corner = new UnityEngine.Vector3(2f, 2f, 0f);
+		UnityEngine.Input.SetPointer(corner, true);
+		UnityEngine.EngineHost.Frame();
+		UnityEngine.Input.SetPointer(corner, false);
+		Wait(2f);
+		Assert.Equal(20, Session.MovesLeft);
+		Assert.Equal(0, Session.Points);
+	}
 }

@@ -22,16 +22,17 @@ public abstract class LevelTest : EngineTest
 		// As is input, which a test may leave disabled in the middle of an animation.
 		typeof(NinjaUI.UICamera).GetField("disableCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
 		new ApplicationConfigurator().ConstructObjects(Director.Create());
-		// The flow an earlier test left running ends now, as it would with its process.
-		Flow.Start(new NoFlow());
 		// Level assets stay cached in the level database: each test starts from the files.
 		for (int i = 0; i < 4; i++)
-			Level(i).UnLoad();
+			LevelData(i);
 	}
 
-	// The level's data, to change before it is played.
+	// The level's data, to change before it is played. A flow still running (an earlier test's,
+	// or an earlier play's) ends first, as its end unloads the level.
 	protected static Level LevelData(int index)
 	{
+		Flow.Start(new NoFlow());
+		Level(index).UnLoad();
 		return (Level)Level(index).LevelAsset;
 	}
 
