@@ -1,4 +1,4 @@
-// Stand-in for the in-house wrapper over the Fyber ad SDK (mediation). No ad network answers here:
+// Stand-in for the Fyber ad SDK's entry point (mediation of the ad networks). No ad network answers here:
 // every request ends a frame later with no fill, so nothing is ever available or shown.
 using System;
 using System.Collections;
