@@ -1,12 +1,16 @@
+using System.Linq;
 using Xunit;
 
 public class LevelPlayTests : LevelTest
 {
 	[Fact]
-	public void StartLevelPlaysTheLevel()
+	public void TheStartViewShowsTheLevelAndStartLevelPlaysIt()
 	{
+		Level(1).SaveSessionAccomplishment(Level(1).StarThresholds[1]);
 		OpenLevel(1);
-		Assert.True(Open<LevelStartView>());
+		Assert.Equal("Level 2", Label<LevelStartView>("levelLabel"));
+		Assert.Equal("12", Label<LevelStartView>("Normal:Blue"));
+		Assert.Equal(2, Synetro.UIViewManager.Instance.FindView<LevelStartView>().stars.Count(s => s.activeSelf));
 		Click("StartLevel");
 		Wait(3f);
 		Assert.True(Open<GameView>());
