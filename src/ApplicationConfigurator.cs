@@ -37,6 +37,14 @@ public class ApplicationConfigurator
 		new BoosterManager();
 		LevelRushManagerBase.CreateInstance<LevelRushManager>(FeatureManager.Instance);
 		BonusDropManager.CreateInstance();
+		new CloudClient();
+		director.Register(new OneSignalManager());
+		director.Register(new SendLivesAtStartManager());
+		director.Register(new FacebookRequestManager(new FacebookRequestProvider()));
+		FacebookUtils.Initialize(new FacebookUtilsProvider());
+		new FacebookNotificationManager();
+		new AskForNotificationManager(new AskForNotificationProvider());
+		AndroidRotationHandler.Initialize();
 		director.Register(new AdManager(new AdManagerStateProvider(), null));
 	}
 }

@@ -40,6 +40,18 @@ public class MainLevelDatabase : LevelDatabase, MapStreamer.IDataProvider {
 		get { return UserSettingsManager.Get<PersistableState>(); }
 	}
 
+	// The bundle these levels came in; null for the levels shipped with the game.
+	public AssetBundleManagerBase.AssetBundleInfo AssetBundleInfo { get; private set; }
+
+	/// <summary>
+	/// The farthest unlocked level's number, and how far the player is into the levels of the
+	/// latest update (0 while the levels are the shipped ones).
+	/// </summary>
+	public void GetUserProgressValues(out int levelIndex, out int currentInUpdateLevel) {
+		levelIndex = GetFarthestUnlockedLevelHumanNumber();
+		currentInUpdateLevel = 0;
+	}
+
 	public int GetFarthestUnlockedLevelIndex() {
 		return Mathf.Min(State._farthestCompletedLevelId + 1, NumberOfAvailableLevels - 1);
 	}

@@ -4,7 +4,7 @@ namespace Synetro {
 	/// A level-database bundle downloaded from the asset-bundle server waits here until the map takes
 	/// it. No bundle server is part of this build, so none arrives.
 	/// </summary>
-	public class AssetBundleManager {
+	public class AssetBundleManager : AssetBundleManagerBase {
 
 		MapsAndLevelsBundle pendingLevelDatabaseBundle;
 

@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using Facebook.Unity;
 
 namespace Synetro {
 
@@ -10,5 +13,28 @@ namespace Synetro {
 		public event Action FacebookLogin;
 
 		public event Action FacebookLogout;
+
+		public bool IsSessionValid {
+			get { return FB.IsLoggedIn; }
+		}
+
+		public string UserId {
+			get { return FB.UserId; }
+		}
+
+		public List<string> Friends {
+			get { return FB.Friends; }
+		}
+
+		public IEnumerator Login() {
+			bool done = false;
+			FB.LogIn(success => done = true);
+			while (!done) {
+				yield return null;
+			}
+			if (IsSessionValid && FacebookLogin != null) {
+				FacebookLogin();
+			}
+		}
 	}
 }

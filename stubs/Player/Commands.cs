@@ -58,8 +58,35 @@ public static class Commands
 		return false;
 	}
 
+	// The player locks the screen at a rotation (0 to 3 quarter turns), or lets it turn with the
+	// device ("auto"), from the system's quick settings, which cover the game while they are open.
+	public static void Rotate(string rotation)
+	{
+		AndroidActivity.AccelerometerRotation = rotation == "auto" ? 1 : 0;
+		if (rotation != "auto")
+			AndroidActivity.UserRotation = int.Parse(rotation);
+		AndroidActivity.SetWindowFocus(false);
+		EngineHost.Frame();
+		AndroidActivity.SetWindowFocus(true);
+		EngineHost.Frame();
+	}
+
+	// Opens a view by its class name, as a debug menu does (the ad tester view has no other way in).
+	public static void Open(string view)
+	{
+		Type type = typeof(Director).Assembly.GetTypes().FirstOrDefault(t => t.Name == view && typeof(UIView).IsAssignableFrom(t));
+		if (type == null)
+		{
+			Console.Error.WriteLine("No view is named " + view + ".");
+			return;
+		}
+		typeof(UIViewManager).GetMethod("ShowView").MakeGenericMethod(type).Invoke(UIViewManager.Instance, new object[] { new object[0] });
+		EngineHost.Frame();
+	}
+
 	public static void PrintScreen(TextWriter output)
 	{
+		output.WriteLine("screen " + Screen.width + "x" + Screen.height);
 		foreach (UIViewManager.ViewLayer layer in UIViewManager.Instance.LayersTopFirst)
 		{
 			if (layer.View == null)

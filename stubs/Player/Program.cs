@@ -1,6 +1,6 @@
 // The host: plays the part of Unity's player. It loads the boot scene (a GameObject with BootNormal),
 // then runs frames and reads commands, one a line, from standard input or a file:
-//   wait S | tap NAME | click HANDLER | screen | quit
+//   wait S | tap NAME | click HANDLER | back | resume | rotate N|auto | open VIEW | screen | quit
 using System;
 using System.Globalization;
 using System.IO;
@@ -48,6 +48,20 @@ static class Program
 					break;
 				case "click":
 					Commands.Click(argument);
+					break;
+				case "back":
+					Input.PressKey(KeyCode.Escape);
+					EngineHost.Frame();
+					break;
+				case "resume":
+					AndroidActivity.Resume();
+					EngineHost.Frame();
+					break;
+				case "rotate":
+					Commands.Rotate(argument);
+					break;
+				case "open":
+					Commands.Open(argument);
 					break;
 				case "screen":
 					Commands.PrintScreen(Console.Out);

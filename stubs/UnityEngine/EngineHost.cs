@@ -32,6 +32,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Time.deltaTime = FrameStep;
 			Time.unscaledDeltaTime = FrameStep;
+			Screen.orientation = ScreenOrientation.AutoRotation;
 			Random.InitState(seed);
 			Input.SetPointer(Vector3.zero, false);
 			Input.BeginFrame();

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Input: one pointer (the mouse, or a single touch), set by the
-// host with SetPointer.
+// host with SetPointer, and keys pressed by the host.
 namespace UnityEngine
 {
 	public static class Input
@@ -8,6 +8,8 @@ namespace UnityEngine
 		static bool pressedNow;
 		static bool pressed;
 		static bool wasPressed;
+		static KeyCode pressedKeyNow;
+		static KeyCode pressedKey;
 
 		// Not Unity's: the host moves the pointer and presses or lifts it; it takes effect next frame.
 		public static void SetPointer(Vector3 screenPosition, bool down)
@@ -16,8 +18,16 @@ namespace UnityEngine
 			pressedNow = down;
 		}
 
+		// Not Unity's: the host presses a key; it is down for the next frame.
+		public static void PressKey(KeyCode key)
+		{
+			pressedKeyNow = key;
+		}
+
 		internal static void BeginFrame()
 		{
+			pressedKey = pressedKeyNow;
+			pressedKeyNow = KeyCode.None;
 			wasPressed = pressed;
 			pressed = pressedNow;
 			mousePosition = pointer;
@@ -37,7 +47,7 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key)
 		{
-			return false;
+			return key != KeyCode.None && key == pressedKey;
 		}
 	}
 

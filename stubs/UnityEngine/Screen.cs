@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Screen: a fixed portrait phone screen.
+// Stand-in for Unity's UnityEngine.Screen: a phone screen held upright, turned sideways while the
+// orientation is a landscape one. The game starts in AutoRotation, as its player settings say.
 namespace UnityEngine
 {
 	public enum ScreenOrientation
@@ -19,11 +20,16 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get { return 640; } }
+		public static int width { get { return Landscape ? 1136 : 640; } }
 
-		public static int height { get { return 1136; } }
+		public static int height { get { return Landscape ? 640 : 1136; } }
 
-		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
+		public static ScreenOrientation orientation = ScreenOrientation.AutoRotation;
+
+		static bool Landscape
+		{
+			get { return orientation == ScreenOrientation.LandscapeLeft || orientation == ScreenOrientation.LandscapeRight; }
+		}
 
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 	}
