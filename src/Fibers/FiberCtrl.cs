@@ -2,12 +2,12 @@ namespace Fibers {
 
 	public static class FiberCtrl {
 
-		private static readonly FiberRunner pool = new FiberRunner(FiberBucket.Update);
+		private static readonly FiberPool pool = new FiberPool();
 
 		/// <summary>
 		/// Shared runner for coroutines that belong to no particular owner; stepped every frame.
 		/// </summary>
-		public static FiberRunner Pool {
+		public static FiberPool Pool {
 			get { return pool; }
 		}
 	}
