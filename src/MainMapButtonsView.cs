@@ -3,4 +3,9 @@
 /// </summary>
 public class MainMapButtonsView : UIView
 {
+	// The buttons lie over the map, so the back button is the map's.
+	protected override void OnAndroidBackButton()
+	{
+		UIViewManager.Instance.FindView<MainMapView>().AndroidBackButton();
+	}
 }
