@@ -21,7 +21,7 @@ namespace PuzzleGame {
 			if (this.Items.Count != other.Items.Count) {
 				return false;
 			}
-			List<ItemAmount> smaller = this.Items.Count < other.Items.Count ? this.Items : other.Items;
+			List<ItemAmount> smaller = this.Items.Count <= other.Items.Count ? this.Items : other.Items;
 			List<ItemAmount> bigger = this.Items.Count > other.Items.Count ? this.Items : other.Items;
 			
 			for (int i = 0; i < bigger.Count; i++) {

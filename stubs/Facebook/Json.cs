@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK's Facebook.MiniJSON: the game imports the namespace and calls none
-// of it, and no other part of the SDK is used.
+// of it.
 namespace Facebook.MiniJSON
 {
 	public static class Json
