@@ -57,7 +57,14 @@ namespace UnityEngine
 				asset = Serialization.AddPrefabComponent(prefab, type);
 			}
 			else if (type == typeof(GameObject) || type == typeof(Object))
-				return new GameObject(name, false);
+			{
+				// A prefab's data names its components by class.
+				GameObject prefab = new GameObject(name, false);
+				if (data.HasValue)
+					Serialization.FromJson(prefab, data.Value);
+				prefab.components.ForEach(c => Serialization.FillBlanks(c, true));
+				return prefab;
+			}
 			else if (typeof(ScriptableObject).IsAssignableFrom(type))
 				asset = ScriptableObject.Blank(type);
 			else
