@@ -20,6 +20,18 @@ public abstract class PowerTest : LevelTest
 		return data;
 	}
 
+	// Plays the level as PlayLevel does, past its objective popup, which waits for any booster the
+	// level starts with.
+	protected static void Play(int index)
+	{
+		OpenLevel(index);
+		Click("StartLevel");
+		for (int i = 0; i < 30 && !Open<LevelObjectiveView>(); i++)
+			Wait(0.5f);
+		Click("CloseClicked");
+		Wait(2f);
+	}
+
 	protected static MatchFlag Color(int cell)
 	{
 		MatchFlag[] colors = { "Red", "Green", "Blue" };

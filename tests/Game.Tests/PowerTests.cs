@@ -9,7 +9,7 @@ public class PowerTests : PowerTest
 	public void AGroupAsLargeAsATierTurnsIntoThatTiersPowerPiece()
 	{
 		LevelData(4);
-		PlayLevel(4);
+		Play(4);
 		Tap(20);
 		Wait(3f);
 		Tap(24);
@@ -27,7 +27,7 @@ public class PowerTests : PowerTest
 	public void ADisabledTierFallsBackToTheNextOne()
 	{
 		LevelData(4).disabledPowers.Add(PieceId.Create<PowerMagic>(""));
-		PlayLevel(4);
+		Play(4);
 		Tap(66);
 		Wait(3f);
 		Assert.IsType<PowerBomb>(GameBoard.Instance.boardCells[66].piece);
@@ -37,7 +37,7 @@ public class PowerTests : PowerTest
 	public void TappingARocketFiresItsLineBothWays()
 	{
 		KnownBoard(7, 40);
-		PlayLevel(7);
+		Play(7);
 		Assert.Equal(new[] { 25, 26, 32, 33, 39, 40, 46, 47, 54 }, TapAndCollect(40, 3f));
 		Assert.Equal(19, Session.MovesLeft);
 		// The rocket's 500 and 50 for each flower.
@@ -48,7 +48,7 @@ public class PowerTests : PowerTest
 	public void ABombHitsTwoRingsRoundItsCell()
 	{
 		KnownBoard(7, 20);
-		PlayLevel(7);
+		Play(7);
 		Assert.Equal(new[] { 1, 2, 3, 9, 10, 11, 12, 13, 18, 19, 20, 21, 22, 27, 28, 29, 30, 31, 38 }, TapAndCollect(20, 3f));
 	}
 
@@ -56,7 +56,7 @@ public class PowerTests : PowerTest
 	public void AQueenHitsEveryFlowerOfItsColour()
 	{
 		KnownBoard(7, 60);
-		PlayLevel(7);
+		Play(7);
 		int[] reds = Enumerable.Range(0, 81).Where(i => i == 60 || Color(i) == "Red").ToArray();
 		Assert.Equal(reds, TapAndCollect(60, 5f));
 	}
@@ -65,7 +65,7 @@ public class PowerTests : PowerTest
 	public void APowerPieceHitByABlastFiresToo()
 	{
 		KnownBoard(7, 20, 74);
-		PlayLevel(7);
+		Play(7);
 		int[] column = { 2, 11, 20, 29, 38, 47, 56, 65, 74 };
 		int[] bombRings = { 1, 3, 9, 10, 12, 13, 18, 19, 21, 22, 27, 28, 30, 31 };
 		Assert.Equal(column.Union(bombRings).OrderBy(i => i), TapAndCollect(74, 4f));
