@@ -1,4 +1,6 @@
-// Stand-in for the Spine runtime's Spine.Animation: a named animation and its length.
+// Stand-in for the Spine runtime's Spine.Animation: a named animation, its length and the events keyed in it.
+using System.Collections.Generic;
+
 namespace Spine {
 
 	public class Animation {
@@ -11,5 +13,7 @@ namespace Spine {
 		public string Name { get; private set; }
 
 		public float Duration { get; set; }
+
+		public List<Event> Events { get; } = new List<Event>();
 	}
 }

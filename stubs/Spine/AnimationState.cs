@@ -7,7 +7,7 @@ namespace Spine {
 		public delegate void EventDelegate(AnimationState state, int trackIndex, Event e);
 
 		// Indexed by track; a cleared track is null. Unlike Spine, empty tracks at the end are
-		// dropped, so Count reaches 0 once every track is done (nothing here fires events).
+		// dropped, so Count reaches 0 once every track is done.
 		readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
 		public List<TrackEntry> Tracks {
@@ -15,13 +15,18 @@ namespace Spine {
 		}
 
 		public float TimeScale = 1f;
+		readonly SkeletonData data;
+
+		public AnimationState(SkeletonData data) {
+			this.data = data;
+		}
 
 		public TrackEntry GetCurrent(int trackIndex) {
 			return trackIndex < this.tracks.Count ? this.tracks[trackIndex] : null;
 		}
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) {
-			var entry = new TrackEntry(animationName, loop);
+			var entry = NewEntry(animationName, loop);
 			while (this.tracks.Count <= trackIndex) {
 				this.tracks.Add(null);
 			}
@@ -42,9 +47,18 @@ namespace Spine {
 			while (last.next != null) {
 				last = last.next;
 			}
-			var entry = new TrackEntry(animationName, loop);
+			var entry = NewEntry(animationName, loop);
 			entry.delay = delay <= 0f ? delay + last.endTime : delay;
 			last.next = entry;
+			return entry;
+		}
+
+		TrackEntry NewEntry(string animationName, bool loop) {
+			var entry = new TrackEntry(animationName, loop);
+			entry.animation = this.data.FindAnimation(animationName);
+			if (entry.animation != null) {
+				entry.endTime = entry.animation.Duration;
+			}
 			return entry;
 		}
 
@@ -62,8 +76,8 @@ namespace Spine {
 		}
 
 		/// <summary>
-		/// Advances every track; a queued entry takes over once its delay has passed, and a
-		/// non-looping entry with nothing queued is cleared at its end.
+		/// Advances every track, firing the events its animation passes; a queued entry takes over
+		/// once its delay has passed, and a non-looping entry with nothing queued is cleared at its end.
 		/// </summary>
 		public void Update(float delta) {
 			for (int i = 0; i < this.tracks.Count; i++) {
@@ -71,7 +85,15 @@ namespace Spine {
 				if (current == null) {
 					continue;
 				}
+				float last = current.time;
 				current.time += delta * current.timeScale * this.TimeScale;
+				if (current.animation != null) {
+					foreach (Event e in current.animation.Events) {
+						if (e.Time > last && e.Time <= current.time) {
+							current.OnEvent(this, i, e);
+						}
+					}
+				}
 				TrackEntry next = current.next;
 				if (next != null) {
 					if (current.time >= next.delay) {

@@ -18,7 +18,7 @@ namespace Spine.Unity {
 
 		protected override void Initialize() {
 			base.Initialize();
-			this.state = new Spine.AnimationState();
+			this.state = new Spine.AnimationState(this.skeleton.data);
 		}
 
 		void Update() {

@@ -15,7 +15,7 @@ namespace Spine.Unity {
 		}
 
 		protected virtual void Initialize() {
-			this.skeleton = new Skeleton(new SkeletonData());
+			this.skeleton = new Skeleton(this.skeletonDataAsset != null ? this.skeletonDataAsset.GetSkeletonData(false) : new SkeletonData());
 		}
 	}
 }

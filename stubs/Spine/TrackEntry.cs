@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime's Spine.TrackEntry: an animation playing on a track (time only; no animation data, so it ends at 0).
+// Stand-in for the Spine runtime's Spine.TrackEntry: an animation playing on a track (its time, ending at its animation's length, 0 for one the skeleton data lacks).
 namespace Spine {
 
 	public class TrackEntry {
@@ -11,10 +11,17 @@ namespace Spine {
 		internal TrackEntry next;
 
 		public event AnimationState.EventDelegate Event;
+		internal Animation animation;
 
 		public TrackEntry(string animationName, bool loop) {
 			this.animationName = animationName;
 			this.loop = loop;
+		}
+
+		internal void OnEvent(AnimationState state, int trackIndex, Event e) {
+			if (this.Event != null) {
+				this.Event(state, trackIndex, e);
+			}
 		}
 
 		public float Time {
