@@ -10,7 +10,6 @@ public abstract class PowerTest : LevelTest
 	protected static Level KnownBoard(int index, params int[] keep)
 	{
 		Level data = LevelData(index);
-		MatchFlag[] colors = { "Red", "Green", "Blue" };
 		for (int i = 0; i < data.cells.Count; i++)
 		{
 			PieceId id = data.cells[i].piece.id;
