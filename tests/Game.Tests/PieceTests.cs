@@ -213,6 +213,9 @@ public class PieceTests : LevelTest
 		Assert.Equal(LevelSession.SessionState.Playing, Session.State);
 		TapAndWait(80);
 		Assert.Equal(LevelSession.SessionState.BombsTimedOut, Session.State);
+		Click("GiveUpClicked");
+		Wait(3f);
+		Assert.True(Open<LevelFailedView>());
 	}
 
 	[Fact]
@@ -260,5 +263,26 @@ public class PieceTests : LevelTest
 	{
 		Assert.Equal(0, HitSpawnerThreeTimes(26).Hits);
 		Assert.Equal(3, All<Normal>().Count(n => n.MatchFlag == "Yellow"));
+	}
+
+	[Fact]
+	public void APieceHitSeveralTimesInOneMoveTakesOneHit()
+	{
+		Play(23);
+		// Both pieces of this group are next to the collector, so it is splashed twice.
+		TapAndWait(39);
+		Assert.Equal(2, Left("EndlessCollectorGoal"));
+	}
+
+	[Fact]
+	public void AdditionalSpawnsStopAtTheirCapOnTheBoard()
+	{
+		Level data = LevelData(Index(21));
+		data.additionalSpawns.Add(new Level.SpawnInfo { id = new PieceId("TimeBomb", "Red"), chance = 1, perTurn = 5, maxObjects = 2, json = "{\"min\": 9, \"max\": 9}" });
+		PlayLevel(Index(21));
+		TapAndWait(72);
+		TimeBomb[] bombs = All<TimeBomb>();
+		Assert.Equal(2, bombs.Length);
+		Assert.Contains(bombs, b => b.TurnsLeft == 9);
 	}
 }
