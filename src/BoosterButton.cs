@@ -23,6 +23,8 @@ public class BoosterButton : MonoBehaviour
 		set
 		{
 			boosterId = value;
+			// The host taps a button by its booster's name.
+			name = (string)value;
 			icon.SpriteName = Synetro.InventoryManager.Instance.GetMetaData<BBBoosterMetaData>(value).IconSpriteName;
 			Refresh();
 		}
@@ -46,10 +48,15 @@ public class BoosterButton : MonoBehaviour
 		set { selected = value; Refresh(); }
 	}
 
-	// Not unlocked at the player's farthest level yet.
+	// Unlocked by the player's progress, but not on the main level about to be played (a replay
+	// of an earlier level).
 	public bool Locked
 	{
-		get { return !BoosterManager.Instance.IsBoosterUnlocked(boosterId); }
+		get
+		{
+			LevelProxy level = ((LevelFlowBase)Flow.Current).LevelToPlay;
+			return level.LevelCollection is MainLevelDatabase && !BoosterManager.Instance.IsBoosterUnlocked(boosterId, level.Index);
+		}
 	}
 
 	public UIButton GetButton()

@@ -25,6 +25,12 @@ public class BoosterLogic : MonoBehaviour
 		yield break;
 	}
 
+	// A pick must land on a board cell that holds a piece.
+	protected bool IsCellValidForSelection(LevelSession session, Hex hex)
+	{
+		return hex != null && hex.piece != null;
+	}
+
 	public static IEnumerator ResolveBooster(InventoryItem boosterId, LevelSession session, GameView gameView)
 	{
 		BBBoosterMetaData metaData = Synetro.InventoryManager.Instance.GetMetaData<BBBoosterMetaData>(boosterId);

@@ -10,6 +10,8 @@ public abstract class LevelFlowBase : Flow
 
 	protected LevelProxy levelToPlay;
 
+	public LevelProxy LevelToPlay { get { return levelToPlay; } }
+
 	protected LevelFlowBase(LevelProxy levelProxy)
 	{
 		levelToPlay = levelProxy;

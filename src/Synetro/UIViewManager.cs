@@ -230,6 +230,8 @@ namespace Synetro {
 		}
 
 		int opening;
+		// Views and parts whose handler buttons wait until the opening views have wired theirs.
+		readonly List<MonoBehaviour> unwired = new List<MonoBehaviour>();
 
 		ViewLayer Open<T>(object[] parameters, bool overlay) where T : UIView {
 			int layerNumber = layers.Count > 0 ? layers[0].Layer + LayerStep : FirstLayer;
@@ -248,7 +250,6 @@ namespace Synetro {
 			UICamera uiCamera = cameraObject.AddComponent<UICamera>();
 
 			T view = Instantiate(Resources.Load<T>(typeof(T).Name), root.transform);
-			AddHandlerButtons(view);
 			root.SetLayerRecursively(layerNumber);
 
 			ViewLayer layer = new ViewLayer();
@@ -264,11 +265,15 @@ namespace Synetro {
 
 			// A view that opens an overlay while it appears gets the focus once it has appeared.
 			opening++;
+			AddHandlerButtons(view);
 			view.Load(parameters ?? new object[0]);
 			view.WillAppear();
 			view.DidAppear();
-			if (--opening == 0)
+			if (--opening == 0) {
+				unwired.ForEach(AddHandlerButtons);
+				unwired.Clear();
 				RefreshFocus();
+			}
 			return layer;
 		}
 
@@ -306,8 +311,13 @@ namespace Synetro {
 		/// Gives a view (or a part of a view) a button for each of its handlers (a method taking one
 		/// UIEvent) that no button in it targets yet, as its prefab would. It has no collider: pressed
 		/// by the host's click, it can't take a tap meant for what lies under the view's centre.
+		/// While views open, this waits until they have appeared and wired their own buttons.
 		/// </summary>
 		internal static void AddHandlerButtons(MonoBehaviour view) {
+			if (Instance.opening > 0) {
+				Instance.unwired.Add(view);
+				return;
+			}
 			HashSet<string> wired = new HashSet<string>();
 			foreach (UIButton button in view.GetComponentsInChildren<UIButton>(true)) {
 				if (button.receiver == view.gameObject)

@@ -10,7 +10,10 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentTransform;
 
-		public Vector3 localPosition { get; set; }
+		// Serialized under Unity's name, so prefab data may place an object.
+		[SerializeField] Vector3 m_LocalPosition;
+
+		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 
 		public Quaternion localRotation { get; set; }
 

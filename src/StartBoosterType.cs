@@ -1,0 +1,8 @@
+/// <summary>
+/// The boosters chosen on the level start view, in the order of their buttons.
+/// </summary>
+public enum StartBoosterType {
+	Bomb,
+	Magic,
+	Beecasso
+}
