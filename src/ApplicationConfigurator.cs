@@ -21,6 +21,7 @@ public class ApplicationConfigurator
 		new InventoryManager(inventoryItems.Select(id => Resources.Load<InventoryItemMetaData>("Boosters/" + id)));
 		new LivesManager();
 		new ShopManager(new ShopManagerInterface());
+		new InAppPurchaseManager();
 		new FeatureManager();
 		new MapPopupManager();
 		new GateManager();

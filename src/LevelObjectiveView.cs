@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Shows the level's goals and moves before play begins, until the player closes it.
+/// Shows the level's goals and moves before play begins, until the player closes it. When the
+/// free gift's rule allows, the player may take it instead.
 /// </summary>
 public class LevelObjectiveView : UIView
 {
@@ -10,6 +11,7 @@ public class LevelObjectiveView : UIView
 	{
 		Close,
 		FreeGiftBought,
+		FreeGift,
 	}
 
 	public class SetupParameters
@@ -20,6 +22,7 @@ public class LevelObjectiveView : UIView
 
 	[SerializeField] private CollectBoxRow goals;
 	[SerializeField] private UILabel movesLabel;
+	[SerializeField] private UILabel freeGift;
 
 	private SetupParameters setup;
 
@@ -28,6 +31,8 @@ public class LevelObjectiveView : UIView
 		setup = (SetupParameters)parameters[0];
 		goals.CreateGoalBoxes(setup.levelSession.Level);
 		movesLabel.text = setup.levelSession.MovesLeft.ToString();
+		int fails = Synetro.ConfigurationManager.Get<ExperienceConfig>().FreeGiftAfterFails;
+		freeGift.gameObject.SetActive(fails > 0 && setup.levelSession.GetContinuousFailsForThisLevel() >= fails);
 	}
 
 	protected override void ViewDidDisappear()
@@ -38,5 +43,13 @@ public class LevelObjectiveView : UIView
 	private void CloseClicked(UIEvent e)
 	{
 		Close(ClosingResult.Close);
+	}
+
+	private void FreeGiftClicked(UIEvent e)
+	{
+		if (freeGift.gameObject.activeSelf)
+		{
+			Close(ClosingResult.FreeGift);
+		}
 	}
 }

@@ -3,11 +3,12 @@ using UnityEngine;
 
 /// <summary>
 /// Shown when a level is tapped with no lives left: refill the lives for coins, or close it.
-/// Whoever opened it checks the lives again once it has closed.
+/// It says when the next life comes. Whoever opened it checks the lives again once it has closed.
 /// </summary>
 public class NoMoreLivesView : UIView
 {
 	[SerializeField] private UILabel priceLabel;
+	[SerializeField] private UILabel nextLifeLabel;
 
 	private ShopItem refillItem;
 	private bool buying;
@@ -26,6 +27,12 @@ public class NoMoreLivesView : UIView
 	protected override void ViewDidDisappear()
 	{
 		ReleaseOverlay<CurrencyOverlay>();
+	}
+
+	private void Update()
+	{
+		int seconds = Synetro.LivesManager.Instance.SecondsToNextLife;
+		nextLifeLabel.text = string.Format(L.Get("Next life in {0}:{1:00}"), seconds / 60, seconds % 60);
 	}
 
 	private void RefillClicked(UIEvent e)

@@ -8,4 +8,8 @@ using Synetro;
 public class ShopConfig {
 	[JsonSerializable("ShopItems", typeof(ShopItem))]
 	public List<ShopItem> ShopItems { get; set; }
+
+	// Coins sold for money, smallest first; a pack's Type is the store's product id.
+	[JsonSerializable("CoinPacks", typeof(ShopItem))]
+	public List<ShopItem> CoinPacks { get; set; }
 }

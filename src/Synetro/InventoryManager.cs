@@ -33,8 +33,12 @@ namespace Synetro {
 			}
 		}
 
+		// With the lives that have come back over time.
 		public int Lives {
-			get { return GetAmount(InventoryItem.Life); }
+			get {
+				LivesManager.Instance.Refill();
+				return GetAmount(InventoryItem.Life);
+			}
 		}
 
 		public int GetAmount(InventoryItem item) {
