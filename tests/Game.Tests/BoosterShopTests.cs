@@ -123,8 +123,12 @@ public class BoosterShopTests : LevelTest, IDisposable
 	public void ALevelFailedTwiceStartsWithAFreeGift()
 	{
 		FailLevel(1);
-		PlayLevel(1);
-		Assert.Equal(20, Session.MovesLeft);
+		LevelData(1);
+		OpenLevel(1);
+		Click("StartLevel");
+		Wait(3f);
+		Click("FreeGiftClicked");
+		Assert.True(Open<LevelObjectiveView>());
 		FailLevel(1);
 		LevelData(1);
 		OpenLevel(1);
