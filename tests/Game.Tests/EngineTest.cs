@@ -14,6 +14,9 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		EngineHost.Reset(dataFolder, 1);
+		// Flows queued by an earlier test would start after this test's flows, as they would not in a new process.
+		object queue = typeof(Fibers.Flow).GetField("queue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		queue.GetType().GetMethod("Clear").Invoke(queue, null);
 	}
 
 	public void Dispose()
