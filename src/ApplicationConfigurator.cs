@@ -23,7 +23,7 @@ public class ApplicationConfigurator
 		new ShopManager(new ShopManagerInterface());
 		new FeatureManager();
 		new MapPopupManager();
-		new GateManager();
+		new GateManager(new GateManagerHelper());
 		new UserCareManager();
 		new GameSessionManager();
 		new LeaderboardManager();
@@ -34,6 +34,7 @@ public class ApplicationConfigurator
 		director.Register(new ReviewManager());
 		director.Register(new AssetBundleManager());
 		director.Register(new FacebookClient());
+		director.Register(new FacebookRequestManager());
 		new BoosterManager();
 		LevelRushManagerBase.CreateInstance<LevelRushManager>(FeatureManager.Instance);
 		BonusDropManager.CreateInstance();

@@ -59,6 +59,10 @@ public class MainLevelDatabase : LevelDatabase, MapStreamer.IDataProvider {
 		return GetLevel(State._farthestCompletedLevelId);
 	}
 
+	public override LevelMetaData GetLevelMetaData(int index) {
+		return GetLevelAsset(index) is Gate ? new GateMetaData() : base.GetLevelMetaData(index);
+	}
+
 	public override int GetPoints(int index) {
 		return index < State._points.Count ? State._points[index] : 0;
 	}

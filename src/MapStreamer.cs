@@ -4,23 +4,32 @@ using UnityEngine;
 
 /// <summary>
 /// Fills the scroll panel it sits on with the map's level dots, one for each available level at
-/// the dot positions of its map setup, and reports taps on them.
+/// the dot positions of its map setup, and reports taps on them. The dots are spawned from its
+/// pool: a gate's dot for a gate, a level dot for any other level.
 /// </summary>
 [RequireComponent(typeof(UIScrollablePanel))]
+[RequireComponent(typeof(SpawnPool))]
 public class MapStreamer : MonoBehaviour
 {
 	public interface IDataProvider
 	{
 		int MaxAvailableLevel { get; }
+		LevelProxy GetLevel(int index);
 	}
 
 	public MapIdentifier mapIdentifier;
 	public LevelDot dotPrefab;
+	public GateDot gateDotPrefab;
 
 	public event Action<MapDotBase> MapDotClicked;
 
 	IDataProvider dataProvider;
 	readonly List<MapDotBase> dots = new List<MapDotBase>();
+
+	public SpawnPool SpawnPool
+	{
+		get { return GetComponent<SpawnPool>(); }
+	}
 
 	UIScrollablePanel ScrollPanel
 	{
@@ -40,34 +49,27 @@ public class MapStreamer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Brings the dots in line with the levels: each shows its level anew, and dots are added or
-	/// removed when the number of available levels has changed.
+	/// Spawns the dots anew, one for each available level, so each shows its level as it is now.
 	/// </summary>
 	public void ForceRespawn()
 	{
+		foreach (MapDotBase dot in dots)
+		{
+			SpawnPool.Despawn(dot.transform);
+		}
+		dots.Clear();
 		List<Vector2> positions = DotPositions;
 		int count = Mathf.Min(dataProvider.MaxAvailableLevel, positions.Count);
-		while (dots.Count > count)
-		{
-			Destroy(dots[dots.Count - 1].gameObject);
-			dots.RemoveAt(dots.Count - 1);
-		}
 		for (int i = 0; i < count; i++)
 		{
-			if (i < dots.Count)
-			{
-				dots[i].UpdateUI();
-			}
-			else
-			{
-				dots.Add(Spawn(i, positions[i]));
-			}
+			dots.Add(Spawn(i, positions[i]));
 		}
 	}
 
 	MapDotBase Spawn(int levelIndex, Vector2 position)
 	{
-		MapDotBase dot = Instantiate(dotPrefab, ScrollPanel.ScrollRoot);
+		MapDot prefab = dataProvider.GetLevel(levelIndex).LevelMetaData is GateMetaData ? (MapDot)gateDotPrefab : dotPrefab;
+		MapDotBase dot = SpawnPool.Spawn(prefab.transform, ScrollPanel.ScrollRoot).GetComponent<MapDotBase>();
 		dot.name = "Dot" + levelIndex;
 		dot.gameObject.SetLayerRecursively(gameObject.layer);
 		dot.transform.localPosition = position;

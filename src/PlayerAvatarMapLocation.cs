@@ -9,6 +9,11 @@ public class PlayerAvatarMapLocation : MonoBehaviour
 
 	MapAvatarController.IDataRetriever dataRetriever;
 
+	public Transform PlayerAvatar
+	{
+		get { return playerAvatar; }
+	}
+
 	public void Initialize(MapAvatarController.IDataRetriever dataRetriever)
 	{
 		this.dataRetriever = dataRetriever;

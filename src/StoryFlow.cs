@@ -1,8 +1,8 @@
 using System.Collections;
 
 /// <summary>
-/// Plays the story level, the map's first: straight into the game without the start view, then
-/// the main map.
+/// The story of the map's first level: the intro story, the level played straight away without
+/// its start view, then the main map with the outro story over it.
 /// </summary>
 public class StoryFlow : LevelFlowBase
 {
@@ -14,6 +14,8 @@ public class StoryFlow : LevelFlowBase
 	{
 		levelToPlay.Load();
 		yield return new Fiber.OnExit(levelToPlay.UnLoad);
+
+		yield return UIViewManager.Instance.ShowView<StoryIntroView>().WaitForClose();
 
 		LevelSession playedSession = null;
 		LevelProxy nextLevelToPlay = LevelProxy.Invalid;
@@ -30,5 +32,21 @@ public class StoryFlow : LevelFlowBase
 			levelToFocus = nextLevelToPlay,
 			lastLevelPlayedType = LEVEL_TYPE_NORMAL
 		});
+		yield return UIViewManager.Instance.WaitForFadeDown();
+
+		// The map's startup sequence waits for this flow, so it goes on once the outro is done.
+		bool done = false;
+		MainMapView map = UIViewManager.Instance.FindView<MainMapView>();
+		UIViewManager.Instance.ShowView<StoryOutroView>(new StoryOutroView.StoryOutroViewParameters
+		{
+			done = () => done = true,
+			mainMapView = map
+		});
+		while (!done)
+		{
+			yield return null;
+		}
+		// The outro hid dots and crates as it went: the map shows them as they are now again.
+		map.UpdateAll();
 	}
 }

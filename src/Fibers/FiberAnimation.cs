@@ -50,7 +50,7 @@ namespace Fibers {
 			return Animate(duration, curve, t => transform.position = LerpNoClamp(from, to, t));
 		}
 
-		public static IEnumerator MoveLocalTransform(Transform transform, Vector3 from, Vector3 to, AnimationCurve curve, float duration = 0f) {
+		public static IEnumerator MoveLocalTransform(Transform transform, Vector3 from, Vector3 to, AnimationCurve curve = null, float duration = 0f) {
 			return Animate(duration, curve, t => transform.localPosition = LerpNoClamp(from, to, t));
 		}
 

@@ -138,6 +138,10 @@ namespace UnityEngine
 				// A field of the component's own kind points at the component itself.
 				if (t.IsInstanceOfType(owner))
 					return owner;
+				// A field of a script class that the host's object has points at that component.
+				Component sibling = host != null && typeof(MonoBehaviour).IsAssignableFrom(t) ? host.GetComponent(t) : null;
+				if (sibling)
+					return sibling;
 				object made = Child(host, fieldName, t);
 				Component c = made as Component;
 				if (c == null)
@@ -240,7 +244,10 @@ namespace UnityEngine
 					if (type != null)
 						other = AddPrefabComponent(owner, type);
 					if (other != null)
+					{
 						FromJson(other, p.Value);
+						FillBlanks(other, true);
+					}
 					else if (p.Value.ValueKind == JsonValueKind.Object)
 					{
 						// A child object of the prefab, by its name, with its components.

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The clouds along the sides of a map, a child of the map view.
+/// </summary>
+public class SideCloudController : MonoBehaviour
+{
+}
