@@ -12,6 +12,7 @@ public class Analytics : AnalyticsBase
 	public enum MasterContext
 	{
 		Main,
+		Gate,
 	}
 
 	/// <summary>

@@ -24,7 +24,7 @@ public class ApplicationConfigurator
 		new InAppPurchaseManager();
 		new FeatureManager();
 		new MapPopupManager();
-		new GateManager();
+		new GateManager(new GateManagerHelper());
 		new UserCareManager();
 		new GameSessionManager();
 		new LeaderboardManager();
@@ -35,6 +35,7 @@ public class ApplicationConfigurator
 		director.Register(new ReviewManager());
 		director.Register(new AssetBundleManager());
 		director.Register(new FacebookClient());
+		director.Register(new FacebookRequestManager());
 		new BoosterManager();
 		LevelRushManagerBase.CreateInstance<LevelRushManager>(FeatureManager.Instance);
 		BonusDropManager.CreateInstance();

@@ -36,6 +36,12 @@ public abstract class LevelTest : EngineTest
 		return (Level)Level(index).LevelAsset;
 	}
 
+	// The map's gate: the last main level.
+	protected static int Gate
+	{
+		get { return MapsAndLevelsBundle.Instance.GetLevelDatabase<MainLevelDatabase>().NumberOfAvailableLevels - 1; }
+	}
+
 	protected static LevelProxy Level(int index)
 	{
 		return MapsAndLevelsBundle.Instance.GetLevelDatabase<MainLevelDatabase>().GetLevel(index);
