@@ -35,7 +35,6 @@ public class ApplicationConfigurator
 		director.Register(new ReviewManager());
 		director.Register(new AssetBundleManager());
 		director.Register(new FacebookClient());
-		director.Register(new FacebookRequestManager());
 		new BoosterManager();
 		LevelRushManagerBase.CreateInstance<LevelRushManager>(FeatureManager.Instance);
 		BonusDropManager.CreateInstance();

@@ -31,6 +31,14 @@ public class FacebookRequestManager
 		return Send(L.Get("Here is a life to help you on your way!"), friendIds, L.Get("Send lives"));
 	}
 
+	/// <summary>
+	/// Which incoming requests are shown depends on the player's progress; called after it changes.
+	/// No requests come in here: the players have no friends who play.
+	/// </summary>
+	public void RefreshRequestFilter()
+	{
+	}
+
 	static IEnumerator Send(string message, List<string> to, string title)
 	{
 		bool done = false;

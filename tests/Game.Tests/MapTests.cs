@@ -24,6 +24,13 @@ public class MapTests : LevelTest
 			Level(i).SaveSessionAccomplishment(500);
 		UIViewManager.Instance.FadeAndSwitchView<MainMapView>();
 		Wait(3f);
+		// Past their levels, the map first offers to play with friends and asks for notifications.
+		if (Open<PlayWithFriendsView>())
+			Click("CloseClicked");
+		Wait(1f);
+		if (Open<PuzzleGame.AskForNotificationView>())
+			Click("OnDismiss");
+		Wait(1f);
 		return UIViewManager.Instance.FindView<MainMapView>();
 	}
 
