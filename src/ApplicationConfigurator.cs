@@ -37,6 +37,7 @@ public class ApplicationConfigurator
 		new BoosterManager();
 		LevelRushManagerBase.CreateInstance<LevelRushManager>(FeatureManager.Instance);
 		BonusDropManager.CreateInstance();
+		new DailyQuestManager();
 		director.Register(new AdManager(new AdManagerStateProvider(), null));
 	}
 }

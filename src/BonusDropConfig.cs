@@ -1,3 +1,4 @@
+using PuzzleGame;
 using Synetro;
 
 /// <summary>
@@ -10,4 +11,8 @@ public class BonusDropConfig {
 
 	[JsonSerializable("DropsRequiredForPrize")]
 	public int DropsRequiredForPrize { get; set; }
+
+	// The booster given for the drops.
+	[JsonSerializable("Prize")]
+	public ItemAmount Prize { get; set; }
 }

@@ -3,4 +3,13 @@
 /// </summary>
 public class MainMapButtonsView : UIView
 {
+	private void DailyQuestClicked(UIEvent e)
+	{
+		DailyQuestManager.Instance.ShowDailyQuestView();
+	}
+
+	private void BonusDropClicked(UIEvent e)
+	{
+		UIViewManager.Instance.ShowView<BonusDropInfoView>();
+	}
 }
