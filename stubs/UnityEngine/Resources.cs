@@ -57,7 +57,16 @@ namespace UnityEngine
 				asset = Serialization.AddPrefabComponent(prefab, type);
 			}
 			else if (type == typeof(GameObject) || type == typeof(Object))
-				return new GameObject(name, false);
+			{
+				// A prefab's file names its components by their class.
+				GameObject go = new GameObject(name, false);
+				if (data.HasValue)
+				{
+					Serialization.FromJson(go, data.Value);
+					go.components.ForEach(c => Serialization.FillBlanks(c, true));
+				}
+				return go;
+			}
 			else if (typeof(ScriptableObject).IsAssignableFrom(type))
 				asset = ScriptableObject.Blank(type);
 			else
