@@ -1,0 +1,30 @@
+using System.Linq;
+using Synetro;
+
+// Base of the tests of the map's features (daily quests, bonus drops, level rush): progress set,
+// then the map opened as a level flow opens it, which runs the map's popups.
+public abstract class MapTest : LevelTest
+{
+	// Completes the levels before the given one; with didProgress the last of them was just won,
+	// and the boosters it unlocks are told first.
+	protected static void OpenMap(int farthestUnlocked, bool didProgress = false)
+	{
+		for (int i = 0; i < farthestUnlocked; i++)
+			Level(i).SaveSessionAccomplishment(100);
+		UIViewManager.Instance.FadeAndSwitchView<MainMapView>(new MapViewBase.MapViewInitData { didProgress = didProgress, levelToShowAtStartup = LevelProxy.Invalid, levelToFocus = LevelProxy.Invalid });
+		Wait(5f);
+		while (Open<BoosterUnlockedView>())
+		{
+			Click("ContinueClicked");
+			Wait(3f);
+		}
+	}
+
+	// Presses the button twice before a frame runs, as a quick double tap does.
+	protected static void DoubleClick<T>(string handler) where T : NinjaUI.UIView
+	{
+		NinjaUI.UIButton button = UIViewManager.Instance.FindView<T>().GetComponentsInChildren<NinjaUI.UIButton>().First(b => b.methodName == handler);
+		button.SendMessage("OnClick");
+		button.SendMessage("OnClick");
+	}
+}
