@@ -12,6 +12,8 @@ namespace Synetro {
 	/// </summary>
 	public class UserSettingsManager {
 		const string PREFS_KEY = "UserSettings";
+		// The cloud save as this device last saw it.
+		const string LAST_CLOUD_KEY = "UserSettingsLastCloud";
 
 		public static UserSettingsManager Instance { get; private set; }
 
@@ -20,11 +22,12 @@ namespace Synetro {
 		// The saved settings by key, including parts that have not been asked for yet.
 		readonly Hashtable stored;
 		readonly Dictionary<Type, object> settings = new Dictionary<Type, object>();
-		Hashtable lastCloud = new Hashtable();
+		Hashtable lastCloud;
 
 		public UserSettingsManager() {
 			Instance = this;
 			stored = SynetroPlayerPrefs.GetSecuredString(PREFS_KEY, "{}").hashtableFromJson();
+			lastCloud = SynetroPlayerPrefs.GetSecuredString(LAST_CLOUD_KEY, "{}").hashtableFromJson();
 		}
 
 		public static T Get<T>() {
@@ -51,8 +54,8 @@ namespace Synetro {
 
 		/// <summary>
 		/// Brings in the cloud save and uploads the result. A part this device has never saved is taken
-		/// from the cloud; a saved one is merged when its class has MergeFromOther(newState,
-		/// lastCloudState), and is kept as it is otherwise.
+		/// from the cloud; a saved one that another device has changed is merged when its class has
+		/// MergeFromOther(newState, lastCloudState), and is kept as it is otherwise.
 		/// </summary>
 		public IEnumerator SyncUserSettingsCr() {
 			string cloudSave = CloudSaveServer.Download();
@@ -67,6 +70,10 @@ namespace Synetro {
 					}
 					continue;
 				}
+				// Only what another device has changed since this one last saw the cloud is merged.
+				if (JsonWriter.ToJson(entry.Value) == JsonWriter.ToJson(lastCloud[key])) {
+					continue;
+				}
 				MethodInfo merge = type != null ? type.GetMethod("MergeFromOther", new[] { type, type }) : null;
 				if (merge != null) {
 					merge.Invoke(GetSettings(type), new[] { FromTable(type, entry.Value), FromTable(type, lastCloud[key]) });
@@ -76,6 +83,7 @@ namespace Synetro {
 			string save = JsonWriter.ToJson(stored);
 			CloudSaveServer.Upload(save);
 			lastCloud = save.hashtableFromJson();
+			SynetroPlayerPrefs.SetSecuredString(LAST_CLOUD_KEY, save);
 			if (SettingsSynced != null) {
 				SettingsSynced(this);
 			}

@@ -82,6 +82,24 @@ public class LevelRushTests : MapTest
 	}
 
 	[Fact]
+	public void ALevelWonThroughItsFlowClaimsTheRewardAfterTheCloudSyncs()
+	{
+		// The cloud holds the settings from before the rush, as the story level's end leaves it.
+		LevelRushManagerBase.Instance.RefreshPlayerProgress();
+		System.Collections.IEnumerator sync = UserSettingsManager.Instance.SyncUserSettingsCr();
+		while (sync.MoveNext())
+		{
+		}
+		StartAtTriggerLevel();
+		CompleteLevel(1);
+		Click("DismissClicked");
+		Wait(8f);
+		SkipBoosterUnlocks();
+		Assert.Equal("20 x Coin", Label<LevelRushRewardView>("itemsLabel"));
+		Assert.Equal(1, State.StartLevel);
+	}
+
+	[Fact]
 	public void TheTimeLeftCountsDown()
 	{
 		StartAtTriggerLevel();

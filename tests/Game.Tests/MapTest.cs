@@ -13,6 +13,11 @@ public abstract class MapTest : LevelTest
 			Level(i).SaveSessionAccomplishment(100);
 		UIViewManager.Instance.FadeAndSwitchView<MainMapView>(new MapViewBase.MapViewInitData { didProgress = didProgress, levelToShowAtStartup = LevelProxy.Invalid, levelToFocus = LevelProxy.Invalid });
 		Wait(5f);
+		SkipBoosterUnlocks();
+	}
+
+	protected static void SkipBoosterUnlocks()
+	{
 		while (Open<BoosterUnlockedView>())
 		{
 			Click("ContinueClicked");
