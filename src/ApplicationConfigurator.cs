@@ -46,6 +46,7 @@ public class ApplicationConfigurator
 		new FacebookNotificationManager();
 		new AskForNotificationManager(new AskForNotificationProvider());
 		AndroidRotationHandler.Initialize();
+		new DailyQuestManager();
 		director.Register(new AdManager(new AdManagerStateProvider(), null));
 	}
 }

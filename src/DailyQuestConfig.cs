@@ -1,11 +1,11 @@
 using Synetro;
 
 /// <summary>
-/// Daily quests: the human level from which they are offered.
+/// Daily quests: the main-map level the player must reach before they open.
 /// </summary>
 [ConfigProvider("DailyQuestConfig")]
-public class DailyQuestConfig
-{
+public class DailyQuestConfig {
+	// A human level number.
 	[JsonSerializable("LevelRequiredForDailyQuests")]
 	public int LevelRequiredForDailyQuests { get; set; }
 }

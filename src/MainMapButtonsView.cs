@@ -8,4 +8,14 @@ public class MainMapButtonsView : UIView
 	{
 		UIViewManager.Instance.FindView<MainMapView>().AndroidBackButton();
 	}
+
+	private void DailyQuestClicked(UIEvent e)
+	{
+		DailyQuestManager.Instance.ShowDailyQuestView();
+	}
+
+	private void BonusDropClicked(UIEvent e)
+	{
+		UIViewManager.Instance.ShowView<BonusDropInfoView>();
+	}
 }

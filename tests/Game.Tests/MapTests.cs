@@ -144,7 +144,8 @@ public class MapTests : LevelTest
 		OpenMap(0);
 		MapPowerUpDoodad doodad = GameObject.Find("Doodad").GetComponent<NinjaUI.UIButton>().receiver.GetComponent<MapPowerUpDoodad>();
 		// The daily quests unlock at LevelRequiredForDailyQuests + 2; the doodad shows one less.
-		Assert.Equal("7", doodad.levelRequirementLabel.text);
+		int dailyQuests = Synetro.ConfigurationManager.Get<DailyQuestConfig>().LevelRequiredForDailyQuests;
+		Assert.Equal((dailyQuests + 1).ToString(), doodad.levelRequirementLabel.text);
 		// Start ends by unlocking every doodad, so a tap plays it rather than showing the hint.
 		Assert.False(doodad.questionMarkSlab.gameObject.activeSelf);
 		Commands.Tap("Doodad");
