@@ -9,6 +9,7 @@ public class Analytics : AnalyticsBase
 	public enum MasterContext
 	{
 		Main,
+		Tournament,
 	}
 
 	public static Analytics Instance { get; private set; }

@@ -11,6 +11,7 @@ using UnityEngine;
 public class ApplicationConfigurator
 {
 	static readonly string[] inventoryItems = { "BoosterBomb", "BoosterMagic", "BoosterBeecasso", "BoosterClearSingle", "BoosterExtraMoves" };
+	static readonly string[] tickets = { "TicketBronze", "TicketSilver", "TicketGold" };
 
 	public void ConstructObjects(Director director)
 	{
@@ -18,11 +19,13 @@ public class ApplicationConfigurator
 		new GameEventManager();
 		new UserSettingsManager();
 		director.Register(new ConfigurationManager());
-		new InventoryManager(inventoryItems.Select(id => Resources.Load<InventoryItemMetaData>("Boosters/" + id)));
+		new InventoryManager(inventoryItems.Select(id => Resources.Load<InventoryItemMetaData>("Boosters/" + id))
+			.Concat(tickets.Select(id => Resources.Load<InventoryItemMetaData>("Tickets/" + id))));
 		new LivesManager();
 		new ShopManager(new ShopManagerInterface());
 		new FeatureManager();
 		new MapPopupManager();
+		new TournamentManager(new TournamentUI());
 		new GateManager();
 		new UserCareManager();
 		new GameSessionManager();

@@ -8,6 +8,7 @@ using UnityEngine;
 public struct InventoryItem {
 	public static readonly InventoryItem Coin = "Coin";
 	public static readonly InventoryItem Life = "Life";
+	public static readonly InventoryItem TicketBronze = "TicketBronze";
 
 	[SerializeField] string id;
 
@@ -15,7 +16,7 @@ public struct InventoryItem {
 		return new InventoryItem { id = id };
 	}
 
-	public static explicit operator string(InventoryItem item) {
+	public static implicit operator string(InventoryItem item) {
 		return item.id;
 	}
 }

@@ -3,4 +3,11 @@
 /// </summary>
 public class MainMapButtonsView : UIView
 {
+	private void TournamentClicked(UIEvent e)
+	{
+		if (TournamentManager.Instance.IsUnlocked)
+		{
+			UIViewManager.Instance.FadeAndSwitchView<TournamentMapView>();
+		}
+	}
 }

@@ -67,6 +67,10 @@ namespace Synetro {
 			return metaData.Find(m => (string)m.Id == (string)item) as T;
 		}
 
+		public InventoryItemMetaData GetMetaData(InventoryItem item) {
+			return GetMetaData<InventoryItemMetaData>(item);
+		}
+
 		public IEnumerable<T> GetAllMetaDataOf<T>() where T : InventoryItemMetaData {
 			return metaData.OfType<T>();
 		}

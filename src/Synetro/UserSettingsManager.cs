@@ -32,6 +32,13 @@ namespace Synetro {
 		}
 
 		/// <summary>
+		/// The settings a friend shares. No friends' settings are fetched in this build: null.
+		/// </summary>
+		public static T GetFriend<T>(CloudUser user) where T : class {
+			return null;
+		}
+
+		/// <summary>
 		/// The live object: changes to it are kept by the next SaveLocalSettings.
 		/// </summary>
 		public T GetSettings<T>() {

@@ -1,0 +1,8 @@
+namespace Synetro {
+
+	/// <summary>
+	/// A user of the game's cloud services.
+	/// </summary>
+	public class CloudUser {
+	}
+}
