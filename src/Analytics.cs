@@ -1,3 +1,4 @@
+using com.adjust.sdk;
 using Synetro;
 
 /// <summary>
@@ -17,6 +18,12 @@ public class Analytics : AnalyticsBase
 	public Analytics()
 	{
 		Instance = this;
+	}
+
+	// Where the install came from, as Adjust reports it.
+	public AdjustAttribution AdjustAttribution
+	{
+		get { return Adjust.getAttribution(); }
 	}
 
 	public void SetMasterContext(MasterContext context)

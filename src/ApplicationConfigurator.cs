@@ -23,12 +23,13 @@ public class ApplicationConfigurator
 			.Concat(tickets.Select(id => Resources.Load<InventoryItemMetaData>("Tickets/" + id))));
 		new LivesManager();
 		new ShopManager(new ShopManagerInterface());
-		new FeatureManager();
+		new FeatureManager(new FeatureManagerProvider());
 		new MapPopupManager();
 		new TournamentManager(new TournamentUI());
 		new GateManager();
 		new UserCareManager();
-		new GameSessionManager();
+		new GameSessionManager(new GameSessionManagerProvider());
+		new GameObject("ActivityManager").AddComponent<ActivityManager>();
 		new LeaderboardManager();
 		new SpecialOffersManager();
 		new StarTournamentManagerBase();

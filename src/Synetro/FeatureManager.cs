@@ -1,14 +1,26 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using com.adjust.sdk;
 using UnityEngine;
 
 namespace Synetro {
 
 	/// <summary>
-	/// Runs timed features (such as "level-rush"): started when the server's schedule has one on,
-	/// or locally for a given play time. What runs is kept in each feature's own persisted state.
+	/// Runs timed features (such as "level-rush"): started when the server's schedule has one on
+	/// for this player's targeting, or locally for a given play time. What runs is kept in each
+	/// feature's own persisted state.
 	/// </summary>
 	public class FeatureManager {
+
+		/// <summary>
+		/// What the server targets its schedule by: the install's attribution, and any more
+		/// parameters (null for none).
+		/// </summary>
+		public interface IFeatureManagerProvider {
+			Hashtable AdditionalTargetingParameters { get; }
+			AdjustAttribution GetAdjustAttribution { get; }
+		}
 
 		/// <summary>
 		/// A run of a feature: which one and from when until when (UTC).
@@ -48,8 +60,11 @@ namespace Synetro {
 
 		readonly List<Func<IRunningFeaturePersistableState>> stateRetrievers = new List<Func<IRunningFeaturePersistableState>>();
 
-		public FeatureManager() {
+		readonly IFeatureManagerProvider provider;
+
+		public FeatureManager(IFeatureManagerProvider provider) {
 			Instance = this;
+			this.provider = provider;
 		}
 
 		public void RegisterFeaturePersistableStataRetriever(Func<IRunningFeaturePersistableState> retriever) {
@@ -114,14 +129,20 @@ namespace Synetro {
 			throw new ArgumentException("No state registered for feature " + name);
 		}
 
-		static FeatureScheduleInfo GetScheduledRun(string name) {
+		FeatureScheduleInfo GetScheduledRun(string name) {
 			DateTime now = DateTime.UtcNow;
-			foreach (var scheduled in FeatureScheduleServer.GetSchedule()) {
+			foreach (var scheduled in FeatureScheduleServer.GetSchedule(TargetingParameters())) {
 				if (scheduled.Name == name && scheduled.Start <= now && now < scheduled.End) {
 					return new FeatureScheduleInfo { Name = scheduled.Name, Start = scheduled.Start, End = scheduled.End };
 				}
 			}
 			return null;
+		}
+
+		Hashtable TargetingParameters() {
+			Hashtable parameters = provider.AdditionalTargetingParameters != null ? new Hashtable(provider.AdditionalTargetingParameters) : new Hashtable();
+			parameters["network"] = provider.GetAdjustAttribution.network;
+			return parameters;
 		}
 
 		static string EndedRunKey(string name) {

@@ -43,6 +43,9 @@ static class Program
 				case "wait":
 					EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture));
 					break;
+				case "pause":
+					EngineHost.Pause(float.Parse(argument, CultureInfo.InvariantCulture));
+					break;
 				case "tap":
 					Commands.Tap(argument);
 					break;

@@ -47,6 +47,17 @@ namespace UnityEngine
 				Frame();
 		}
 
+		// The app goes to the background for seconds of real time and comes back: every behaviour
+		// gets OnApplicationPause(true), then OnApplicationPause(false), with no frame in between.
+		public static void Pause(float seconds)
+		{
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				Lifecycle.Invoke(mb, "OnApplicationPause", true);
+			Time.unscaledTime += seconds;
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				Lifecycle.Invoke(mb, "OnApplicationPause", false);
+		}
+
 		public static void Frame()
 		{
 			Input.BeginFrame();
