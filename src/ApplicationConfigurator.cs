@@ -26,6 +26,7 @@ public class ApplicationConfigurator
 		new FeatureManager(new FeatureManagerProvider());
 		new MapPopupManager();
 		new TournamentManager(new TournamentUI());
+		new SurveyManager(new SurveyManagerProvider());
 		new GateManager();
 		new UserCareManager();
 		new GameSessionManager(new GameSessionManagerProvider());
