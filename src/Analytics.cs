@@ -13,6 +13,12 @@ public class Analytics : AnalyticsBase
 		Tournament,
 	}
 
+	// The tags of inventory changes.
+	public static class Action
+	{
+		public const string TreasureHunt = "TreasureHunt";
+	}
+
 	public static Analytics Instance { get; private set; }
 
 	public Analytics()

@@ -27,6 +27,7 @@ public class ApplicationConfigurator
 		new MapPopupManager();
 		new TournamentManager(new TournamentUI());
 		new SurveyManager(new SurveyManagerProvider());
+		new TreasureHuntManager(new TreasureHuntManagerProvider());
 		new GateManager();
 		new UserCareManager();
 		new GameSessionManager(new GameSessionManagerProvider());

@@ -15,6 +15,10 @@ namespace Synetro {
 
 		readonly Dictionary<Type, object> configs = new Dictionary<Type, object>();
 
+		// Raised when the config server sends newer configs. The configs here are read once from
+		// Resources, so there are never newer ones.
+		public event Action ConfigurationUpdated;
+
 		public ConfigurationManager() {
 			instance = this;
 		}
