@@ -28,6 +28,7 @@ public class ApplicationConfigurator
 		new TournamentManager(new TournamentUI());
 		new SurveyManager(new SurveyManagerProvider());
 		new TreasureHuntManager(new TreasureHuntManagerProvider());
+		new ChallengeManager(new ChallengeManagerProvider());
 		new GateManager();
 		new UserCareManager();
 		new GameSessionManager(new GameSessionManagerProvider());

@@ -3,6 +3,11 @@
 /// </summary>
 public class MainMapButtonsView : UIView
 {
+	private void ChallengeClicked(UIEvent e)
+	{
+		ChallengeManager.Instance.OpenChallenge();
+	}
+
 	private void TournamentClicked(UIEvent e)
 	{
 		if (TournamentManager.Instance.IsUnlocked)

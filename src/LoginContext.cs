@@ -1,0 +1,7 @@
+/// <summary>
+/// What a Facebook login is asked for.
+/// </summary>
+public enum LoginContext
+{
+	Compete,
+}
