@@ -1,19 +1,10 @@
-using UnityEngine;
-
 /// <summary>
 /// Tells the player the game's servers can't be reached.
 /// </summary>
-public class NoInternetErrorView : UIView
+public class NoInternetErrorView : MessageView
 {
-	[SerializeField] private UILabel messageLabel;
-
-	protected override void ViewLoad(object[] parameters)
+	protected override string Message
 	{
-		messageLabel.text = L.Get("No internet connection. Please try again later.");
-	}
-
-	private void CloseClicked(UIEvent e)
-	{
-		Close(0);
+		get { return "No internet connection. Please try again later."; }
 	}
 }

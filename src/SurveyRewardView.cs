@@ -1,21 +1,18 @@
-using UnityEngine;
+using System.Collections.Generic;
+using PuzzleGame;
 
 /// <summary>
 /// Thanks the player for a finished survey and shows its reward.
 /// </summary>
-public class SurveyRewardView : UIView
+public class SurveyRewardView : RewardMessageView
 {
-	[SerializeField] private UILabel titleLabel;
-	[SerializeField] private RewardGrid rewardGrid;
-
-	protected override void ViewLoad(object[] parameters)
+	protected override string Message
 	{
-		titleLabel.text = L.Get("Thank you for taking our survey!");
-		rewardGrid.Initialize(((SurveyRewardData)parameters[0]).Package.Items, true);
+		get { return "Thank you for taking our survey!"; }
 	}
 
-	private void ContinueClicked(UIEvent e)
+	protected override List<ItemAmount> Rewards(object[] parameters)
 	{
-		Close(0);
+		return ((SurveyRewardData)parameters[0]).Package.Items;
 	}
 }

@@ -1,19 +1,10 @@
-using UnityEngine;
-
 /// <summary>
 /// Tells the player the tournament has ended, before its leaderboard.
 /// </summary>
-public class TournamentEndedView : UIView
+public class TournamentEndedView : MessageView
 {
-	[SerializeField] private UILabel messageLabel;
-
-	protected override void ViewLoad(object[] parameters)
+	protected override string Message
 	{
-		messageLabel.text = L.Get("The tournament has ended!");
-	}
-
-	private void ContinueClicked(UIEvent e)
-	{
-		Close(0);
+		get { return "The tournament has ended!"; }
 	}
 }

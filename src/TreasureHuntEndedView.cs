@@ -1,19 +1,10 @@
-using UnityEngine;
-
 /// <summary>
 /// Tells the player the treasure hunt ended before its levels were done.
 /// </summary>
-public class TreasureHuntEndedView : UIView
+public class TreasureHuntEndedView : MessageView
 {
-	[SerializeField] private UILabel messageLabel;
-
-	protected override void ViewLoad(object[] parameters)
+	protected override string Message
 	{
-		messageLabel.text = L.Get("The treasure hunt is over!");
-	}
-
-	private void ContinueClicked(UIEvent e)
-	{
-		Close(0);
+		get { return "The treasure hunt is over!"; }
 	}
 }

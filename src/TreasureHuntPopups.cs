@@ -5,54 +5,52 @@ using System.Collections;
 /// </summary>
 public static class TreasureHuntPopups
 {
-	// Starts a hunt the server has on, when the popup runs.
-	public class TreasureHuntStartPopup : MapPopupManager.IMapPopup
+	public abstract class Popup : MapPopupManager.IMapPopup
 	{
-		public TreasureHuntStartPopup()
+		protected Popup()
 		{
 			MapPopupManager.Instance.RegisterPopupObject(this);
 		}
 
+		protected static TreasureHuntManager Manager
+		{
+			get { return TreasureHuntManager.Instance; }
+		}
+
+		protected abstract bool ShouldShow { get; }
+
+		protected abstract IEnumerator Show();
+
 		public void TryShowPopup(int unlockedLevelIndex, MapPopupManager.PopupFlow popupFlow)
 		{
-			if (TreasureHuntManager.Instance.ShouldStart())
+			if (ShouldShow)
 			{
-				popupFlow.AddPopup(TreasureHuntManager.Instance.Start());
+				popupFlow.AddPopup(Show());
 			}
 		}
+	}
+
+	// Starts a hunt the server has on, when the popup runs.
+	public class TreasureHuntStartPopup : Popup
+	{
+		protected override bool ShouldShow { get { return Manager.ShouldStart(); } }
+
+		protected override IEnumerator Show() { return Manager.Start(); }
 	}
 
 	// Ends the hunt once its levels are done or its time is up.
-	public class TreasureHuntEndPopup : MapPopupManager.IMapPopup
+	public class TreasureHuntEndPopup : Popup
 	{
-		public TreasureHuntEndPopup()
-		{
-			MapPopupManager.Instance.RegisterPopupObject(this);
-		}
+		protected override bool ShouldShow { get { return Manager.ShouldEnd(); } }
 
-		public void TryShowPopup(int unlockedLevelIndex, MapPopupManager.PopupFlow popupFlow)
-		{
-			if (TreasureHuntManager.Instance.ShouldEnd())
-			{
-				popupFlow.AddPopup(TreasureHuntManager.Instance.End());
-			}
-		}
+		protected override IEnumerator Show() { return Manager.End(); }
 	}
 
 	// While a hunt runs, each return to the map shows it again, with its next level to play.
-	public class TreasureHuntSessionStartPopup : MapPopupManager.IMapPopup
+	public class TreasureHuntSessionStartPopup : Popup
 	{
-		public TreasureHuntSessionStartPopup()
-		{
-			MapPopupManager.Instance.RegisterPopupObject(this);
-		}
+		protected override bool ShouldShow { get { return Manager.IsActive && !Manager.ShouldEnd(); } }
 
-		public void TryShowPopup(int unlockedLevelIndex, MapPopupManager.PopupFlow popupFlow)
-		{
-			if (TreasureHuntManager.Instance.IsActive && !TreasureHuntManager.Instance.ShouldEnd())
-			{
-				popupFlow.AddPopup(TreasureHuntManager.Instance.Provider.ShowEventStartView());
-			}
-		}
+		protected override IEnumerator Show() { return Manager.Provider.ShowEventStartView(); }
 	}
 }

@@ -1,21 +1,18 @@
-using UnityEngine;
+using System.Collections.Generic;
+using PuzzleGame;
 
 /// <summary>
 /// The treasure hunt's reward, already added, for finishing all its levels.
 /// </summary>
-public class TreasureHuntRewardView : UIView
+public class TreasureHuntRewardView : RewardMessageView
 {
-	[SerializeField] private UILabel titleLabel;
-	[SerializeField] private RewardGrid rewardGrid;
-
-	protected override void ViewLoad(object[] parameters)
+	protected override string Message
 	{
-		titleLabel.text = L.Get("You found the treasure!");
-		rewardGrid.Initialize(ConfigurationManager.Get<TreasureHuntConfigPop>().Rewards, true);
+		get { return "You found the treasure!"; }
 	}
 
-	private void ContinueClicked(UIEvent e)
+	protected override List<ItemAmount> Rewards(object[] parameters)
 	{
-		Close(0);
+		return ConfigurationManager.Get<TreasureHuntConfigPop>().Rewards;
 	}
 }
