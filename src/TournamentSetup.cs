@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// The tournaments' texts: each rank's name, the tutorial shown on joining, and the debriefing
