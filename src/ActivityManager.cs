@@ -1,10 +1,9 @@
 using System;
-using UnityEngine;
 
 /// <summary>
-/// The app's lifecycle as the platform reports it, through the pause messages its object gets.
+/// The app's lifecycle as the Android activity reports it.
 /// </summary>
-public class ActivityManager : MonoBehaviour
+public static class ActivityManager
 {
 	// Raised when the app goes to the background.
 	public static event Action onPauseEvent;
@@ -12,12 +11,12 @@ public class ActivityManager : MonoBehaviour
 	// Raised when the app comes back to the foreground.
 	public static event Action onResumeEvent;
 
-	void OnApplicationPause(bool paused)
+	public static event Action<bool> onWindowFocusChangedEvent;
+
+	static ActivityManager()
 	{
-		Action handler = paused ? onPauseEvent : onResumeEvent;
-		if (handler != null)
-		{
-			handler();
-		}
+		AndroidActivity.Paused += () => { if (onPauseEvent != null) onPauseEvent(); };
+		AndroidActivity.Resumed += () => { if (onResumeEvent != null) onResumeEvent(); };
+		AndroidActivity.WindowFocusChanged += hasFocus => { if (onWindowFocusChangedEvent != null) onWindowFocusChangedEvent(hasFocus); };
 	}
 }

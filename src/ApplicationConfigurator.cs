@@ -23,16 +23,16 @@ public class ApplicationConfigurator
 			.Concat(tickets.Select(id => Resources.Load<InventoryItemMetaData>("Tickets/" + id))));
 		new LivesManager();
 		new ShopManager(new ShopManagerInterface());
+		new InAppPurchaseManager();
 		new FeatureManager(new FeatureManagerProvider());
 		new MapPopupManager();
 		new TournamentManager(new TournamentUI());
 		new SurveyManager(new SurveyManagerProvider());
 		new TreasureHuntManager(new TreasureHuntManagerProvider());
 		new ChallengeManager(new ChallengeManagerProvider());
-		new GateManager();
+		new GateManager(new GateManagerHelper());
 		new UserCareManager();
 		new GameSessionManager(new GameSessionManagerProvider());
-		new GameObject("ActivityManager").AddComponent<ActivityManager>();
 		new LeaderboardManager();
 		new SpecialOffersManager();
 		new StarTournamentManagerBase();
@@ -44,6 +44,14 @@ public class ApplicationConfigurator
 		new BoosterManager();
 		LevelRushManagerBase.CreateInstance<LevelRushManager>(FeatureManager.Instance);
 		BonusDropManager.CreateInstance();
+		new CloudClient();
+		director.Register(new OneSignalManager());
+		director.Register(new SendLivesAtStartManager());
+		director.Register(new FacebookRequestManager(new FacebookRequestProvider()));
+		FacebookUtils.Initialize(new FacebookUtilsProvider());
+		new FacebookNotificationManager();
+		new AskForNotificationManager(new AskForNotificationProvider());
+		AndroidRotationHandler.Initialize();
 		director.Register(new AdManager(new AdManagerStateProvider(), null));
 	}
 }

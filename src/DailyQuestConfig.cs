@@ -1,7 +1,7 @@
 using Synetro;
 
 /// <summary>
-/// Remote configuration of the daily quests: the level they open at.
+/// Daily quests: the human level from which they are offered.
 /// </summary>
 [ConfigProvider("DailyQuestConfig")]
 public class DailyQuestConfig

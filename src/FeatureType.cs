@@ -1,9 +1,9 @@
 /// <summary>
-/// The game features that unlock at a level (see GameFeaturesManager).
+/// The features that unlock at a level of the main map.
 /// </summary>
 public enum FeatureType
 {
 	DailyQuests,
 	VIB,
-	Tournament,
+	Tournament
 }

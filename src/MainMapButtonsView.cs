@@ -15,4 +15,10 @@ public class MainMapButtonsView : UIView
 			UIViewManager.Instance.FadeAndSwitchView<TournamentMapView>();
 		}
 	}
+
+	// The buttons lie over the map, so the back button is the map's.
+	protected override void OnAndroidBackButton()
+	{
+		UIViewManager.Instance.FindView<MainMapView>().AndroidBackButton();
+	}
 }

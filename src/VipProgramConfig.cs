@@ -1,7 +1,7 @@
 using Synetro;
 
 /// <summary>
-/// Remote configuration of the VIP programme: the level it opens at.
+/// The VIP programme: the level from which a player can join it.
 /// </summary>
 [ConfigProvider("VipProgramConfig")]
 public class VipProgramConfig

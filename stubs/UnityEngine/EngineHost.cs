@@ -32,6 +32,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Time.deltaTime = FrameStep;
 			Time.unscaledDeltaTime = FrameStep;
+			Screen.orientation = ScreenOrientation.AutoRotation;
 			Random.InitState(seed);
 			Input.SetPointer(Vector3.zero, false);
 			Input.BeginFrame();
@@ -47,15 +48,10 @@ namespace UnityEngine
 				Frame();
 		}
 
-		// The app goes to the background for seconds of real time and comes back: every behaviour
-		// gets OnApplicationPause(true), then OnApplicationPause(false), with no frame in between.
-		public static void Pause(float seconds)
+		// Real time passes with no frame, as while the app is in the background.
+		public static void Sleep(float seconds)
 		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				Lifecycle.Invoke(mb, "OnApplicationPause", true);
 			Time.unscaledTime += seconds;
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				Lifecycle.Invoke(mb, "OnApplicationPause", false);
 		}
 
 		public static void Frame()

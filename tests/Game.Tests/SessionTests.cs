@@ -4,6 +4,14 @@ using Xunit;
 
 public class SessionTests : LevelTest
 {
+	// The app in the background for that long, as the Player's pause does it.
+	static void Pause(float seconds)
+	{
+		AndroidActivity.Pause();
+		EngineHost.Sleep(seconds);
+		AndroidActivity.Resume();
+	}
+
 	[Fact]
 	public void ComingBackToTheMapAfterTheTimeoutRestartsItsStartupSequence()
 	{
@@ -11,10 +19,10 @@ public class SessionTests : LevelTest
 		Wait(3f);
 		int runs = 0;
 		UIViewManager.Instance.FindView<MainMapView>().StartupFlowFinished = broken => runs++;
-		EngineHost.Pause(60f);
+		Pause(60f);
 		Wait(2f);
 		Assert.Equal(0, runs);
-		EngineHost.Pause(600f);
+		Pause(600f);
 		Wait(2f);
 		Assert.Equal(1, runs);
 	}
@@ -25,7 +33,7 @@ public class SessionTests : LevelTest
 		int sessions = 0;
 		GameSessionManager.Instance.NewSessionStarted += () => sessions++;
 		PlayLevel(1);
-		EngineHost.Pause(600f);
+		Pause(600f);
 		Assert.Equal(0, sessions);
 	}
 }
