@@ -5,6 +5,9 @@ using System;
 /// </summary>
 public static class ActivityManager
 {
+	// Raised when the app goes to the background.
+	public static event Action onPauseEvent;
+
 	// Raised when the app comes back to the foreground.
 	public static event Action onResumeEvent;
 
@@ -12,6 +15,7 @@ public static class ActivityManager
 
 	static ActivityManager()
 	{
+		AndroidActivity.Paused += () => { if (onPauseEvent != null) onPauseEvent(); };
 		AndroidActivity.Resumed += () => { if (onResumeEvent != null) onResumeEvent(); };
 		AndroidActivity.WindowFocusChanged += hasFocus => { if (onWindowFocusChangedEvent != null) onWindowFocusChangedEvent(hasFocus); };
 	}

@@ -13,6 +13,13 @@ public class Analytics : AnalyticsBase
 	{
 		Main,
 		Gate,
+		Tournament,
+	}
+
+	// The tags of inventory changes.
+	public static class Action
+	{
+		public const string TreasureHunt = "TreasureHunt";
 	}
 
 	/// <summary>
@@ -41,6 +48,12 @@ public class Analytics : AnalyticsBase
 	public Analytics()
 	{
 		Instance = this;
+	}
+
+	// Where the install came from, as Adjust reports it.
+	public AdjustAttribution AdjustAttribution
+	{
+		get { return Adjust.getAttribution(); }
 	}
 
 	public void SetMasterContext(MasterContext context)

@@ -10,4 +10,9 @@ public class CloudClient : CloudClientBase {
 	public CloudClient() {
 		Instance = this;
 	}
+
+	// The player as a user of the cloud; users are not fetched from the cloud here, so none.
+	public CloudUser CachedMe {
+		get { return null; }
+	}
 }

@@ -3,6 +3,19 @@
 /// </summary>
 public class MainMapButtonsView : UIView
 {
+	private void ChallengeClicked(UIEvent e)
+	{
+		ChallengeManager.Instance.OpenChallenge();
+	}
+
+	private void TournamentClicked(UIEvent e)
+	{
+		if (TournamentManager.Instance.IsUnlocked)
+		{
+			UIViewManager.Instance.FadeAndSwitchView<TournamentMapView>();
+		}
+	}
+
 	// The buttons lie over the map, so the back button is the map's.
 	protected override void OnAndroidBackButton()
 	{

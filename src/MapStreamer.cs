@@ -14,7 +14,6 @@ public class MapStreamer : MonoBehaviour
 	public interface IDataProvider
 	{
 		int MaxAvailableLevel { get; }
-		LevelProxy GetLevel(int index);
 	}
 
 	public MapIdentifier mapIdentifier;
@@ -68,7 +67,9 @@ public class MapStreamer : MonoBehaviour
 
 	MapDotBase Spawn(int levelIndex, Vector2 position)
 	{
-		MapDot prefab = dataProvider.GetLevel(levelIndex).LevelMetaData is GateMetaData ? (MapDot)gateDotPrefab : dotPrefab;
+		// A map whose data is a level collection (the main map) may hold gates.
+		ILevelCollection levels = dataProvider as ILevelCollection;
+		MapDot prefab = levels != null && levels.GetLevel(levelIndex).LevelMetaData is GateMetaData ? (MapDot)gateDotPrefab : dotPrefab;
 		MapDotBase dot = SpawnPool.Spawn(prefab.transform, ScrollPanel.ScrollRoot).GetComponent<MapDotBase>();
 		dot.name = "Dot" + levelIndex;
 		dot.gameObject.SetLayerRecursively(gameObject.layer);

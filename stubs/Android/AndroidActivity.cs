@@ -5,6 +5,7 @@ using System;
 
 public static class AndroidActivity
 {
+	public static event Action Paused;
 	public static event Action Resumed;
 	public static event Action<bool> WindowFocusChanged;
 
@@ -13,6 +14,12 @@ public static class AndroidActivity
 
 	// Settings.System.USER_ROTATION: the rotation the screen is locked at, 0 to 3 quarter turns.
 	public static int UserRotation;
+
+	public static void Pause()
+	{
+		if (Paused != null)
+			Paused();
+	}
 
 	public static void Resume()
 	{

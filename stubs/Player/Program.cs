@@ -43,6 +43,11 @@ static class Program
 				case "wait":
 					EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture));
 					break;
+				case "pause":
+					AndroidActivity.Pause();
+					EngineHost.Sleep(float.Parse(argument, CultureInfo.InvariantCulture));
+					AndroidActivity.Resume();
+					break;
 				case "tap":
 					Commands.Tap(argument);
 					break;

@@ -48,6 +48,12 @@ namespace UnityEngine
 				Frame();
 		}
 
+		// Real time passes with no frame, as while the app is in the background.
+		public static void Sleep(float seconds)
+		{
+			Time.unscaledTime += seconds;
+		}
+
 		public static void Frame()
 		{
 			Input.BeginFrame();

@@ -9,12 +9,22 @@ using Xunit;
 // Base of every test: a fresh engine run with its own temporary data folder.
 public abstract class EngineTest : IDisposable
 {
+	protected class NoFlow : Fibers.Flow
+	{
+		protected override System.Collections.IEnumerator Logic()
+		{
+			yield break;
+		}
+	}
+
 	protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
 	protected EngineTest()
 	{
 		EngineHost.Reset(dataFolder, 1);
-		// Flows queued by an earlier test would start after this test's flows, as they would not in a new process.
+		// The flow an earlier test left running ends, and the flows it queued are dropped, as in a
+		// new process.
+		Fibers.Flow.Start(new NoFlow());
 		object queue = typeof(Fibers.Flow).GetField("queue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
 		queue.GetType().GetMethod("Clear").Invoke(queue, null);
 	}

@@ -7,13 +7,6 @@ using UnityEngine;
 // as the map starts it, and input sent as the Player sends it.
 public abstract class LevelTest : EngineTest
 {
-	class NoFlow : Flow
-	{
-		protected override System.Collections.IEnumerator Logic()
-		{
-			yield break;
-		}
-	}
 
 	protected LevelTest()
 	{
