@@ -53,10 +53,17 @@ namespace Synetro {
 		}
 
 		public void SaveLocalSettings() {
+			SaveLocally();
+		}
+
+		// Saves the settings in PlayerPrefs and gives the saved text.
+		string SaveLocally() {
 			foreach (var pair in settings) {
 				stored[Key(pair.Key)] = pair.Value;
 			}
-			SynetroPlayerPrefs.SetSecuredString(PREFS_KEY, JsonWriter.ToJson(stored));
+			string save = JsonWriter.ToJson(stored);
+			SynetroPlayerPrefs.SetSecuredString(PREFS_KEY, save);
+			return save;
 		}
 
 		/// <summary>
@@ -86,8 +93,7 @@ namespace Synetro {
 					merge.Invoke(GetSettings(type), new[] { FromTable(type, entry.Value), FromTable(type, lastCloud[key]) });
 				}
 			}
-			SaveLocalSettings();
-			string save = JsonWriter.ToJson(stored);
+			string save = SaveLocally();
 			CloudSaveServer.Upload(save);
 			lastCloud = save.hashtableFromJson();
 			SynetroPlayerPrefs.SetSecuredString(LAST_CLOUD_KEY, save);
@@ -119,14 +125,21 @@ namespace Synetro {
 			return type.GetCustomAttribute<SettingsProviderAttribute>().Key;
 		}
 
+		// The settings classes by key, found once.
+		static Dictionary<string, Type> settingsTypes;
+
 		static Type FindSettingsType(string key) {
-			foreach (Type type in typeof(UserSettingsManager).Assembly.GetTypes()) {
-				var attribute = type.GetCustomAttribute<SettingsProviderAttribute>();
-				if (attribute != null && attribute.Key == key) {
-					return type;
+			if (settingsTypes == null) {
+				settingsTypes = new Dictionary<string, Type>();
+				foreach (Type type in typeof(UserSettingsManager).Assembly.GetTypes()) {
+					var attribute = type.GetCustomAttribute<SettingsProviderAttribute>();
+					if (attribute != null) {
+						settingsTypes[attribute.Key] = type;
+					}
 				}
 			}
-			return null;
+			Type found;
+			return settingsTypes.TryGetValue(key, out found) ? found : null;
 		}
 	}
 }
