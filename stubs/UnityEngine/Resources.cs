@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -85,13 +84,7 @@ namespace UnityEngine
 			JsonElement script;
 			if (!data.HasValue || data.Value.ValueKind != JsonValueKind.Object || !data.Value.TryGetProperty("m_Script", out script))
 				return type;
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = assembly.GetType(script.GetString());
-				if (t != null && type.IsAssignableFrom(t))
-					return t;
-			}
-			return type;
+			return Serialization.ClassNamed(script.GetString(), type) ?? type;
 		}
 
 		// The next Load reads the asset from its file again.

@@ -169,15 +169,22 @@ namespace UnityEngine
 			return element != null && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element));
 		}
 
-		static Type ComponentType(string name)
+		static readonly Dictionary<string, Type> namedClasses = new Dictionary<string, Type>();
+
+		// The class that asset data names (by its full or its plain name) and that is, or derives
+		// from, baseType; null when there is none. Each name is looked up once.
+		internal static Type ClassNamed(string name, Type baseType)
 		{
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			string key = baseType.FullName + ":" + name;
+			Type found;
+			if (!namedClasses.TryGetValue(key, out found))
 			{
-				Type t = assembly.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
-				if (t != null)
-					return t;
+				Type[] candidates = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+					.Where(t => baseType.IsAssignableFrom(t)).ToArray();
+				found = candidates.FirstOrDefault(t => t.FullName == name) ?? candidates.FirstOrDefault(t => t.Name == name);
+				namedClasses[key] = found;
 			}
-			return null;
+			return found;
 		}
 
 		// A child object of the owner holding a component of the field's type (or the GameObject itself).
@@ -240,7 +247,7 @@ namespace UnityEngine
 					// Another component on the same object, by its class name.
 					GameObject owner = target is GameObject ? (GameObject)target : ((Component)target).gameObject;
 					Component other = owner.components.Find(c => c.GetType().Name == p.Name);
-					Type type = other != null ? null : ComponentType(p.Name);
+					Type type = other != null ? null : ClassNamed(p.Name, typeof(Component));
 					if (type != null)
 						other = AddPrefabComponent(owner, type);
 					if (other != null)
