@@ -5,15 +5,23 @@ using Synetro;
 // then the map opened as a level flow opens it, which runs the map's popups.
 public abstract class MapTest : LevelTest
 {
-	// Completes the levels before the given one; with didProgress the last of them was just won,
-	// and the boosters it unlocks are told first.
-	protected static void OpenMap(int farthestUnlocked, bool didProgress = false)
+	// Completes the levels before the given one, each with a star; with didProgress the last of
+	// them was just won, and the boosters it unlocks are told first.
+	protected static MainMapView OpenMap(int farthestUnlocked, bool didProgress = false)
 	{
 		for (int i = 0; i < farthestUnlocked; i++)
-			Level(i).SaveSessionAccomplishment(100);
+			Level(i).SaveSessionAccomplishment(500);
 		UIViewManager.Instance.FadeAndSwitchView<MainMapView>(new MapViewBase.MapViewInitData { didProgress = didProgress, levelToShowAtStartup = LevelProxy.Invalid, levelToFocus = LevelProxy.Invalid });
 		Wait(5f);
 		SkipBoosterUnlocks();
+		// Past their levels, the map also offers to play with friends and asks for notifications.
+		if (Open<PlayWithFriendsView>())
+			Click("CloseClicked");
+		Wait(1f);
+		if (Open<PuzzleGame.AskForNotificationView>())
+			Click("OnDismiss");
+		Wait(1f);
+		return UIViewManager.Instance.FindView<MainMapView>();
 	}
 
 	protected static void SkipBoosterUnlocks()

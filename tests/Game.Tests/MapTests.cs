@@ -6,7 +6,7 @@ using Xunit;
 
 // Part C: the program's start (boot, story, intro), the main map with its dots, crate and doodad,
 // and the gates.
-public class MapTests : LevelTest
+public class MapTests : MapTest
 {
 	// Starts the program as the Player does: the boot scene's BootNormal makes the managers anew.
 	static void Boot()
@@ -14,24 +14,6 @@ public class MapTests : LevelTest
 		typeof(LevelRushManagerBase).GetProperty("Instance").SetValue(null, null);
 		new GameObject("Boot").AddComponent<BootNormal>();
 		Wait(1f);
-	}
-
-	// Opens the main map as a returning player's intro leads to it, with levels up to index
-	// farthestCompleted completed.
-	static MainMapView OpenMap(int farthestCompleted)
-	{
-		for (int i = 0; i <= farthestCompleted; i++)
-			Level(i).SaveSessionAccomplishment(500);
-		UIViewManager.Instance.FadeAndSwitchView<MainMapView>();
-		Wait(3f);
-		// Past their levels, the map first offers to play with friends and asks for notifications.
-		if (Open<PlayWithFriendsView>())
-			Click("CloseClicked");
-		Wait(1f);
-		if (Open<PuzzleGame.AskForNotificationView>())
-			Click("OnDismiss");
-		Wait(1f);
-		return UIViewManager.Instance.FindView<MainMapView>();
 	}
 
 	static bool WaitFor(System.Func<bool> condition, float seconds)
@@ -90,7 +72,7 @@ public class MapTests : LevelTest
 	[Fact]
 	public void TheMapShowsStarsLocksAndTheCurrentLevelAndOpensOnlyUnlockedDots()
 	{
-		MainMapView map = OpenMap(0);
+		MainMapView map = OpenMap(1);
 		Assert.Equal(1, Dot<LevelDot>(0).stars.stars.Count(s => s.activeSelf));
 		Assert.True(Dot<LevelDot>(1).enabledRoot.activeSelf);
 		Assert.True(Dot<LevelDot>(2).disabledRoot.activeSelf);
@@ -107,7 +89,7 @@ public class MapTests : LevelTest
 	[Fact]
 	public void WithNoLivesLeftADotOpensTheOutOfLivesView()
 	{
-		OpenMap(0);
+		OpenMap(1);
 		InventoryManager.Instance.SetAmount(InventoryItem.Life, 0, "test");
 		Commands.Tap("Dot1");
 		Wait(2f);
@@ -118,7 +100,7 @@ public class MapTests : LevelTest
 	[Fact]
 	public void BackFromALevelTheMapMovesTheAvatarAndOpensTheNextStartViewAndTheCrate()
 	{
-		OpenMap(0);
+		OpenMap(1);
 		Assert.True(Crate.activeSelf);
 		CompleteLevel(1);
 		Click("NextButtonClicked");
@@ -141,7 +123,7 @@ public class MapTests : LevelTest
 	[Fact]
 	public void TheDoodadTellsItsFeaturesLevelAndComesUnlocked()
 	{
-		OpenMap(0);
+		OpenMap(1);
 		MapPowerUpDoodad doodad = GameObject.Find("Doodad").GetComponent<NinjaUI.UIButton>().receiver.GetComponent<MapPowerUpDoodad>();
 		// The daily quests unlock at LevelRequiredForDailyQuests + 2; the doodad shows one less.
 		int dailyQuests = Synetro.ConfigurationManager.Get<DailyQuestConfig>().LevelRequiredForDailyQuests;
@@ -156,7 +138,7 @@ public class MapTests : LevelTest
 	[Fact]
 	public void TheGateLevelGivesAKeyAndTheCompletedGateOpens()
 	{
-		OpenMap(Gate - 1);
+		OpenMap(Gate);
 		Level gateLevel = (Level)GateManager.Instance.CurrentGateLevel.LevelAsset;
 		gateLevel.collectGoals.RemoveRange(1, gateLevel.collectGoals.Count - 1);
 		gateLevel.collectGoals[0].amount = 2;
@@ -188,7 +170,7 @@ public class MapTests : LevelTest
 	[Fact]
 	public void AGateThatIsNotTheCurrentOneIsRefused()
 	{
-		OpenMap(Gate);
+		OpenMap(Gate + 1);
 		Commands.Tap("Dot" + Gate);
 		Wait(2f);
 		Assert.False(Open<GateView>());
