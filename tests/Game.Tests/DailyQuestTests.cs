@@ -65,7 +65,10 @@ public class DailyQuestTests : MapTest
 	[Fact]
 	public void ARetryAfterAFailRestartsTheQuestFlow()
 	{
-		QuestData().moves = 1;
+		// The quest's own goal, which no single group of the start board reaches.
+		LevelProxy quest = DailyQuestManager.Instance.CurrentDailyQuestLevel;
+		quest.UnLoad();
+		((Level)quest.LevelAsset).moves = 1;
 		PlayQuest();
 		TapGroupOf(GroupCell().piece.MatchFlag);
 		Wait(2f);

@@ -155,7 +155,7 @@ public class ServicesTests : LevelTest
 		Assert.False(Open<PlayWithFriendsView>());
 		Click("InviteClicked");
 		Wait(1f);
-		Assert.Contains("Invite friends to play Bee Brilliant Blast", DataFile("FacebookRequests.log"));
+		Assert.Contains(new FacebookRequestProvider().GetLocalizedInviteFriendsTitleText(), DataFile("FacebookRequests.log"));
 		OpenMap();
 		Assert.False(Open<FacebookSelectFriendsAndRequestView>());
 	}
