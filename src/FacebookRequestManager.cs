@@ -33,7 +33,7 @@ public class FacebookRequestManager
 
 	/// <summary>
 	/// Which incoming requests are shown depends on the player's progress; called after it changes.
-	/// No requests come in here: the players have no friends who play.
+	/// The game reads no incoming requests, so there is nothing to filter.
 	/// </summary>
 	public void RefreshRequestFilter()
 	{

@@ -169,6 +169,7 @@ public class TournamentManager : MapPopupManager.IMapPopup
 		}
 		InventoryManager.Instance.Consume(ticket, 1, "TournamentJoined");
 		State.Lives = Config.Lives;
+		UserSettingsManager.Instance.SaveLocalSettings();
 		Cloud.UpdateStatus(TournamentServer.Join(rank.ToString()));
 		uiProvider.ScheduleNotificationWhenTournamentIsJoinable(Cloud.Status.End);
 		return true;

@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK's Facebook.Unity.FB: a local sign-in that always succeeds, as the
-// user "player", who has no friends. The sign-in is kept (FacebookLogin.json in the data folder)
-// as the SDK keeps its access token; app requests (invites and gifts) are appended, one JSON
-// object a line, to FacebookRequests.log there.
+// user "player", whose friends' ids are listed in FacebookFriends.json in the data folder (none
+// without it). The sign-in is kept (FacebookLogin.json there) as the SDK keeps its access token;
+// app requests (invites and gifts) are appended, one JSON object a line, to FacebookRequests.log
+// there.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +19,12 @@ namespace Facebook.Unity
 
 		public static string UserId { get { return IsLoggedIn ? "player" : null; } }
 
-		public static List<string> Friends { get { return new List<string>(); } }
+		static string FriendsFile { get { return Path.Combine(EngineHost.DataFolder, "FacebookFriends.json"); } }
+
+		public static List<string> Friends
+		{
+			get { return IsLoggedIn && File.Exists(FriendsFile) ? JsonSerializer.Deserialize<List<string>>(File.ReadAllText(FriendsFile)) : new List<string>(); }
+		}
 
 		public static void LogIn(Action<bool> onResult)
 		{

@@ -161,6 +161,19 @@ public class ServicesTests : LevelTest
 	}
 
 	[Fact]
+	public void SendLivesSendsAGiftToTheSignedInPlayersFriends()
+	{
+		File.WriteAllText(Path.Combine(EngineHost.DataFolder, "FacebookLogin.json"), "{\"id\":\"player\"}");
+		File.WriteAllText(Path.Combine(EngineHost.DataFolder, "FacebookFriends.json"), "[\"bea\",\"carl\"]");
+		OpenMap();
+		Assert.Equal("2 friends", Label<FacebookSelectFriendsAndRequestView>("friendsLabel"));
+		Click("SendClicked");
+		Wait(1f);
+		Assert.Contains("\"title\":\"Send lives\",\"message\":\"Here is a life to help you on your way!\",\"to\":[\"bea\",\"carl\"]", DataFile("FacebookRequests.log"));
+		Assert.False(Open<FacebookSelectFriendsAndRequestView>());
+	}
+
+	[Fact]
 	public void ThePlayWithFriendsPopupOnTheResultScreenWaitsSevenDays()
 	{
 		ReturningPlayer();

@@ -108,6 +108,14 @@ public class TournamentTests : LevelTest
 		Assert.True(TournamentManager.Instance.Cloud.TournamentActive);
 		Assert.Equal("Level 1", Label<LevelStartView>("levelLabel"));
 		Assert.True(Open<TournamentViewButtons>());
+		// The next start, from the saved data, keeps the tournament's lives.
+		EngineHost.Reset(dataFolder, 1);
+		typeof(LevelRushManagerBase).GetProperty("Instance").SetValue(null, null);
+		new ApplicationConfigurator().ConstructObjects(Director.Create());
+		UIViewManager.Instance.FadeAndSwitchView<TournamentMapView>();
+		Wait(2f);
+		Assert.Equal("Lives: 3", Label<TournamentViewButtons>("livesLabel"));
+		Assert.Equal("Level 1", Label<LevelStartView>("levelLabel"));
 	}
 
 	[Fact]
@@ -184,7 +192,7 @@ public class TournamentTests : LevelTest
 	}
 
 	[Fact]
-	public void ADotTapIsRefusedWhenLockedOrOutOfTournamentLivesOrOnceTheTournamentHasEnded()
+	public void ADotTapIsRefusedWhenLockedOrOutOfTournamentLivesWhoseViewSellsNoNormalLivesOrOnceTheTournamentHasEnded()
 	{
 		JoinBronze();
 		Click("DismissClicked");
@@ -196,7 +204,16 @@ public class TournamentTests : LevelTest
 		Commands.Tap("Dot0");
 		Wait(1f);
 		Assert.True(Open<NoMoreLivesView>());
+		int coins = Amount(InventoryItem.Coin), lives = Amount(InventoryItem.Life);
+		Click("RefillClicked");
+		Wait(1f);
+		Assert.Equal(coins, Amount(InventoryItem.Coin));
+		Assert.Equal(lives, Amount(InventoryItem.Life));
+		Assert.Equal("Lives: 0", Label<NoMoreLivesView>("nextLifeLabel"));
 		Click("CloseClicked");
+		Wait(1f);
+		Assert.False(Open<NoMoreLivesView>());
+		Assert.True(Open<TournamentMapView>());
 		State.Lives = 3;
 		TournamentManager.Instance.Cloud.Status.End = DateTime.UtcNow;
 		Wait(1f);
