@@ -122,7 +122,7 @@ public class GateLevelFlow : Flow
     /// Saves the main level database before the map refresh, so the refreshed map and the
     /// farthest-level lookup see the current unlock state.
     /// </summary>
-    private IEnumerator ShowUnlockViewAndMoveAvatar()
+    public static IEnumerator ShowUnlockViewAndMoveAvatar()
     {
         Director.Get<FacebookRequestManager>().RefreshRequestFilter();
         SingletonAsset<MapsAndLevelsBundle>.Instance.GetLevelDatabase<MainLevelDatabase>().Save();

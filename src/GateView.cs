@@ -11,6 +11,15 @@ public class GateView : UIView
 		UnLock
 	}
 
+	// Opened by GateLevelFlow after a gate level is won (true); the flow then shows the unlock
+	// itself. Opened from the map, the view shows it.
+	private bool openedByLevelFlow;
+
+	protected override void ViewLoad(object[] parameters)
+	{
+		openedByLevelFlow = parameters.Length > 0 && (bool)parameters[0];
+	}
+
 	private void ContinueClicked(UIEvent e)
 	{
 		LevelProxy gate = GateManager.Instance.GetCurrentGate();
@@ -19,6 +28,10 @@ public class GateView : UIView
 			// The gate counts as a completed level, so the levels beyond it unlock.
 			gate.SaveSessionAccomplishment(0);
 			Close(GateCloseResult.UnLock);
+			if (!openedByLevelFlow)
+			{
+				FiberCtrl.Pool.Run(GateLevelFlow.ShowUnlockViewAndMoveAvatar());
+			}
 		}
 		else
 		{

@@ -140,7 +140,7 @@ public class LevelRushTests : MapTest
 		File.WriteAllText(Path.Combine(dataFolder, "FeatureSchedule.json"), "[{\"Name\":\"level-rush\",\"Start\":\"" + DateTime.UtcNow.AddHours(-1).ToString("o") + "\",\"End\":\"" + DateTime.UtcNow.AddHours(1).ToString("o") + "\"}]");
 		OpenMap(0);
 		Assert.False(Active);
-		OpenMap(Gate, true);
+		OpenMap(Gate + 1, true);
 		Assert.False(Active);
 	}
 }

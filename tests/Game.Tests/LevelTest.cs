@@ -29,10 +29,10 @@ public abstract class LevelTest : EngineTest
 		return (Level)Level(index).LevelAsset;
 	}
 
-	// The map's gate: the last main level.
+	// The map's gate, with one level beyond it, the last.
 	protected static int Gate
 	{
-		get { return MapsAndLevelsBundle.Instance.GetLevelDatabase<MainLevelDatabase>().NumberOfAvailableLevels - 1; }
+		get { return MapsAndLevelsBundle.Instance.GetLevelDatabase<MainLevelDatabase>().NumberOfAvailableLevels - 2; }
 	}
 
 	protected static LevelProxy Level(int index)

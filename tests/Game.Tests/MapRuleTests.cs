@@ -21,8 +21,8 @@ public class MapRuleTests : LevelTest
 		Assert.False(Level(3).IsUnlocked);
 		Assert.False(Level(2).IsCompleted);
 
-		Level(Gate).SaveSessionAccomplishment(0);
-		Assert.Equal(Gate, Main.GetFarthestUnlockedLevelIndex());
+		Level(Gate + 1).SaveSessionAccomplishment(0);
+		Assert.Equal(Gate + 1, Main.GetFarthestUnlockedLevelIndex());
 	}
 
 	[Fact]

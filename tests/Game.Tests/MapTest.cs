@@ -13,15 +13,21 @@ public abstract class MapTest : LevelTest
 			Level(i).SaveSessionAccomplishment(500);
 		UIViewManager.Instance.FadeAndSwitchView<MainMapView>(new MapViewBase.MapViewInitData { didProgress = didProgress, levelToShowAtStartup = LevelProxy.Invalid, levelToFocus = LevelProxy.Invalid });
 		Wait(5f);
+		SkipMapPopups();
+		return UIViewManager.Instance.FindView<MainMapView>();
+	}
+
+	// The boosters unlocked; past their levels, the map also offers to play with friends and asks
+	// for notifications.
+	protected static void SkipMapPopups()
+	{
 		SkipBoosterUnlocks();
-		// Past their levels, the map also offers to play with friends and asks for notifications.
 		if (Open<PlayWithFriendsView>())
 			Click("CloseClicked");
 		Wait(1f);
 		if (Open<PuzzleGame.AskForNotificationView>())
 			Click("OnDismiss");
 		Wait(1f);
-		return UIViewManager.Instance.FindView<MainMapView>();
 	}
 
 	protected static void SkipBoosterUnlocks()

@@ -136,8 +136,10 @@ public class MapTests : MapTest
 	}
 
 	[Fact]
-	public void TheGateLevelGivesAKeyAndTheCompletedGateOpens()
+	public void TheGateLevelGivesAKeyAndTheCompletedGateOpensOntoTheLevelBeyondIt()
 	{
+		// Tournaments unlocked on the way there.
+		UserSettingsManager.Get<TournamentManager.PersistableState>().Unlocked = true;
 		OpenMap(Gate);
 		Level gateLevel = (Level)GateManager.Instance.CurrentGateLevel.LevelAsset;
 		gateLevel.collectGoals.RemoveRange(1, gateLevel.collectGoals.Count - 1);
@@ -165,6 +167,37 @@ public class MapTests : MapTest
 		Assert.True(Open<GateUnlockedView>());
 		Assert.True(Level(Gate).IsCompleted);
 		Assert.False(GateManager.Instance.GetCurrentGate().IsValid);
+
+		// Past the review prompt, the map walks the avatar to the level beyond the gate and opens it.
+		Click("Dismiss");
+		Wait(3f);
+		Click("LaterClicked");
+		Wait(3f);
+		SkipMapPopups();
+		MainMapView map = UIViewManager.Instance.FindView<MainMapView>();
+		Assert.Equal(Dot<LevelDot>(Gate + 1).transform.localPosition, map.mapAvatarController.playerAvatar.localPosition);
+		Assert.Equal("Level " + (Gate + 2), Label<LevelStartView>("levelLabel"));
+		Click("StartLevel");
+		Wait(3f);
+		Assert.Equal(Level(Gate + 1), Session.Level);
+	}
+
+	[Fact]
+	public void AGateWithAllItsKeysOpensFromTheMap()
+	{
+		OpenMap(Gate);
+		GateManager.Instance.AddKey(string.Empty);
+		Commands.Tap("Dot" + Gate);
+		Wait(2f);
+		Click("ContinueClicked");
+		Wait(3f);
+		Assert.True(Open<GateUnlockedView>());
+		Assert.True(Level(Gate).IsCompleted);
+		Assert.True(Dot<LevelDot>(Gate + 1).enabledRoot.activeSelf);
+		Click("Dismiss");
+		Commands.Tap("Dot" + (Gate + 1));
+		Wait(2f);
+		Assert.Equal("Level " + (Gate + 2), Label<LevelStartView>("levelLabel"));
 	}
 
 	[Fact]
