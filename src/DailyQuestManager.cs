@@ -92,11 +92,13 @@ public class DailyQuestManager : MapPopupManager.IMapPopup {
 
 	public void TryShowPopup(int unlockedLevelIndex, MapPopupManager.PopupFlow popupFlow) {
 		if (unlockedLevelIndex >= 0 && MainLevels.GetHumanNumber(unlockedLevelIndex) == LevelRequired) {
-			popupFlow.AddPopup(ShowUnlockedView());
+			popupFlow.AddPopup(ShowUnlockedView(popupFlow));
 		}
 	}
 
-	IEnumerator ShowUnlockedView() {
+	IEnumerator ShowUnlockedView(MapPopupManager.PopupFlow popupFlow) {
 		yield return UIViewManager.Instance.ShowView<DailyQuestUnlockedView>().WaitForClose();
+		// Its dismiss opens the quest view, which opens the level start view when it is closed.
+		popupFlow.levelStartViewOpensElsewhere = true;
 	}
 }

@@ -40,6 +40,9 @@ public class MapPopupManager
 	public class PopupFlow
 	{
 		internal readonly List<IEnumerator> popups = new List<IEnumerator>();
+		// Set by a popup that opened a view which opens the level start view itself, so the run
+		// does not open it as well.
+		public bool levelStartViewOpensElsewhere;
 
 		public void AddPopup(IEnumerator popup)
 		{
@@ -74,7 +77,7 @@ public class MapPopupManager
 	/// <summary>
 	/// unlockedLevelIndex is the level the player just unlocked, -1 when nothing was unlocked; the
 	/// progress animation plays only for an unlock. The level start view may open afterwards when
-	/// willShowLevelStartView and no new session broke in.
+	/// willShowLevelStartView, no new session broke in and no popup opened a view that opens it.
 	/// </summary>
 	public IEnumerator Run(IPopupManagerProvider provider, bool willShowLevelStartView, int unlockedLevelIndex)
 	{
@@ -98,7 +101,7 @@ public class MapPopupManager
 
 		popupResult = new PopupResult();
 		popupResult.flowBroken = newSessionDuringRun;
-		popupResult.shouldShowLevelStartView = willShowLevelStartView && !newSessionDuringRun;
+		popupResult.shouldShowLevelStartView = willShowLevelStartView && !newSessionDuringRun && !popupFlow.levelStartViewOpensElsewhere;
 	}
 
 	/// <summary>

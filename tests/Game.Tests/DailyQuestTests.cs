@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Fibers;
 using Synetro;
 using Xunit;
@@ -96,11 +97,21 @@ public class DailyQuestTests : MapTest
 	}
 
 	[Fact]
-	public void ReachingTheirLevelTellsTheyAreUnlocked()
+	public void ReachingTheirLevelTellsTheyAreUnlockedAndTheQuestViewOpensTheOneStartView()
 	{
-		OpenMap(3, true);
+		OpenMap(2);
+		CompleteLevel(2);
+		Click("NextButtonClicked");
+		Wait(15f);
+		SkipBoosterUnlocks();
 		Click("Dismiss");
+		Wait(2f);
 		Assert.True(Open<DailyQuestView>());
+		Assert.False(Open<LevelStartView>());
+		Click("DismissClicked");
+		Wait(3f);
+		Assert.Equal(1, UIViewManager.Instance.LayersTopFirst.Count(l => l.View is LevelStartView));
+		Assert.Equal("Level 4", Label<LevelStartView>("levelLabel"));
 	}
 
 	[Fact]

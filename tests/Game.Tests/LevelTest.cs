@@ -93,7 +93,7 @@ public abstract class LevelTest : EngineTest
 	{
 		Level data = LevelData(index);
 		data.collectGoals.RemoveRange(1, data.collectGoals.Count - 1);
-		data.collectGoals[0].amount = 2;
+		data.collectGoals[0].amount = data.collectGoals[0].amountHard = 2;
 		PlayLevel(index);
 		LevelSession session = Session;
 		TapGroupOf(data.collectGoals[0].pieceId.MatchFlag);
