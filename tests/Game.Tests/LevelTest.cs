@@ -29,10 +29,10 @@ public abstract class LevelTest : EngineTest
 		return (Level)Level(index).LevelAsset;
 	}
 
-	// The map's gate: the last main level.
+	// The map's gate, with one level beyond it, the last.
 	protected static int Gate
 	{
-		get { return MapsAndLevelsBundle.Instance.GetLevelDatabase<MainLevelDatabase>().NumberOfAvailableLevels - 1; }
+		get { return MapsAndLevelsBundle.Instance.GetLevelDatabase<MainLevelDatabase>().NumberOfAvailableLevels - 2; }
 	}
 
 	protected static LevelProxy Level(int index)
@@ -93,7 +93,7 @@ public abstract class LevelTest : EngineTest
 	{
 		Level data = LevelData(index);
 		data.collectGoals.RemoveRange(1, data.collectGoals.Count - 1);
-		data.collectGoals[0].amount = 2;
+		data.collectGoals[0].amount = data.collectGoals[0].amountHard = 2;
 		PlayLevel(index);
 		LevelSession session = Session;
 		TapGroupOf(data.collectGoals[0].pieceId.MatchFlag);
