@@ -11,6 +11,10 @@ namespace NinjaUI {
 	/// </summary>
 	public class UIView : MonoBehaviour {
 
+		// A view that is part of the screen under it (buttons over a map) lets through the taps its
+		// own controls don't take; any other view opened over another takes them all.
+		[SerializeField] internal bool clickThrough;
+
 		internal UIViewManager.ViewLayer viewLayer;
 		bool closing;
 

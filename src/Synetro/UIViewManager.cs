@@ -250,6 +250,8 @@ namespace Synetro {
 			UICamera uiCamera = cameraObject.AddComponent<UICamera>();
 
 			T view = Instantiate(Resources.Load<T>(typeof(T).Name), root.transform);
+			if (!overlay && !view.clickThrough && TopLayer != null)
+				AddBackground(view);
 			root.SetLayerRecursively(layerNumber);
 
 			ViewLayer layer = new ViewLayer();
@@ -307,13 +309,37 @@ namespace Synetro {
 				topView.GotFocus();
 		}
 
+		// A full-screen collider behind the view's controls, as a popup's background has: it takes
+		// the taps that they don't, so that nothing under the view gets them. A square of the
+		// screen's longer side covers the screen in either orientation.
+		void AddBackground(UIView view) {
+			GameObject background = new GameObject("Background");
+			background.transform.SetParent(view.transform, false);
+			background.transform.localPosition = new Vector3(0f, 0f, CameraDistance);
+			float side = Mathf.Max(screenWidth, screenHeight);
+			background.AddComponent<BoxCollider>().size = new Vector3(side, side, 0f);
+		}
+
 		/// <summary>
-		/// Gives a view (or a part of a view) a button for each of its handlers (a method taking one
-		/// UIEvent) that no button in it targets yet, as its prefab would. It has no collider: pressed
-		/// by the host's click, it can't take a tap meant for what lies under the view's centre.
-		/// While views open, this waits until they have appeared and wired their own buttons.
+		/// Wires to a view (or a part of a view) the buttons of its prefab data that name one of its
+		/// handlers (a method taking one UIEvent) and leave the receiver blank, and gives it a button
+		/// for each handler that no button in it targets yet, as its prefab would: that one has no
+		/// collider, and only the host's click presses it. While views open, the added buttons wait
+		/// until they have appeared and wired their own.
 		/// </summary>
 		internal static void AddHandlerButtons(MonoBehaviour view) {
+			List<MethodInfo> handlers = new List<MethodInfo>();
+			for (Type type = view.GetType(); type != typeof(UIView) && type != typeof(MonoBehaviour); type = type.BaseType) {
+				foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					ParameterInfo[] ps = method.GetParameters();
+					if (ps.Length == 1 && ps[0].ParameterType == typeof(UIEvent))
+						handlers.Add(method);
+				}
+			}
+			foreach (UIButton button in view.GetComponentsInChildren<UIButton>(true)) {
+				if ((button.receiver == null || button.receiver.GetComponent<MonoBehaviour>() == null) && handlers.Exists(m => m.Name == button.methodName))
+					button.receiver = view.gameObject;
+			}
 			if (Instance.opening > 0) {
 				Instance.unwired.Add(view);
 				return;
@@ -323,11 +349,8 @@ namespace Synetro {
 				if (button.receiver == view.gameObject)
 					wired.Add(button.methodName);
 			}
-			for (Type type = view.GetType(); type != typeof(UIView) && type != typeof(MonoBehaviour); type = type.BaseType) {
-				foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					ParameterInfo[] ps = method.GetParameters();
-					if (ps.Length != 1 || ps[0].ParameterType != typeof(UIEvent) || !wired.Add(method.Name))
-						continue;
+			foreach (MethodInfo method in handlers) {
+				if (wired.Add(method.Name)) {
 					GameObject go = new GameObject(method.Name);
 					go.transform.SetParent(view.transform, false);
 					UIButton button = go.AddComponent<UIButton>();

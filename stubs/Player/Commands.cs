@@ -37,7 +37,7 @@ public static class Commands
 		return null;
 	}
 
-	// Presses the button of the top-most open view that is wired to the handler.
+	// Presses the shown button of the top-most open view that is wired to the handler.
 	public static bool Click(string handler)
 	{
 		foreach (UIViewManager.ViewLayer layer in UIViewManager.Instance.LayersTopFirst)

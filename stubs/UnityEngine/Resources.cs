@@ -46,7 +46,7 @@ namespace UnityEngine
 
 		static Object Create(string name, Type type, JsonElement? data)
 		{
-			type = ScriptClass(type, data);
+			type = Serialization.ScriptClass(type, data);
 			if (type.IsAbstract)
 				return null;
 			Object asset;
@@ -75,16 +75,6 @@ namespace UnityEngine
 			if (asset is ScriptableObject)
 				ScriptableObject.Wake((ScriptableObject)asset);
 			return asset;
-		}
-
-		// As a Unity asset file names its script, "m_Script" in the data names the class of the asset
-		// (or of the prefab's component) when the caller asks for one of its base classes.
-		static Type ScriptClass(Type type, JsonElement? data)
-		{
-			JsonElement script;
-			if (!data.HasValue || data.Value.ValueKind != JsonValueKind.Object || !data.Value.TryGetProperty("m_Script", out script))
-				return type;
-			return Serialization.ClassNamed(script.GetString(), type) ?? type;
 		}
 
 		// The next Load reads the asset from its file again.

@@ -169,6 +169,16 @@ namespace UnityEngine
 			return element != null && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element));
 		}
 
+		// As a Unity asset file names its script, "m_Script" in the data names the class of the asset
+		// (of the prefab's component, of a child object's) when the caller asks for a base class.
+		internal static Type ScriptClass(Type type, JsonElement? data)
+		{
+			JsonElement script;
+			if (!data.HasValue || data.Value.ValueKind != JsonValueKind.Object || !data.Value.TryGetProperty("m_Script", out script))
+				return type;
+			return ClassNamed(script.GetString(), type) ?? type;
+		}
+
 		static readonly Dictionary<string, Type> namedClasses = new Dictionary<string, Type>();
 
 		// The class that asset data names (by its full or its plain name) and that is, or derives
@@ -198,10 +208,13 @@ namespace UnityEngine
 			return AddPrefabComponent(child, t);
 		}
 
-		internal static void FromJson(object target, JsonElement data)
+		// The host is the component whose object gets the children written in the data of the plain
+		// classes it holds.
+		internal static void FromJson(object target, JsonElement data, Component host = null)
 		{
 			if (data.ValueKind != JsonValueKind.Object)
 				return;
+			host = target as Component ?? host;
 			FieldInfo[] fields = Fields(target.GetType());
 			foreach (JsonProperty p in data.EnumerateObject())
 			{
@@ -209,7 +222,7 @@ namespace UnityEngine
 				if (f != null && p.Value.ValueKind == JsonValueKind.Object && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
 				{
 					// A prefab's child object, written out in place: its component's fields.
-					object child = f.GetValue(target) as Object ? f.GetValue(target) : Child(target as Component, f.Name, f.FieldType);
+					object child = f.GetValue(target) as Object ? f.GetValue(target) : Child(host, f.Name, ScriptClass(f.FieldType, p.Value));
 					f.SetValue(target, child);
 					FromJson(child, p.Value);
 					if (child is Component)
@@ -222,7 +235,7 @@ namespace UnityEngine
 					IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
 					foreach (JsonElement item in p.Value.EnumerateArray())
 					{
-						object child = item.ValueKind == JsonValueKind.String ? Convert(item, elementType, null) : Child(target as Component, f.Name + items.Count, elementType);
+						object child = item.ValueKind == JsonValueKind.String ? Convert(item, elementType, null, host) : Child(host, f.Name + items.Count, elementType);
 						if (item.ValueKind == JsonValueKind.Object)
 						{
 							FromJson(child, item);
@@ -241,7 +254,7 @@ namespace UnityEngine
 						f.SetValue(target, items);
 				}
 				else if (f != null)
-					f.SetValue(target, Convert(p.Value, f.FieldType, f.GetValue(target)));
+					f.SetValue(target, Convert(p.Value, f.FieldType, f.GetValue(target), host));
 				else if (target is Component || target is GameObject)
 				{
 					// Another component on the same object, by its class name.
@@ -266,7 +279,7 @@ namespace UnityEngine
 			}
 		}
 
-		static object Convert(JsonElement e, Type t, object existing)
+		static object Convert(JsonElement e, Type t, object existing, Component host)
 		{
 			if (e.ValueKind == JsonValueKind.Null)
 				return t.IsValueType ? Activator.CreateInstance(t) : null;
@@ -295,7 +308,7 @@ namespace UnityEngine
 				Type elementType = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
 				IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
 				foreach (JsonElement item in e.EnumerateArray())
-					items.Add(Convert(item, elementType, null));
+					items.Add(Convert(item, elementType, null, host));
 				if (!t.IsArray)
 					return items;
 				Array array = Array.CreateInstance(elementType, items.Count);
@@ -308,7 +321,7 @@ namespace UnityEngine
 				return fromString == null ? existing : fromString.Invoke(null, new object[] { e.GetString() });
 			}
 			object value = existing ?? Activator.CreateInstance(t, true);
-			FromJson(value, e);
+			FromJson(value, e, host);
 			return value;
 		}
 

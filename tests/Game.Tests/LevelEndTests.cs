@@ -14,6 +14,7 @@ public class LevelEndTests : LevelTest
 		Assert.True(Open<LevelResultView>());
 		Assert.True(Level(1).IsCompleted);
 		Assert.Equal(Level(1).NumberOfStarsFromPoints(session.Points), Level(1).Stars);
+		Assert.Equal(Level(1).Stars, UIViewManager.Instance.FindView<LevelResultView>().GetComponentsInChildren<NinjaUI.UISprite>().Count(s => s.SpriteName == "star"));
 	}
 
 	[Fact]
@@ -51,6 +52,9 @@ public class LevelEndTests : LevelTest
 		int lives = InventoryManager.Instance.GetAmount(InventoryItem.Life);
 		Click("PauseButtonClicked");
 		Wait(1f);
+		// The pause menu takes a tap on the board under it.
+		TapGroupOf(GroupCell().piece.MatchFlag);
+		Assert.Equal(0, session.MovesUsed);
 		Click("ResumeClicked");
 		Wait(1f);
 		Assert.Equal(LevelSession.SessionState.Playing, session.State);
@@ -64,10 +68,12 @@ public class LevelEndTests : LevelTest
 	}
 
 	[Fact]
-	public void TheResultViewsNextButtonOpensTheNextLevel()
+	public void AFirstWinsResultViewOffersOnlyNextWhichOpensTheNextLevel()
 	{
 		LevelSession session = CompleteLevel(1);
 		Assert.Equal(session.Points.ToString("N0"), Label<LevelResultView>("scoreLabel"));
+		Assert.False(Commands.Click("RetryButtonClicked"));
+		Assert.False(Commands.Click("DismissClicked"));
 		Click("NextButtonClicked");
 		Wait(6f);
 		while (Open<BoosterUnlockedView>())

@@ -92,7 +92,7 @@ public class LevelRushTests : MapTest
 		}
 		StartAtTriggerLevel();
 		CompleteLevel(1);
-		Click("DismissClicked");
+		Click("NextButtonClicked");
 		Wait(8f);
 		SkipBoosterUnlocks();
 		Assert.Equal("20 x Coin", Label<LevelRushRewardView>("itemsLabel"));

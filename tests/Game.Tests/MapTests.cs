@@ -84,6 +84,10 @@ public class MapTests : MapTest
 		Commands.Tap("Dot1");
 		Wait(2f);
 		Assert.Equal("Level 2", Label<LevelStartView>("levelLabel"));
+		// The start view takes a tap on a dot under it: nothing opens over it.
+		Commands.Tap("Dot0");
+		Wait(2f);
+		Assert.IsType<LevelStartView>(UIViewManager.Instance.TopLayer.View);
 	}
 
 	[Fact]

@@ -73,7 +73,7 @@ public class TournamentTests : LevelTest
 	{
 		ConfigurationManager.Get<TournamentConfig>().LevelNrRequiredForTournament = 3;
 		CompleteLevel(1);
-		Click("DismissClicked");
+		Click("NextButtonClicked");
 		Wait(6f);
 		while (Open<BoosterUnlockedView>())
 		{
@@ -119,7 +119,7 @@ public class TournamentTests : LevelTest
 		LevelSession session = Session;
 		TapGroupOf(data.collectGoals[0].pieceId.MatchFlag);
 		Wait(40f);
-		Click("DismissClicked");
+		Click("NextButtonClicked");
 		Wait(6f);
 		Assert.Equal(LevelSession.SessionState.Completed, session.State);
 		Assert.Equal(session.Points, TournamentServer.GetStatus().Scores["player"]["0"]);

@@ -37,7 +37,7 @@ public class TreasureHuntTests : LevelTest
 		TapGroupOf(data.collectGoals[0].pieceId.MatchFlag);
 		Wait(40f);
 		int coins = Coins;
-		Click("DismissClicked");
+		Click("NextButtonClicked");
 		Wait(6f);
 		Assert.True(Open<TreasureHuntRewardView>());
 		Assert.Equal(coins + 100, Coins);

@@ -15,8 +15,10 @@ public class TutorialTests : LevelTest
 		Wait(3f);
 		Assert.Equal(data.moves - 1, Session.MovesLeft);
 		Assert.Equal(data.tutorialSteps[1].message, Label<TutorialStepView>("message"));
-		Click("BackgroundClicked");
+		// A tap anywhere continues, the board under the step takes none.
+		Tap(3);
 		Wait(2f);
 		Assert.False(Open<TutorialStepView>());
+		Assert.Equal(data.moves - 1, Session.MovesLeft);
 	}
 }

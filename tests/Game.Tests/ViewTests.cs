@@ -79,7 +79,7 @@ public class ViewTests : EngineTest
 	}
 
 	[Fact]
-	public void TouchOnColliderReachesOnPressThroughViewAbove()
+	public void AViewOpenedOverAnotherTakesTheTouchesOverIt()
 	{
 		UIView view = UIViewManager.Instance.ShowView<PlainView>().View;
 		GameObject pad = new GameObject("Pad");
@@ -87,15 +87,24 @@ public class ViewTests : EngineTest
 		pad.layer = view.gameObject.layer;
 		pad.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
 		PressRecorder recorder = pad.AddComponent<PressRecorder>();
-		UIViewManager.Instance.ShowView<BaseView>();
+		UIView above = UIViewManager.Instance.ShowView<BaseView>().View;
 
+		TouchCentre();
+		Assert.Empty(recorder.presses);
+		above.Close();
+		EngineHost.Frame();
+		TouchCentre();
+
+		Assert.Equal(new[] { true, false }, recorder.presses);
+		Assert.Equal(1, recorder.clicks);
+	}
+
+	static void TouchCentre()
+	{
 		Vector3 center = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
 		Input.SetPointer(center, true);
 		EngineHost.Frame();
 		Input.SetPointer(center, false);
 		EngineHost.Frame();
-
-		Assert.Equal(new[] { true, false }, recorder.presses);
-		Assert.Equal(1, recorder.clicks);
 	}
 }
