@@ -324,10 +324,14 @@ namespace Synetro {
 		/// Wires to a view (or a part of a view) the buttons of its prefab data that name one of its
 		/// handlers (a method taking one UIEvent) and leave the receiver blank, and gives it a button
 		/// for each handler that no button in it targets yet, as its prefab would: that one has no
-		/// collider, and only the host's click presses it. While views open, the added buttons wait
-		/// until they have appeared and wired their own.
+		/// collider, and only the host's click presses it. While views open, this waits until they have
+		/// appeared and wired their own buttons.
 		/// </summary>
 		internal static void AddHandlerButtons(MonoBehaviour view) {
+			if (Instance.opening > 0) {
+				Instance.unwired.Add(view);
+				return;
+			}
 			List<MethodInfo> handlers = new List<MethodInfo>();
 			for (Type type = view.GetType(); type != typeof(UIView) && type != typeof(MonoBehaviour); type = type.BaseType) {
 				foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
@@ -339,10 +343,6 @@ namespace Synetro {
 			foreach (UIButton button in view.GetComponentsInChildren<UIButton>(true)) {
 				if ((button.receiver == null || button.receiver.GetComponent<MonoBehaviour>() == null) && handlers.Exists(m => m.Name == button.methodName))
 					button.receiver = view.gameObject;
-			}
-			if (Instance.opening > 0) {
-				Instance.unwired.Add(view);
-				return;
 			}
 			HashSet<string> wired = new HashSet<string>();
 			foreach (UIButton button in view.GetComponentsInChildren<UIButton>(true)) {
