@@ -24,6 +24,7 @@ public abstract class AfterMathBase
         // With zero or fewer moves left, Logic never runs.
         if (movesLeft <= 0)
         {
+            session.InAftermath = false;
             yield break;
         }
         session.InAftermath = true;

@@ -101,10 +101,17 @@ public class BeecassoBoosterLogic : BoosterLogic
 		string colorToUse = string.Empty;
         HashSet<MatchFlag> queenColors = new HashSet<MatchFlag>();
 
+        foreach(Hex cell in session.Board.boardCells)
+        {
+            if(cell.piece is PowerMagic) {
+                queenColors.Add(((PowerMagic)cell.piece).ColorToClear);
+            }
+        }
+
 		foreach(Hex cell in session.Board.boardCells) {
-			// Colored blockers, time bombs and colourless pieces are never painted and never
-			// chosen as the target colour.
-			if(cell.piece != null && !(cell.piece is ColoredBlocker) && !(cell.piece is TimeBomb) && cell.piece.MatchFlag != string.Empty) {
+			// Colored blockers, time bombs, colourless pieces and the colours that queens clear are
+			// never painted and never chosen as the target colour.
+			if(cell.piece != null && !(cell.piece is ColoredBlocker) && !(cell.piece is TimeBomb) && cell.piece.MatchFlag != string.Empty && !queenColors.Contains(cell.piece.MatchFlag)) {
 				if(!colorDict.ContainsKey(cell.piece.MatchFlag)) {
 					colorDict[cell.piece.MatchFlag] = new List<Hex>();
 					
@@ -126,14 +133,7 @@ public class BeecassoBoosterLogic : BoosterLogic
 			yield break;
 		}
         
-        foreach(Hex cell in session.Board.boardCells)
-        {
-            if(cell.piece is PowerMagic) {
-                queenColors.Add(((PowerMagic)cell.piece).ColorToClear);
-            }
-        }
-        // Colours targeted by PowerMagic pieces are dropped from colorDict only. cellsToReplace
-        // and colorToUse were picked earlier and do not change.
+        // Colours targeted by PowerMagic pieces were skipped above, so none is left in colorDict.
         foreach(MatchFlag f in queenColors) {
             colorDict.Remove(f);
         }

@@ -104,7 +104,7 @@ public class ExtraMovesBoosterLogic : BoosterLogic
             this.spineObject.state.SetAnimation(0, "idle", true);
             // A second StartSequence shows the normal title after the reset message, so the bee
             // jumps back to the origin and flies in again.
-            yield return StartSequence(1f, metaData.Title);
+            yield return StartSequence(1f, L.Get(metaData.Title));
         }
 
 

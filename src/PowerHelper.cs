@@ -41,10 +41,11 @@ public static class PowerHelper
 
             // add cells to resolver
             List<Hex> pos = origin.GetHorizontalRowOfNeighboors(true); // right
-            // The origin goes at the head of the right row, making it the distance reference; the
-            // left row starts at its own first cell.
+            // The origin goes at the head of both rows, making it the distance reference; so it is
+            // marked twice, as MarkBothDirections marks it.
             pos.Insert(0, origin);
             List<Hex> neg = origin.GetHorizontalRowOfNeighboors(false); // left
+            neg.Insert(0, origin);
 
             MarkRow(pos, resolver, true);
             MarkRow(neg, resolver, true);

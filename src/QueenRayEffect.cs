@@ -53,14 +53,14 @@ public class QueenRayEffect : SpawnedEffect
 		// The hit burst fires at the target only once the appear phase is done.
 		this.rayHitEffect.transform.position = p.targetWorldPosition;
 		this.rayHitEffect.Play();
+		// The ray holds on the target for the fire phase before it shrinks away.
+		yield return FiberHelper.Wait(p.rayFireDuration, FiberHelper.WaitFlag.None);
 		yield return FiberAnimation.Animate(p.rayDisappearDuration, null, delegate(float t)
 		{
 			this.mesh.position = 0.75f + t * 0.25f;
 			this.mesh.length = 1f - t;
 			this.mesh.UpdateMesh();
 		}, false);
-		// The fire wait comes after the ray has already shrunk away.
-		yield return FiberHelper.Wait(p.rayFireDuration, FiberHelper.WaitFlag.None);
 		yield break;
 	}
 }

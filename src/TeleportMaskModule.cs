@@ -46,7 +46,8 @@ public class TeleportMaskModule : LogicModule
         {
             tele.SetMaskLayer(maskLayer);
             sourceSorted.Add(tele.Cell);
-            targetSorted.Add(tele.Target);
+            if (tele.Target != null)
+                targetSorted.Add(tele.Target);
             teleports.Add(tele);
         }
 

@@ -41,4 +41,15 @@ public class AftermathTests : PowerTest
 		Assert.True(points > 7 * 5 * 500);
 		Assert.Equal(before + points, session.Points);
 	}
+
+	[Fact]
+	public void AnAftermathWithNoMovesLeftEndsAtOnce()
+	{
+		LevelSession session = FailLevel(1);
+		System.Collections.IEnumerator run = new AftermathAllAtOnce().Run(session, null);
+		while (run.MoveNext())
+		{
+		}
+		Assert.False(session.InAftermath);
+	}
 }

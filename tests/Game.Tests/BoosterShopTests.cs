@@ -120,6 +120,22 @@ public class BoosterShopTests : LevelTest, IDisposable
 	}
 
 	[Fact]
+	public void ThePainterLeavesTheQueensColour()
+	{
+		UnlockAt("BoosterBeecasso", 1);
+		Completed(1);
+		Level data = LevelData(1);
+		// Red comes first on the board and the queen clears it.
+		data.cells[0].piece.id = new PieceId("Normal", "Red");
+		data.cells[80].piece = new Level.TileElementInfo { id = new PieceId("PowerMagic", ""), json = "{\"c\": \"Red\"}" };
+		OpenLevel(1);
+		StartLevelAndCloseObjective();
+		List<string> colors = GameBoard.Instance.ActiveCells.Where(c => c.piece is Normal).Select(c => (string)c.piece.MatchFlag).Distinct().ToList();
+		Assert.Equal(3, colors.Count);
+		Assert.Contains("Red", colors);
+	}
+
+	[Fact]
 	public void ALevelFailedTwiceStartsWithAFreeGift()
 	{
 		FailLevel(1);

@@ -228,6 +228,16 @@ public class PieceTests : LevelTest
 	}
 
 	[Fact]
+	public void ALevelWithATeleportWithNoExitStarts()
+	{
+		LevelData(Index(22)).cells[80].attachments.Add(new Level.TileElementInfo { id = new PieceId("Teleport", ""), json = "{\"targetIndex\": 99}" });
+		OpenLevel(Index(22));
+		Click("StartLevel");
+		Wait(3f);
+		Assert.True(Open<LevelObjectiveView>());
+	}
+
+	[Fact]
 	public void TheEndlessCollectorGivesAGoalPieceOnEveryHit()
 	{
 		Play(23);
