@@ -21,7 +21,7 @@ public class AwesomeMessageEvaluator
     }
 	
 	/// <summary>
-	/// Counts every cleared piece; the count is reset only once the threshold is exceeded.
+	/// Counts every cleared piece; the count is reset when the turn's drop completes.
 	/// </summary>
 	void TurnLogicOnPieceCleared(Piece piece, int i, HitMark arg3, bool arg4)
 	{
@@ -39,12 +39,11 @@ public class AwesomeMessageEvaluator
 	
 	void TurnLogicOnDropCompleted()
 	{
-		if (piecesClearedThisTurn > SingletonAsset<ResolverSettings>.Instance.awesomeMessageThreshold)
+		int piecesCleared = piecesClearedThisTurn;
+		// Reset every turn, before the early returns, so no count carries into the next turn.
+		piecesClearedThisTurn = 0;
+		if (piecesCleared > SingletonAsset<ResolverSettings>.Instance.awesomeMessageThreshold)
 		{
-			// Reset before the early returns so a suppressed message doesn't carry its count into
-			// the next turn.
-			piecesClearedThisTurn = 0;
-			
 			if (session.InAftermath)
 			{
 				return;

@@ -223,6 +223,7 @@ public class GameView : UIView
 	{
 		fiber.Terminate();
 		UnhookLevelSessionListener();
+		levelSession.DetectedNoPossibleMoves -= Director_Session_DetectedNoPossibleMoves;
 		UIViewManager.Instance.OnScreenChanged -= OnScreenSizeChanged;
 	}
 

@@ -348,8 +348,7 @@ public class LevelSession
     }
 
     /// <summary>
-    /// Uses LevelAsset.difficulty here, while the constructor uses levelProxy.LevelDifficulty, so
-    /// the two totals can differ.
+    /// Uses the level's difficulty, as the constructor does for the amounts left.
     /// </summary>
     public int TotalGoalAmount
     {
@@ -358,15 +357,14 @@ public class LevelSession
             int retVal = 0;
             foreach (var item in LevelAsset.collectGoals)
             {
-                retVal += item.GetAmount(LevelAsset.difficulty);
+                retVal += item.GetAmount(Level.LevelDifficulty);
             }
             return retVal;
         }
     }
 
     public bool HasUsedAnyMoves {
-        // True once any points are scored. Moves that score nothing still count as none.
-        get { return Points > 0; }
+        get { return MovesUsed > 0; }
     }
 
     public bool HasReachedGoal

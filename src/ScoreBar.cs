@@ -66,6 +66,8 @@ public class ScoreBar : MonoBehaviour
     public void Uninitialize()
     {
 		levelSession.TurnLogic.ResolvePointsCalculated -= HandlePointsCalculated;
+		levelSession.PointsAdded -= HandlePointsAdded;
+		levelSession.MovesChanged -= HandleMovesChanged;
 		collectBoxRow.Uninitialize();
         scoreBarBee.Uninitialize();
     }

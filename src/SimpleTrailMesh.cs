@@ -33,10 +33,11 @@ public class SimpleTrailMesh : MonoBehaviour
 
 	void OnDestroy()
 	{
-		// Meshes created in code are not freed with the GameObject, so this one is destroyed
-		// explicitly.
+		// Meshes and materials created in code are not freed with the GameObject, so these are
+		// destroyed explicitly.
 		Destroy(mesh);
 		mesh = null;
+		Destroy(animatedMaterial);
 	}
 
 	void Update()

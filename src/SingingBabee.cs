@@ -49,7 +49,7 @@ public class SingingBabee : MonoBehaviour {
         isPlaying = false;
         GetComponent<AudioSource>().Stop();
         if (anim.state != null)
-            anim.state.SetAnimation(0, "sing", true);
+            anim.state.ClearTrack(0);
         transform.localScale = Vector3.one;
         if (squashAndStretch != null)
             squashAndStretch.localScale = Vector3.one;
@@ -68,7 +68,7 @@ public class SingingBabee : MonoBehaviour {
             if (isPlaying)
                 StopSinging();
 
-            if (!AudioManager.Instance.SoundEffectsActive)
+            if (AudioManager.Instance.SoundEffectsActive)
                 return;
         }
 
@@ -208,7 +208,6 @@ public class SingingBabee : MonoBehaviour {
 
         var v = SingletonAsset<CurvesDatabase>.Instance.SingingCurveNoSound.Evaluate(time);
 
-        actualRms = actualRms + ((v - actualRms) * Time.deltaTime * jerky);
         return v;
 
     }

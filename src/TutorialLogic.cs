@@ -113,6 +113,14 @@ public class TutorialLogic : TutorialLogicBase
 		};
 		gameview.BoosterBar.BoosterFired += onFired;
 
+		// Terminated before the booster fires, the step lets go of the taps and the booster bar.
+		yield return new Fiber.OnExit(()=>
+		{
+			Session.TurnLogic.CustomClickPredicate = null;
+			gameview.BoosterBar.BoosterActivated -= onActivate;
+			gameview.BoosterBar.BoosterFired -= onFired;
+		});
+
 		while(!boosterActivated)
 			yield return null;
 	}

@@ -75,6 +75,7 @@ public class TutorialStepView : UIView {
       fingerPos.y = worldPosition.y;
 
       this.finger.transform.position = fingerPos;
+      this.finger.gameObject.SetActive(true);
     } else {
       this.finger.gameObject.SetActive(false);
     }

@@ -105,8 +105,8 @@ namespace Extensions
             return DirectionExtension.ApproximateFromAngle(num);
         }
         /// <summary>
-        /// Negative input is raised by 360 once, so the input should be at least -360. Ties keep
-        /// the lower index because the comparison is strict, so 270 gives index 4 (240°).
+        /// Distances wrap around the full turn, so 340 gives index 0. Ties keep the lower index
+        /// because the comparison is strict, so 270 gives index 4 (240°).
         /// </summary>
         public static Direction ApproximateFromAngle(float degrees)
         {
@@ -117,8 +117,8 @@ namespace Extensions
             }
             for (int i = 1; i < 6; i++)
             {
-                float num2 = Mathf.Abs(DirectionExtension.angles[i] - degrees);
-                if (num2 < Mathf.Abs(DirectionExtension.angles[num] - degrees))
+                float num2 = Mathf.Abs(Mathf.DeltaAngle(DirectionExtension.angles[i], degrees));
+                if (num2 < Mathf.Abs(Mathf.DeltaAngle(DirectionExtension.angles[num], degrees)))
                 {
                     num = i;
                 }

@@ -107,6 +107,12 @@ namespace UnityEngine {
 			return Clamp(t - Floor(t / length) * length, 0f, length);
 		}
 
+		// The shortest difference between two angles in degrees, from -180 to 180.
+		public static float DeltaAngle(float current, float target) {
+			float delta = Repeat(target - current, 360f);
+			return delta > 180f ? delta - 360f : delta;
+		}
+
 		public static float PingPong(float t, float length) {
 			t = Repeat(t, length * 2f);
 			return length - Abs(t - length);

@@ -53,4 +53,36 @@ public class LevelPlayTests : LevelTest
 		Assert.Equal(20, Session.MovesLeft);
 		Assert.Equal(0, Session.Points);
 	}
+
+	[Fact]
+	public void TheAwesomeMessageCountsTheClearsOfOneTurnOnly()
+	{
+		LevelData(1).collectGoals[0].amount = 100;
+		PlayLevel(1);
+		int threshold = Synetro.SingletonAsset<ResolverSettings>.Instance.awesomeMessageThreshold;
+		int cleared = 0, total = 0;
+		Session.TurnLogic.PieceCleared += (p, points, hit, merged) => cleared++;
+		while (total <= threshold)
+		{
+			cleared = 0;
+			Tap(GroupCell().Index);
+			Wait(3f);
+			Assert.InRange(cleared, 2, threshold);
+			total += cleared;
+		}
+		Assert.DoesNotContain(EffectPool.Instance.GetComponentsInChildren<UnityEngine.Transform>(true), t => t.name.StartsWith("AwesomeMessage"));
+	}
+
+	[Fact]
+	public void AScoreBarRotatedAwayNoLongerFollowsTheSession()
+	{
+		PlayLevel(1);
+		ScoreBar portrait = Synetro.UIViewManager.Instance.FindView<GameView>().ScoreBar;
+		Commands.Rotate("1");
+		Wait(0.1f);
+		Tap(GroupCell().Index);
+		Wait(3f);
+		Assert.Equal("19", Synetro.UIViewManager.Instance.FindView<GameView>().ScoreBar.MovesLabel.text);
+		Assert.Equal("20", portrait.MovesLabel.text);
+	}
 }

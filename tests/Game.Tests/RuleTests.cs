@@ -23,6 +23,14 @@ public class RuleTests : LevelTest
 	}
 
 	[Fact]
+	public void AnAngleIsTakenToItsNearestDirectionAcrossTheFullTurn()
+	{
+		Assert.Equal(Direction.Up, Extensions.DirectionExtension.ApproximateFromAngle(340f));
+		Assert.Equal(Direction.Up, Extensions.DirectionExtension.ApproximateFromAngle(-10f));
+		Assert.Equal(Direction.UpLeft, Extensions.DirectionExtension.ApproximateFromAngle(290f));
+	}
+
+	[Fact]
 	public void StarsComeFromThePointThresholds()
 	{
 		IList<int> thresholds = Level(1).StarThresholds;
