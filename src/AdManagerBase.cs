@@ -66,7 +66,9 @@ public abstract class AdManagerBase : SingleInstance<AdManagerBase>
 		fyberManager = new FyberManager(fyberAppId, fyberSecurityToken, userSettingsInterface);
 		bannerInterface = bannerAdInterface;
 
-		fyberManager.BannerErrorCallback += OnFyberBannerError;
+		if (bannerInterface != null) {
+			fyberManager.BannerErrorCallback += OnFyberBannerError;
+		}
 	}
 
 	#region  Video Ads

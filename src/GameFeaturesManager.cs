@@ -10,8 +10,7 @@ public class GameFeaturesManager
 		{
 			case FeatureType.DailyQuests:
 			{
-				// Daily quests unlock two levels after the configured requirement.
-				return ConfigurationManager.Get<DailyQuestConfig>().LevelRequiredForDailyQuests + 2;
+				return ConfigurationManager.Get<DailyQuestConfig>().LevelRequiredForDailyQuests;
 			}
 
 			case FeatureType.VIB:

@@ -73,6 +73,9 @@ public class LevelRushRewardView : UIView
     /// </summary>
     private void Claim(UIEvent e)
     {
+        ClaimButton.gameObject.SetActive(false);
+        ClaimButtonDisabled.gameObject.SetActive(true);
+
         for (int i = 0; i < reward.Package.Items.Count; i++)
         {
             InventoryManager.Instance.Add((InventoryItem)reward.Package.Items[i].ItemId, reward.Package.Items[i].Amount, "LevelRush reward");

@@ -39,7 +39,7 @@ public class MapCrateController
 				yield return crate.AnimateUnlocking();
 			}
 
-			crate.UpdateUI(notTheLatestLevel: true);
+			crate.UpdateUI(notTheLatestLevel: false);
 		}
 	}
 

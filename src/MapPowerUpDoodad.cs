@@ -84,7 +84,6 @@ public class MapPowerUpDoodad : MonoBehaviour
 		SetDefaultState();
 		
 		DoMapViewEnteredCheck();
-		ToggleUnlockedStatus(true, false);
 	}
 	
 	void OnDestroy()

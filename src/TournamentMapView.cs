@@ -206,6 +206,7 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentMa
 
   private IEnumerator EndSequence() {
     yield return TournamentManager.Instance.EndFlow(this);
+    TournamentManager.Instance.Cloud.TournamentEndedEvent -= TournamentEndedHandler;
     // Re-running startup lets the player join the next tournament straight after the end flow.
     yield return this.StartupSequence();
   }

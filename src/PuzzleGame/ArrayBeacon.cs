@@ -21,7 +21,7 @@ namespace PuzzleGame {
 			if (this.Items.Count != other.Items.Count) {
 				return false;
 			}
-			List<ItemAmount> smaller = this.Items.Count <= other.Items.Count ? this.Items : other.Items;
+			List<ItemAmount> smaller = new List<ItemAmount>(this.Items.Count <= other.Items.Count ? this.Items : other.Items);
 			List<ItemAmount> bigger = this.Items.Count > other.Items.Count ? this.Items : other.Items;
 			
 			for (int i = 0; i < bigger.Count; i++) {
@@ -29,6 +29,7 @@ namespace PuzzleGame {
 				for (int j = 0; j < smaller.Count; j++) {
 					if (bigger[i].ItemId == smaller[j].ItemId && bigger[i].Amount == smaller[j].Amount) {
 						found = true;
+						smaller.RemoveAt(j);
 						break;
 					}
 				}

@@ -68,6 +68,8 @@ public class LevelRushTests : MapTest
 		ReachNextLevel();
 		Assert.Equal("20 x Coin", Label<LevelRushRewardView>("itemsLabel"));
 		Click("Claim");
+		// A second tap while the reward flies finds the claim button gone.
+		Assert.False(Commands.Click("Claim"));
 		Wait(2f);
 		Assert.Equal(coins + 20, InventoryManager.Instance.GetAmount("Coin"));
 		Assert.Equal(0, State.LatestRewardClaimed);

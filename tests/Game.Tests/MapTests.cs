@@ -117,6 +117,8 @@ public class MapTests : MapTest
 		MainMapView map = UIViewManager.Instance.FindView<MainMapView>();
 		Assert.Equal(Dot<LevelDot>(2).transform.localPosition, map.mapAvatarController.playerAvatar.localPosition);
 		Assert.Equal("Level 3", Label<LevelStartView>("levelLabel"));
+		// The crate of the level reached opens and stays open.
+		Assert.False(Crate.activeSelf);
 
 		// Once the level is reached, the crate no longer shows.
 		UIViewManager.Instance.FadeAndSwitchView<MainMapView>();
@@ -124,19 +126,31 @@ public class MapTests : MapTest
 		Assert.False(Crate.activeSelf);
 	}
 
+	static MapPowerUpDoodad Doodad
+	{
+		get { return GameObject.Find("Doodad").GetComponent<NinjaUI.UIButton>().receiver.GetComponent<MapPowerUpDoodad>(); }
+	}
+
 	[Fact]
-	public void TheDoodadTellsItsFeaturesLevelAndComesUnlocked()
+	public void TheDoodadTellsItsFeaturesLevelWhileLockedAndPlaysOnceUnlocked()
 	{
 		OpenMap(1);
-		MapPowerUpDoodad doodad = GameObject.Find("Doodad").GetComponent<NinjaUI.UIButton>().receiver.GetComponent<MapPowerUpDoodad>();
-		// The daily quests unlock at LevelRequiredForDailyQuests + 2; the doodad shows one less.
+		// The daily quests unlock at LevelRequiredForDailyQuests: the doodad asks to complete the level before it.
 		int dailyQuests = Synetro.ConfigurationManager.Get<DailyQuestConfig>().LevelRequiredForDailyQuests;
-		Assert.Equal((dailyQuests + 1).ToString(), doodad.levelRequirementLabel.text);
-		// Start ends by unlocking every doodad, so a tap plays it rather than showing the hint.
-		Assert.False(doodad.questionMarkSlab.gameObject.activeSelf);
+		Assert.Equal((dailyQuests - 1).ToString(), Doodad.levelRequirementLabel.text);
+		// Locked, a tap shows the hint.
+		Assert.True(Doodad.questionMarkSlab.gameObject.activeSelf);
 		Commands.Tap("Doodad");
 		Wait(1f);
-		Assert.False(doodad.speechBubble.gameObject.activeSelf);
+		Assert.True(Doodad.speechBubble.gameObject.activeSelf);
+
+		// Its feature recorded unlocked, the map shows it open and a tap plays it.
+		SynetroPlayerPrefs.SetBool("MapUnlockedFeatureDailyQuests", true);
+		OpenMap(1);
+		Assert.False(Doodad.questionMarkSlab.gameObject.activeSelf);
+		Commands.Tap("Doodad");
+		Wait(1f);
+		Assert.False(Doodad.speechBubble.gameObject.activeSelf);
 	}
 
 	[Fact]

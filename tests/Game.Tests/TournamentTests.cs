@@ -51,6 +51,11 @@ public class TournamentTests : LevelTest
 	{
 		InventoryManager.Instance.Add(InventoryItem.TicketBronze, 1, "test");
 		OpenTournamentMap();
+		PickBronze();
+	}
+
+	static void PickBronze()
+	{
 		Click("BronzeClicked");
 		Click("JoinClicked");
 		Wait(1f);
@@ -221,6 +226,30 @@ public class TournamentTests : LevelTest
 		Commands.Tap("Dot0");
 		Wait(1f);
 		Assert.False(Open<LevelStartView>());
+	}
+
+	[Fact]
+	public void TheNextTournamentJoinedOnTheMapEndsThereOnlyWhileTheMapIsOpen()
+	{
+		// The first ends with the map open: its end, its prize, then the next is joined there.
+		JoinBronze();
+		Click("DismissClicked");
+		InventoryManager.Instance.Add(InventoryItem.TicketBronze, 1, "test");
+		TournamentManager.Instance.Cloud.Status.End = DateTime.UtcNow;
+		Wait(1f);
+		Click("ContinueClicked");
+		Wait(3f);
+		Click("ContinueClicked");
+		Wait(1f);
+		PickBronze();
+		Click("DismissClicked");
+		// Back on the main map, the next one's end waits for the tournament map.
+		Click("BackClicked");
+		Wait(3f);
+		TournamentManager.Instance.Cloud.Status.End = DateTime.UtcNow;
+		Wait(1f);
+		Assert.True(Open<MainMapView>());
+		Assert.False(Open<TournamentEndedView>());
 	}
 
 	[Fact]
