@@ -156,7 +156,7 @@ public class MapPowerUpDoodad : MonoBehaviour
 
 	void DoFeatureCheck(bool fromUnlockEvent = true)
 	{
-		bool isUnlocked = false;
+		bool isUnlocked = SingletonAsset<MapsAndLevelsBundle>.Instance.GetLevelDatabase<MainLevelDatabase>().GetFarthestUnlockedLevelHumanNumber() >= GameFeaturesManager.GetUnlockLevelForGameFeature(featureType);
 		// On this path playUnlockAnimation is never true, so a feature is only ever shown already
 		// unlocked.
 		bool hasBeenSawUnearnedBoost = SynetroPlayerPrefs.GetBool("MapUnlockedFeature" + featureType.ToString(), false);

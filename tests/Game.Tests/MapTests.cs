@@ -144,9 +144,8 @@ public class MapTests : MapTest
 		Wait(1f);
 		Assert.True(Doodad.speechBubble.gameObject.activeSelf);
 
-		// Its feature recorded unlocked, the map shows it open and a tap plays it.
-		SynetroPlayerPrefs.SetBool("MapUnlockedFeatureDailyQuests", true);
-		OpenMap(1);
+		// Its feature's level reached, the map shows it open and a tap plays it.
+		OpenMap(dailyQuests - 1);
 		Assert.False(Doodad.questionMarkSlab.gameObject.activeSelf);
 		Commands.Tap("Doodad");
 		Wait(1f);

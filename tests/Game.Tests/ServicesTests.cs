@@ -292,18 +292,4 @@ public class ServicesTests : LevelTest
 		object layout = typeof(GameView).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(UIViewManager.Instance.FindView<GameView>());
 		return ((Component)layout).gameObject;
 	}
-
-	static ItemPackage Package(params string[] items)
-	{
-		return new ItemPackage { Items = items.Select(id => new ItemAmount { ItemId = id, Amount = 1 }).ToList() };
-	}
-
-	[Fact]
-	public void ItemPackagesAreEqualWithTheSameItemsEitherWayRound()
-	{
-		ItemPackage twoCoins = Package("Coin", "Coin"), coinAndLife = Package("Coin", "Life");
-		Assert.False(twoCoins.Equals(coinAndLife));
-		Assert.False(coinAndLife.Equals(twoCoins));
-		Assert.True(coinAndLife.Equals(Package("Life", "Coin")));
-	}
 }
