@@ -15,6 +15,10 @@ namespace UnityEngine
 
 		public static string DataFolder { get; private set; }
 
+		// Frames of this run. Time.frameCount keeps counting across runs in one process, as Unity's
+		// never goes back, so a fiber stepped in an earlier run is not taken as stepped this frame.
+		static int runFrames;
+
 		public static void Reset(string dataFolder, int seed)
 		{
 			foreach (GameObject go in scene)
@@ -29,7 +33,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Time.time = 0f;
 			Time.unscaledTime = 0f;
-			Time.frameCount = 0;
+			runFrames = 0;
 			Time.deltaTime = FrameStep;
 			Time.unscaledDeltaTime = FrameStep;
 			Screen.orientation = ScreenOrientation.AutoRotation;
@@ -58,9 +62,10 @@ namespace UnityEngine
 		{
 			Input.BeginFrame();
 			Time.frameCount++;
+			runFrames++;
 			Time.unscaledDeltaTime = FrameStep;
 			Time.deltaTime = FrameStep * Time.timeScale;
-			if (Time.frameCount > 1)
+			if (runFrames > 1)
 			{
 				Time.time += Time.deltaTime;
 				Time.unscaledTime += FrameStep;
