@@ -133,11 +133,6 @@ public class BeecassoBoosterLogic : BoosterLogic
 			yield break;
 		}
         
-        // Colours targeted by PowerMagic pieces were skipped above, so none is left in colorDict.
-        foreach(MatchFlag f in queenColors) {
-            colorDict.Remove(f);
-        }
-
         // With only one paintable colour on the board there is nothing to repaint to, so the
         // booster is reported unused.
         if(colorToUse == string.Empty)
