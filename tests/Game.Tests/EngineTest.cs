@@ -27,6 +27,8 @@ public abstract class EngineTest : IDisposable
 		Fibers.Flow.Start(new NoFlow());
 		object queue = typeof(Fibers.Flow).GetField("queue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
 		queue.GetType().GetMethod("Clear").Invoke(queue, null);
+		// Input that an earlier test turned off outside a flow comes back, as in a new process.
+		typeof(NinjaUI.UICamera).GetField("disableCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
 	}
 
 	public void Dispose()
