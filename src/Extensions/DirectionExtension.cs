@@ -38,7 +38,7 @@ namespace Extensions
         /// </summary>
         private static Vector2 AngleToVector2(float a)
         {
-            a *= 0.017453292f;
+            a *= Mathf.Deg2Rad;
             return new Vector2(Mathf.Sin(a), Mathf.Cos(a));
         }
         public static float AngleDegrees(this Direction dir)
@@ -101,7 +101,7 @@ namespace Extensions
         {
             // For example, (0, -1) gives atan2(1, 0) = 90, minus 90 is 0, which is Up. (1, 0)
             // gives -90, which becomes 270.
-            float num = Mathf.Atan2(-dir.y, dir.x) * 57.29578f - 90f;
+            float num = Mathf.Atan2(-dir.y, dir.x) * Mathf.Rad2Deg - 90f;
             return DirectionExtension.ApproximateFromAngle(num);
         }
         /// <summary>
