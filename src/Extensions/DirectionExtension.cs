@@ -51,12 +51,12 @@ namespace Extensions
         /// </summary>
         public static float AngleDegreesFromRotation(this Direction dir, float prevRot)
         {
-            float num = dir.AngleDegrees();
-            if (num == 0f && prevRot > 180f)
+            float angle = dir.AngleDegrees();
+            if (angle == 0f && prevRot > 180f)
             {
-                num = 360f;
+                angle = 360f;
             }
-            return num;
+            return angle;
         }
         /// <summary>
         /// Flips the three downward directions to their opposites and leaves the upward ones
@@ -101,8 +101,8 @@ namespace Extensions
         {
             // For example, (0, -1) gives atan2(1, 0) = 90, minus 90 is 0, which is Up. (1, 0)
             // gives -90, which becomes 270.
-            float num = Mathf.Atan2(-dir.y, dir.x) * Mathf.Rad2Deg - 90f;
-            return DirectionExtension.ApproximateFromAngle(num);
+            float degrees = Mathf.Atan2(-dir.y, dir.x) * Mathf.Rad2Deg - 90f;
+            return DirectionExtension.ApproximateFromAngle(degrees);
         }
         /// <summary>
         /// Distances wrap around the full turn, so 340 gives index 0. Ties keep the lower index
@@ -110,20 +110,20 @@ namespace Extensions
         /// </summary>
         public static Direction ApproximateFromAngle(float degrees)
         {
-            int num = 0;
+            int nearest = 0;
             if (degrees < 0f)
             {
                 degrees += 360f;
             }
             for (int i = 1; i < 6; i++)
             {
-                float num2 = Mathf.Abs(Mathf.DeltaAngle(DirectionExtension.angles[i], degrees));
-                if (num2 < Mathf.Abs(Mathf.DeltaAngle(DirectionExtension.angles[num], degrees)))
+                float distance = Mathf.Abs(Mathf.DeltaAngle(DirectionExtension.angles[i], degrees));
+                if (distance < Mathf.Abs(Mathf.DeltaAngle(DirectionExtension.angles[nearest], degrees)))
                 {
-                    num = i;
+                    nearest = i;
                 }
             }
-            return (Direction)num;
+            return (Direction)nearest;
         }
         /// <summary>
         /// The +6 keeps the sum non-negative for amounts down to -6 minus the direction index. For
