@@ -6,10 +6,10 @@ public abstract class BootBase : MonoBehaviour
 {
     void Start()
     {
-        var m_Manager = Director.Create();
+        var director = Director.Create();
 
         // Managers are registered before BootCompleted, so the boot flow can rely on them.
-        RegisterManagers(m_Manager);
+        RegisterManagers(director);
         BootCompleted();
     }
 	 
@@ -29,12 +29,12 @@ public class Director
 		return instance;
 	}
 
-	public T Register<T>(T si, System.Type t = null)
+	public T Register<T>(T manager, System.Type t = null)
 	{ 
 		// The key defaults to the runtime type, so pass t to fetch by base or interface type. A
 		// duplicate key throws.
-		managers.Add(t == null ? si.GetType() : t, si);
-		return si;
+		managers.Add(t == null ? manager.GetType() : t, manager);
+		return manager;
 	} 
 		
 	public static T Get<T>()
