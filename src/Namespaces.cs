@@ -1,5 +1,5 @@
-// Namespaces of the in-house framework that first-commit files import (ScoreBar, ResolverSettings,
-// PowerSpawnerBoosterLogic, ExtraMovesBoosterLogic, MainMapView, AfterMathBase)
+// Namespaces of the in-house framework that the game's files import (ScoreBar, ResolverSettings,
+// PowerSpawnerBoosterLogic, ExtraMovesBoosterLogic, ClearSingleBoosterLogic, MainMapView, AfterMathBase)
 // without taking anything from them; declared so that the imports resolve.
 namespace Jumbo { }
 namespace NinjaEvents { }

@@ -1,3 +1,3 @@
-// Clusters.cs and ExtraMovesBoosterLogic.cs import this namespace; nothing in it is used yet.
+// Clusters.cs and ExtraMovesBoosterLogic.cs import this namespace; nothing in it is used.
 namespace TileTypes {
 }
