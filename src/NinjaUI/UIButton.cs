@@ -29,9 +29,9 @@ namespace NinjaUI {
 
 		MethodInfo FindHandler(Type type) {
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
-				MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(UIEvent) }, null);
-				if (m != null)
-					return m;
+				MethodInfo method = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(UIEvent) }, null);
+				if (method != null)
+					return method;
 			}
 			return null;
 		}

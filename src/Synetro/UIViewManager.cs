@@ -335,8 +335,8 @@ namespace Synetro {
 			List<MethodInfo> handlers = new List<MethodInfo>();
 			for (Type type = view.GetType(); type != typeof(UIView) && type != typeof(MonoBehaviour); type = type.BaseType) {
 				foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					ParameterInfo[] ps = method.GetParameters();
-					if (ps.Length == 1 && ps[0].ParameterType == typeof(UIEvent))
+					ParameterInfo[] parameters = method.GetParameters();
+					if (parameters.Length == 1 && parameters[0].ParameterType == typeof(UIEvent))
 						handlers.Add(method);
 				}
 			}
