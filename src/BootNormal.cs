@@ -36,12 +36,12 @@ public class BootFlow : Flow
 			UIViewManager.Instance.FadeAndSwitchViewWithAnimation<IntroView>();
 			yield return UIViewManager.Instance.WaitForFadeDown();
 			yield return UIViewManager.Instance.WaitForFadeUp();
-			var v = UIViewManager.Instance.FindView<IntroView>();
+			var introView = UIViewManager.Instance.FindView<IntroView>();
 			bool isClosed = false;
 			System.Action<IntroResult> introViewClosed = (IntroResult r) => {
 				isClosed = true;
 			};
-			v.ViewClosed += introViewClosed;
+			introView.ViewClosed += introViewClosed;
 		
 			// Polls each frame until the view raises ViewClosed; any IntroResult continues to the
 			// map.
@@ -50,7 +50,7 @@ public class BootFlow : Flow
 			}
 		
 			// Unsubscribe so the view keeps no reference to this finished flow.
-			v.ViewClosed -= introViewClosed;
+			introView.ViewClosed -= introViewClosed;
 			UIViewManager.Instance.FadeAndSwitchViewWithAnimation<MainMapView>();
 		}
 		else {

@@ -16,9 +16,9 @@ public class MapsAndLevelsBundle : SingletonAsset<MapsAndLevelsBundle>
 
 	public T GetLevelDatabase<T>() where T : LevelDatabase {
 		// Matches subclasses too; the first in list order wins, null if none.
-		foreach (var v in levelDatabases) {
-			if (v is T)
-			return v as T;
+		foreach (var levelDatabase in levelDatabases) {
+			if (levelDatabase is T)
+			return levelDatabase as T;
 		}
 		return null;
 	}
@@ -40,9 +40,9 @@ public class MapsAndLevelsBundle : SingletonAsset<MapsAndLevelsBundle>
 	{
 		// Replaces the whole list with the bundle's databases in their order.
 		levelDatabases.Clear();
-		foreach(LevelDatabase x in bundle.GetAllLevelDatabases())
+		foreach(LevelDatabase levelDatabase in bundle.GetAllLevelDatabases())
 		{
-			levelDatabases.Add(x);
+			levelDatabases.Add(levelDatabase);
 		}
 		
 	}

@@ -172,14 +172,14 @@ public partial class StoryOutroView
 
                 FiberAnimation.Animate(duration, this.movementCurve, t =>
                 {
-                    var diff = Vector2.Lerp(source, dest, t);
+                    var hopPoint = Vector2.Lerp(source, dest, t);
                     // The sine is 0 at both ends and peaks at jumpHeight when t is 0.5, so each
                     // hop starts and lands on the dots.
-                    diff.y += Mathf.Sin(t * Mathf.PI) * jumpHeight;
+                    hopPoint.y += Mathf.Sin(t * Mathf.PI) * jumpHeight;
                     var pos = spiderTransform.position;
                     // Only x and y are replaced, so the spider keeps its z.
-                    pos.x = diff.x;
-                    pos.y = diff.y;
+                    pos.x = hopPoint.x;
+                    pos.y = hopPoint.y;
                     spiderTransform.position = pos;
                 })
                 ,
