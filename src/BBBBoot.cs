@@ -9,7 +9,6 @@ public abstract class BBBBoot : BootBase
 {
     protected override void RegisterManagers(Director director)
     {
-        var x = new ApplicationConfigurator();
-        x.ConstructObjects(director); 
+        new ApplicationConfigurator().ConstructObjects(director); 
     }
 }

@@ -161,7 +161,7 @@ public partial class StoryOutroView
             {
                 Vector3 source = dotsParent.TransformPoint(positions[i]);
                 Vector3 dest = dotsParent.TransformPoint(positions[i + 1]);
-                yield return JumpSpiderBetweenPoints(source, dest, (duration / this.numberOfDotsToJumpBetween) - (jumpDurationOffset * (float)i));
+                yield return JumpSpiderBetweenPoints(source, dest, (duration / this.numberOfDotsToJumpBetween) - (jumpDurationOffset * i));
             }
         }
 
