@@ -3,7 +3,7 @@ using Synetro;
 using UnityEngine;
 using Xunit;
 
-// Part C: the rules the map and the gates rest on.
+// The rules the map and the gates rest on.
 public class MapRuleTests : LevelTest
 {
 	static MainLevelDatabase Main

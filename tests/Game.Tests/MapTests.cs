@@ -4,7 +4,7 @@ using Synetro;
 using UnityEngine;
 using Xunit;
 
-// Part C: the program's start (boot, story, intro), the main map with its dots, crate and doodad,
+// The program's start (boot, story, intro), the main map with its dots, crate and doodad,
 // and the gates.
 public class MapTests : MapTest
 {
