@@ -109,11 +109,7 @@ public class MapTests : MapTest
 		CompleteLevel(1);
 		Click("NextButtonClicked");
 		Wait(15f);
-		while (Open<BoosterUnlockedView>())
-		{
-			Click("ContinueClicked");
-			Wait(3f);
-		}
+		SkipBoosterUnlocks();
 		MainMapView map = UIViewManager.Instance.FindView<MainMapView>();
 		Assert.Equal(Dot<LevelDot>(2).transform.localPosition, map.mapAvatarController.playerAvatar.localPosition);
 		Assert.Equal("Level 3", Label<LevelStartView>("levelLabel"));
