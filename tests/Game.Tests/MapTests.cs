@@ -4,7 +4,7 @@ using Synetro;
 using UnityEngine;
 using Xunit;
 
-// Part C: the program's start (boot, story, intro), the main map with its dots, crate and doodad,
+// The program's start (boot, story, intro), the main map with its dots, crate and doodad,
 // and the gates.
 public class MapTests : MapTest
 {
@@ -109,11 +109,7 @@ public class MapTests : MapTest
 		CompleteLevel(1);
 		Click("NextButtonClicked");
 		Wait(15f);
-		while (Open<BoosterUnlockedView>())
-		{
-			Click("ContinueClicked");
-			Wait(3f);
-		}
+		SkipBoosterUnlocks();
 		MainMapView map = UIViewManager.Instance.FindView<MainMapView>();
 		Assert.Equal(Dot<LevelDot>(2).transform.localPosition, map.mapAvatarController.playerAvatar.localPosition);
 		Assert.Equal("Level 3", Label<LevelStartView>("levelLabel"));
