@@ -56,35 +56,35 @@ public class ComboPowerEffect : SpawnedEffect
 		imageInstance.transform.localPosition = Vector3.zero;
 		imageInstance.transform.localScale = Vector3.one;
 		imageInstance.SetLayerRecursively(base.gameObject.layer);
-		foreach (Piece p2 in p.pieces)
+		foreach (Piece piece in p.pieces)
 		{
 			// Pieces move to this effect's layer and the target area's depth. Their z sorter stays
 			// off until the exit hook below turns it back on.
-			p2.gameObject.SetLayerRecursively(base.gameObject.layer);
-			p2.ZSorter().enabled = false;
-			Vector3 pos = p2.transform.position;
+			piece.gameObject.SetLayerRecursively(base.gameObject.layer);
+			piece.ZSorter().enabled = false;
+			Vector3 pos = piece.transform.position;
 			pos.z = this.pieceTargetArea.transform.position.z;
-			p2.transform.position = pos;
+			piece.transform.position = pos;
 		}
 		Fiber.OnExit doOnExit = new Fiber.OnExit(delegate
 		{
-			foreach (Piece current in p.pieces)
+			foreach (Piece piece in p.pieces)
 			{
-				current.ZSorter().enabled = true;
+				piece.ZSorter().enabled = true;
 			}
 		});
 		yield return doOnExit;
 		// Average position: pieces at x=0 and x=2 give a center of 1 and offsets of -1 and +1.
 		Vector3 center = default(Vector3);
-		foreach (Piece p3 in p.pieces)
+		foreach (Piece piece in p.pieces)
 		{
-			center += p3.transform.position;
+			center += piece.transform.position;
 		}
 		center *= 1f / (float)p.pieces.Count;
 		List<IEnumerator> parallelPiecesAnimations = new List<IEnumerator>();
-		foreach (Piece p4 in p.pieces)
+		foreach (Piece piece in p.pieces)
 		{
-			parallelPiecesAnimations.Add(this.MoveToCenter(p4, p4.transform.position - center, this.effectSettings.pieceFlyToCenterDuration));
+			parallelPiecesAnimations.Add(this.MoveToCenter(piece, piece.transform.position - center, this.effectSettings.pieceFlyToCenterDuration));
 		}
 		parallelPiecesAnimations.Add(FiberAnimation.Animate(this.effectSettings.pieceFlyToCenterDuration, this.effectSettings.twirlBackgroundAlphaCurve, delegate(float t)
 		{
@@ -94,9 +94,9 @@ public class ComboPowerEffect : SpawnedEffect
 		parallelPiecesAnimations.Clear();
 		// Once merged, the pieces are hidden and never destroyed; the bee shows 0.05 s after the
 		// burst starts.
-		foreach (Piece p5 in p.pieces)
+		foreach (Piece piece in p.pieces)
 		{
-			p5.gameObject.SetActive(false);
+			piece.gameObject.SetActive(false);
 		}
 		this.particleSystem.Play();
 		yield return FiberHelper.Wait(0.05f, FiberHelper.WaitFlag.None);
@@ -144,10 +144,10 @@ public class ComboPowerEffect : SpawnedEffect
 		Vector3 targetPosition = this.pieceTargetArea.transform.position;
 		yield return FiberAnimation.Animate(duration, delegate(float t)
 		{
-			float num = this.effectSettings.pieceMoveMergeCurve.Evaluate(t);
-			float d = this.effectSettings.pieceScaleCurve.Evaluate(t);
-			piece.transform.position = Vector3.LerpUnclamped(sourcePosition, targetPosition, this.effectSettings.pieceFlyCurve.Evaluate(t)) + offset * d * num;
-			piece.transform.localScale = Vector3.one * d;
+			float merge = this.effectSettings.pieceMoveMergeCurve.Evaluate(t);
+			float scale = this.effectSettings.pieceScaleCurve.Evaluate(t);
+			piece.transform.position = Vector3.LerpUnclamped(sourcePosition, targetPosition, this.effectSettings.pieceFlyCurve.Evaluate(t)) + offset * scale * merge;
+			piece.transform.localScale = Vector3.one * scale;
 		});
 		yield break;
 	}

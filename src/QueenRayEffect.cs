@@ -42,12 +42,11 @@ public class QueenRayEffect : SpawnedEffect
 		this.mesh.UpdateMesh();
 		yield return FiberAnimation.Animate(p.rayAppearDuration, null, delegate(float t)
 		{
-			float num = t;
 			// Length is always 0.25 here. Position stays 0 until t=0.25 and ends at 0.75, which is
 			// where the disappear phase starts.
-			float num2 = num - 0.25f;
-			this.mesh.position = Mathf.Clamp01(num2);
-			this.mesh.length = Mathf.Clamp01(num - num2);
+			float rayPosition = t - 0.25f;
+			this.mesh.position = Mathf.Clamp01(rayPosition);
+			this.mesh.length = Mathf.Clamp01(t - rayPosition);
 			this.mesh.UpdateMesh();
 		}, false);
 		// The hit burst fires at the target only once the appear phase is done.
