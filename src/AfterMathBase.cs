@@ -132,13 +132,13 @@ public abstract class AfterMathBase
             if (track != null)
             {
                 // The z offset from the spawn point is +1 until the unmask time and -1 after it.
-                bee.transform.position = ScoreBar.AftermathBeeSpawnPoint.position + (Vector3.back * (track.time > (float)frameToUnmask / 30f ? 1 : -1));
+                bee.transform.position = ScoreBar.AftermathBeeSpawnPoint.position + (Vector3.back * (track.time > frameToUnmask / 30f ? 1 : -1));
             }
         });
 
         bee.spine.UpdateComplete += updater;
 
-        yield return FiberHelper.Wait((float)frameToUnmask / 30f);
+        yield return FiberHelper.Wait(frameToUnmask / 30f);
 
         bee.SetUnmasked();
 

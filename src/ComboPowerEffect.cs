@@ -80,7 +80,7 @@ public class ComboPowerEffect : SpawnedEffect
 		{
 			center += piece.transform.position;
 		}
-		center *= 1f / (float)p.pieces.Count;
+		center *= 1f / p.pieces.Count;
 		List<IEnumerator> parallelPiecesAnimations = new List<IEnumerator>();
 		foreach (Piece piece in p.pieces)
 		{
@@ -115,7 +115,7 @@ public class ComboPowerEffect : SpawnedEffect
 			targetPosition.z = sourcePosition.z;
 			ComboPowerImage cpi = imageInstance.GetComponent<ComboPowerImage>();
 			// The fourth slot exists only when the image has a ComboPowerImage.
-			IEnumerator[] animations = new IEnumerator[(!(cpi != null)) ? 3 : 4];
+			IEnumerator[] animations = new IEnumerator[(cpi == null) ? 3 : 4];
 			animations[0] = FiberAnimation.ScaleTransform(this.beePivot, Vector3.zero, Vector3.one, this.effectSettings.beeScaleToBoardCurve, this.effectSettings.beeMoveToBoardDuration);
 			animations[1] = FiberAnimation.MoveTransform(this.beePivot, sourcePosition, targetPosition, this.effectSettings.beeMoveToBoardCurve, this.effectSettings.beeMoveToBoardDuration);
 			animations[2] = FiberAnimation.Animate(this.effectSettings.beeMoveToBoardDuration, this.effectSettings.backgroundFadeOutCurve, delegate(float t)
