@@ -44,8 +44,8 @@ public class PowerBomb : PowerPiece
 
         if (!fast)
         {
-            var t = spine.PlayAnimation(0, "Smash", false);
-            t.timeScale = 1.5f;
+            var track = spine.PlayAnimation(0, "Smash", false);
+            track.timeScale = 1.5f;
             yield return FiberHelper.Wait(0.5f*1.05f);
         }
 

@@ -105,9 +105,9 @@ public static class PowerHelper
                 {
                     // The fixed 9 is the width passed to the coordinate-to-index conversion, and
                     // the index is bounds-checked after it.
-                    int n = HexGridUtils.GetIndexFromCoord(9, at.x, at.y);
-                    if (n >= 0 && n < board.boardCells.Count)
-                        yield return board.boardCells[n];
+                    int index = HexGridUtils.GetIndexFromCoord(9, at.x, at.y);
+                    if (index >= 0 && index < board.boardCells.Count)
+                        yield return board.boardCells[index];
                 }
 
                 at = HexGridUtils.GetNeighboorCoord(at, dir);

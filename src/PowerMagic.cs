@@ -130,8 +130,8 @@ public class PowerMagic : PowerPiece
         ColorToClear = Color.ToString();
         UpdateState();
 
-        var t = spine.PlayAnimation(0, "Idle", true);
-        t.Time = Random.value*t.EndTime;
+        var track = spine.PlayAnimation(0, "Idle", true);
+        track.Time = Random.value*track.EndTime;
     }
 
     public void UpdateState()

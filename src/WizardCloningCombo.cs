@@ -119,11 +119,11 @@ public abstract class WizardCloningCombo : PowerCombo
 		SingletonAsset<SoundDatabase>.Instance.queenComboSpawnPiece.Play();
 
 		// create a new piece in its place - bomb or rocket :)
-		var p = GameBoard.Instance.SpawnPieceAt(target, this.typeToSpawn);
+		var newPiece = GameBoard.Instance.SpawnPieceAt(target, this.typeToSpawn);
 		EffectPool.Instance.SpawnEffect("BlastEffect", target.WorldPosition, layer);
 
 		// copy directions if rotatable
-		if (p.IsRotatable)
+		if (newPiece.IsRotatable)
 		{
 			// take direction from combo piece
 			var pieceIndex = this.CellsInCombo.IndexOf(target);
@@ -136,12 +136,12 @@ public abstract class WizardCloningCombo : PowerCombo
 				lottery.Add(1, Direction.Up);
 				lottery.Add(1, Direction.UpLeft);
 				lottery.Add(1, Direction.UpRight);
-				p.Direction = lottery.PickRandomItem();
+				newPiece.Direction = lottery.PickRandomItem();
 			}
 			else
 			{
 				// copy the direction from the exact power piece
-				p.Direction = this.PiecesInCombo[pieceIndex].Direction;
+				newPiece.Direction = this.PiecesInCombo[pieceIndex].Direction;
 			}
 		}
 	}
