@@ -103,9 +103,9 @@ public static class PowerHelper
             {
                 if (GameBoard.CoordWithinBoard(at))
                 {
-                    // The fixed 9 is the width passed to the coordinate-to-index conversion, and
-                    // the index is bounds-checked after it.
-                    int index = HexGridUtils.GetIndexFromCoord(9, at.x, at.y);
+                    // The board's width is passed to the coordinate-to-index conversion, and the
+                    // index is bounds-checked after it.
+                    int index = HexGridUtils.GetIndexFromCoord(GameBoard.MAX_X, at.x, at.y);
                     if (index >= 0 && index < board.boardCells.Count)
                         yield return board.boardCells[index];
                 }
