@@ -10,7 +10,7 @@ using UnityEngine;
 public class AftermathOneAtATime : AfterMathBase
 {
 	/// <summary>
-	/// Accumulates per spawn and is never reset in the shown code.
+	/// Accumulates per spawn and is never reset.
 	/// </summary>
 	float pitch = 0f;
 
