@@ -103,11 +103,11 @@ public static class PowerHelper
             {
                 if (GameBoard.CoordWithinBoard(at))
                 {
-                    // The fixed 9 is the width passed to the coordinate-to-index conversion, and
-                    // the index is bounds-checked after it.
-                    int n = HexGridUtils.GetIndexFromCoord(9, at.x, at.y);
-                    if (n >= 0 && n < board.boardCells.Count)
-                        yield return board.boardCells[n];
+                    // The board's width is passed to the coordinate-to-index conversion, and the
+                    // index is bounds-checked after it.
+                    int index = HexGridUtils.GetIndexFromCoord(GameBoard.MAX_X, at.x, at.y);
+                    if (index >= 0 && index < board.boardCells.Count)
+                        yield return board.boardCells[index];
                 }
 
                 at = HexGridUtils.GetNeighboorCoord(at, dir);
