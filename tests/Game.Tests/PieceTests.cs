@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Part E: each blocker and special piece played on the level made for it.
+// Each blocker and special piece played on the level made for it.
 public class PieceTests : LevelTest
 {
 	// The main map index of Levels/Level<file>.
