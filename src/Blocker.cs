@@ -74,8 +74,8 @@ public class Blocker : Piece {
 	protected override void OnSpawned() {
 		base.OnSpawned();
 		// Random brightness between 0.8 and 1.
-		var le = Random.Range(0.8f, 1f);
-		sprite.Color = new Color(le, le, le, 1);
+		var brightness = Random.Range(0.8f, 1f);
+		sprite.Color = new Color(brightness, brightness, brightness, 1);
 	}
 
 	public override int NumberOfVariants {

@@ -129,8 +129,8 @@ public class GolemModule : LogicModule
     {
         for (int i = 0; i < golems.Count; i++)
         {
-            Golem s = golems[i];
-            if (s.CurrentState == Golem.State.Hit)
+            Golem golem = golems[i];
+            if (golem.CurrentState == Golem.State.Hit)
             {
                 // Decrementing after RemoveAt makes the loop check the element that shifted into
                 // this slot.

@@ -208,15 +208,15 @@ public class SpiderModule : LogicModule
         }
     }
 
-    public IEnumerator AnimateRemoval(Spider s)
+    public IEnumerator AnimateRemoval(Spider spider)
     {
-        s.dizzyStars.gameObject.SetActive(false);
+        spider.dizzyStars.gameObject.SetActive(false);
 
-        Vector3 worldStart = s.transform.position;
-        UICamera cam = UIViewManager.Instance.FindCameraFromObjectLayer(s.gameObject.layer);
+        Vector3 worldStart = spider.transform.position;
+        UICamera cam = UIViewManager.Instance.FindCameraFromObjectLayer(spider.gameObject.layer);
         // The spider exits toward the bottom of the viewport, on the side of the board it already
         // sits on.
-        Vector3 worldEnd = cam.cachedCamera.ViewportToWorldPoint(new Vector3(s.transform.localPosition.x > 0 ? 0.75f : 0.25f, 0, 0));
+        Vector3 worldEnd = cam.cachedCamera.ViewportToWorldPoint(new Vector3(spider.transform.localPosition.x > 0 ? 0.75f : 0.25f, 0, 0));
         worldEnd.z = worldStart.z;
 
 
@@ -225,19 +225,19 @@ public class SpiderModule : LogicModule
 
         // Duration 0 leaves timing to deathCurve; LerpNoClamp lets the curve overshoot its
         // endpoints.
-        yield return FiberAnimation.Animate(0f, s.deathCurve, (t) =>
+        yield return FiberAnimation.Animate(0f, spider.deathCurve, (t) =>
             {
                 Vector3 pos = FiberAnimation.LerpNoClamp(worldStart, worldEnd, t);
                 
                 pos.y += Mathf.Sin(t * Mathf.PI) * sineHeight;
                 pos.x += Mathf.Sin(t * Mathf.PI) * sineWidth;
 
-                s.transform.position = pos;
-                s.transform.rotation = Quaternion.Euler(0f, 0f, t * 360);
-                s.transform.localScale = Vector3.one * Mathf.Lerp(1f, 1.75f, t);
+                spider.transform.position = pos;
+                spider.transform.rotation = Quaternion.Euler(0f, 0f, t * 360);
+                spider.transform.localScale = Vector3.one * Mathf.Lerp(1f, 1.75f, t);
             }, false);
 
-        this.board.DespawnPiece(s);
+        this.board.DespawnPiece(spider);
     }
 
     void CooldownSpiders()

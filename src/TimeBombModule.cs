@@ -16,7 +16,7 @@ public class TimeBombModule : LogicModule
     public override void LevelBegin(TurnLogic turnLogic)
     {
         this.turnLogic = turnLogic;
-        this.turnLogic.Session.StateChanged += delegate(LevelSession obj)
+        this.turnLogic.Session.StateChanged += delegate(LevelSession session)
         {
             // Bomb timers reset whenever the session returns to Playable.
             if (this.turnLogic.Session.State == LevelSession.SessionState.Playing)
