@@ -49,8 +49,8 @@ public class Golem : Piece {
 
         SetState(State.Idle);
         // Overrides the laugh queued by SetState with the idle loop, started at a random time.
-        var state = spine.state.SetAnimation(0, "idle", true);
-        state.time = state.endTime * Random.value;
+        var idle = spine.state.SetAnimation(0, "idle", true);
+        idle.time = idle.endTime * Random.value;
     }
 
     public void SetState(State state) {

@@ -72,9 +72,9 @@ public class Spider : Piece
         {
             case State.Idle:
                 SingletonAsset<SoundDatabase>.Instance.spiderLaugh.Play();
-                var TrackEntry = spine.state.SetAnimation(0, "laugh", false);
+                var laugh = spine.state.SetAnimation(0, "laugh", false);
                 // Idle is queued 0.2s before the laugh ends so the two blend.
-                spine.state.AddAnimation(0, "idle", true, TrackEntry.endTime -0.2f);
+                spine.state.AddAnimation(0, "idle", true, laugh.endTime -0.2f);
                 dizzyStars.gameObject.SetActive(false);
                 break;
             case State.Hit:
