@@ -78,7 +78,7 @@ public class MultiBlocker : Piece {
             return;
 
         // Trying to determine which color is passed to this functions
-        MatchFlag hitMatchFlag = (MatchFlag)string.Empty;
+        MatchFlag hitMatchFlag = string.Empty;
         // A power removes a random petal that is still on; if none remain the hit does nothing.
         if(resolver.Hit.cause == HitCause.Power) {
             Lottery<MatchFlag> lottery = new Lottery<MatchFlag>();
