@@ -18,7 +18,7 @@ public class TimeBombModule : LogicModule
         this.turnLogic = turnLogic;
         this.turnLogic.Session.StateChanged += delegate(LevelSession session)
         {
-            // Bomb timers reset whenever the session returns to Playable.
+            // Bomb timers reset whenever the session returns to Playing.
             if (this.turnLogic.Session.State == LevelSession.SessionState.Playing)
             {
                 ResetBombs();
@@ -30,7 +30,7 @@ public class TimeBombModule : LogicModule
     private void TurnLogic_DropCompleted()
     {
         // The loss is applied only after the drop settles and only if the session is still
-        // Playable, so a win reached in the same drop is kept.
+        // Playing, so a win reached in the same drop is kept.
         if (anyBombAboutToExplode && turnLogic.Session.State == LevelSession.SessionState.Playing)
         {
             turnLogic.Session.SetState(LevelSession.SessionState.BombsTimedOut);
@@ -39,7 +39,7 @@ public class TimeBombModule : LogicModule
 
     public override IEnumerator ResolveAfterInteraction()
     {
-        // Timers do not tick once the session has left Playable.
+        // Timers do not tick once the session has left Playing.
         if (this.turnLogic.Session.State != LevelSession.SessionState.Playing)
         {
             yield break;
