@@ -7,7 +7,7 @@ using Synetro;
 using UnityEngine;
 using Xunit;
 
-// Part F: boosters before and during a level, the free gift, buying with coins, the coin shop,
+// Boosters before and during a level, the free gift, buying with coins, the coin shop,
 // booster unlocks and lives.
 public class BoosterShopTests : LevelTest, IDisposable
 {
