@@ -121,9 +121,9 @@ public class ClearSingleBoosterLogic : BoosterLogic
         yield return session.TurnLogic.ResolveCustom(hex, delegate (ResolveState resolver)
         {
             resolver.MarkHit(hex, HitCause.Power);
-            foreach (Hex hex2 in hex.GetActiveNeighboors())
+            foreach (Hex neighbour in hex.GetActiveNeighboors())
             {
-                resolver.MarkHit(hex2, HitCause.Power, 0.05f, null, false);
+                resolver.MarkHit(neighbour, HitCause.Power, 0.05f, null, false);
             }
         });
         yield break;
