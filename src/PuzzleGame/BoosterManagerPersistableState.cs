@@ -22,8 +22,7 @@ namespace PuzzleGame {
         /// </summary>
         public void MergeFromOther(BoosterManagerPersistableState newState, BoosterManagerPersistableState lastCloudState) {
 
-            var other = newState;
-            foreach (var pair in other.needAttention) {
+            foreach (var pair in newState.needAttention) {
                 if (!this.needAttention.ContainsKey(pair.Key)) {
                     this.needAttention.Add(pair.Key, pair.Value);
                 } else {
