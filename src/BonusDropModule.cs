@@ -45,10 +45,10 @@ public class BonusDropModule : LogicModule
         UIViewManager.Instance.ShowView<BonusDropFirstTimeView>();
     }
 
-    private void LevelSession_MovesChanged(LevelSession levelSession, int i)
+    private void LevelSession_MovesChanged(LevelSession levelSession, int amountChanged)
     {
         // Only move use counts, since UseMove sends -1. Extra moves arrive as positive values.
-        if(i < 0)
+        if(amountChanged < 0)
         {
             BonusDropManager.Instance.MarkMove();
         }
