@@ -89,6 +89,5 @@ public class BonusDropCollectedEffect : SpawnedEffect
 		{
 		}
 		yield return null;
-		yield break;
 	}
 }

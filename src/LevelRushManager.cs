@@ -123,7 +123,6 @@ public class LevelRushManager : LevelRushManagerBase
 		// This offset is restored once every present has dropped.
 		var scrollOffset = scrollPanel != null ? scrollPanel.actualScrollOffset : Vector2.zero;
 		
-		var i = 0;
 		foreach (var present in presents)
 		{
 			if (scrollPanel != null)
@@ -163,8 +162,6 @@ public class LevelRushManager : LevelRushManagerBase
 				)
 			);
 			yield return CameraShaker.ShakeDecreasing(.3f, 10, 30, 0, false);
-                        
-			i++;
 		}
 		
 		if (scrollPanel != null)
