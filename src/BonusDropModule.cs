@@ -16,7 +16,7 @@ public class BonusDropModule : LogicModule
     }
 
     /// <summary>
-    /// These handlers are never removed in the code shown.
+    /// These handlers are never removed.
     /// </summary>
     public override void LevelBegin(TurnLogic logic)
     {
