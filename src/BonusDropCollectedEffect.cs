@@ -89,5 +89,6 @@ public class BonusDropCollectedEffect : SpawnedEffect
 		{
 		}
 		yield return null;
+		yield break;
 	}
 }
