@@ -38,8 +38,8 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentMa
     });
 
     {
-      UIViewManager.UIViewState vs2 = UIViewManager.Instance.ShowView<TournamentLeaderboardView>(true);
-      var leaderboardView = vs2.View as TournamentLeaderboardView;
+      UIViewManager.UIViewState leaderboardVs = UIViewManager.Instance.ShowView<TournamentLeaderboardView>(true);
+      var leaderboardView = leaderboardVs.View as TournamentLeaderboardView;
 
       // Hide the title object.
       leaderboardView.title.gameObject.SetActive(false);
@@ -51,7 +51,7 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentMa
       yield return FiberHelper.Wait(0.3f);
 
       // Close the view.
-      vs2.View.Close(0);
+      leaderboardVs.View.Close(0);
     }
 
     UICamera.EnableInput();
@@ -211,8 +211,8 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentMa
     yield return this.StartupSequence();
   }
 
-  private void MapStreamer_MapDotClicked(MapDotBase obj) {
-    TournamentDot dot = obj as TournamentDot;
+  private void MapStreamer_MapDotClicked(MapDotBase mapDot) {
+    TournamentDot dot = mapDot as TournamentDot;
     this.TryStartDot(dot.LevelId);
   }
 
