@@ -59,8 +59,7 @@ public class TournamentUI : DialogViewProvider, TournamentManager.ITournamentUIP
 
     public static string GetRankAsString(TournamentRank rank)
     {
-        string result = SingletonAsset<TournamentSetup>.Instance.GetRankSetup(rank).displayName;
-        return result;
+        return SingletonAsset<TournamentSetup>.Instance.GetRankSetup(rank).displayName;
     }
 
     /// <summary>
