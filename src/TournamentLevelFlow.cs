@@ -51,7 +51,5 @@ public class TournamentLevelFlow : LevelFlowBase
         yield return UIViewManager.Instance.WaitForFadeDown();
 
         yield return UIViewManager.Instance.WaitForFadeUp();
-
-        UIViewManager.Instance.FindView<TournamentMapView>();
     }
 }
