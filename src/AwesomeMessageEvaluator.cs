@@ -59,8 +59,8 @@ public class AwesomeMessageEvaluator
 				return;
 			}
 
-            string l = L.Get(SingletonAsset<ResolverSettings>.Instance.GetAwesomeMessage(awesomeDegree));
-            EffectPool.Instance.SpawnEffect("AwesomeMessage", Vector3.zero, viewLayer, l, l);		
+            string message = L.Get(SingletonAsset<ResolverSettings>.Instance.GetAwesomeMessage(awesomeDegree));
+            EffectPool.Instance.SpawnEffect("AwesomeMessage", Vector3.zero, viewLayer, message, message);		
 		}
 	}
 }

@@ -12,11 +12,11 @@ public class Clusters
     /// </summary>
     public static List<List<Hex>> GatherAll(GameBoard board, List<Hex> singles)
     {
-        List<List<Hex>> list = new List<List<Hex>>();
-        List<Hex> list2 = new List<Hex>();
+        List<List<Hex>> clusters = new List<List<Hex>>();
+        List<Hex> scanned = new List<Hex>();
         foreach (Hex hex in board.boardCells)
         {
-            if (list2.Contains(hex))
+            if (scanned.Contains(hex))
             {
                 continue;
             }
@@ -24,20 +24,20 @@ public class Clusters
             {
                 continue;
             }
-            List<Hex> list3 = Gather(board, hex, null);
-            if (list3.Count >= 2)
+            List<Hex> group = Gather(board, hex, null);
+            if (group.Count >= 2)
             {
-                list.Add(list3);
+                clusters.Add(group);
             }
             else if (singles != null)
             {
-                singles.AddRange(list3);
+                singles.AddRange(group);
             }
             // Marks the whole group as scanned so later board cells that are already in it are not
             // gathered again.
-            list2.AddRange(list3);
+            scanned.AddRange(group);
         }
-        return list;
+        return clusters;
     }
     public static List<Hex> Gather(GameBoard board, Hex origin, Func<Hex, bool> condition = null)
     {

@@ -47,14 +47,14 @@ public class CollectToHudEffect : SpawnedEffect
         {
           FiberAnimation.Animate(totalDuraction, delegate(float t)
           {
-              Vector3 p2 = FiberAnimation.LerpNoClamp(p.worldStart,
+              Vector3 position = FiberAnimation.LerpNoClamp(p.worldStart,
                 p.worldEnd,
                 movementCurve.EvaluateNormalized(t));
               // Subtracted from y, so the path sags by up to sineHeight as the bend curve rises.
-              p2.y -= this.sineHeight * this.bendFactorCurve.EvaluateNormalized(t);
+              position.y -= this.sineHeight * this.bendFactorCurve.EvaluateNormalized(t);
               // The last 30% of the flight uses WorldZ instead of the passed-in worldZ.
-              p2.z = t > 0.7f ? this.WorldZ : p.worldZ;
-              movePivot.position = p2;
+              position.z = t > 0.7f ? this.WorldZ : p.worldZ;
+              movePivot.position = position;
           }),
           FiberAnimation.ScaleTransform(movePivot,
               Vector3.one * p.pieceScale * p.spriteScale,

@@ -101,10 +101,10 @@ public class DropLogic
 			{
 				// Offsets the new points to start after the last queued point, e.g. a last
 				// atIteration of 3 shifts new points starting at 0 to start at 4.
-				int we = activeDropHistories[p].points.Last().atIteration + 1;
+				int iterationOffset = activeDropHistories[p].points.Last().atIteration + 1;
 				foreach (var point in kv.Value.points)
 				{
-					point.atIteration += we;
+					point.atIteration += iterationOffset;
 					activeDropHistories[p].points.Add(point);
 				}
 			}

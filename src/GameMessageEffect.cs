@@ -31,11 +31,11 @@ public class GameMessageEffect : SpawnedEffect
 	protected override IEnumerator AnimationLogic(params object[] parameters)
 	{
 		// Both labels get the same text. label2, shadow and particles are optional.
-		string t = parameters[0].ToString();
-		this.label.text = t;
+		string text = parameters[0].ToString();
+		this.label.text = text;
 		if (this.label2 != null)
 		{
-			this.label2.text = t;
+			this.label2.text = text;
 		}
 		if (this.randomRotation)
 		{

@@ -33,7 +33,7 @@ public class LevelResultView : UIView
 		
 		public IEnumerator Animate(float delay, System.Action starHit)
 		{
-			LevelVisuals.LevelResultVisuals v = SingletonAsset<LevelVisuals>.Instance.levelResultVisuals;
+			LevelVisuals.LevelResultVisuals visuals = SingletonAsset<LevelVisuals>.Instance.levelResultVisuals;
 			
 			yield return FiberHelper.Wait(delay);
 			
@@ -42,7 +42,7 @@ public class LevelResultView : UIView
 			
 			yield return FiberHelper.RunParallel(
 				FiberHelper.RunDelayed(
-					v.starHitDelay,
+					visuals.starHitDelay,
 					delegate() 
 					{
 						starGlitter.Play();
@@ -50,16 +50,16 @@ public class LevelResultView : UIView
 						starHit();
 					}
 				),
-				FiberAnimation.MoveLocalTransform(star.transform, start.localPosition, endPosition, v.starMoveCurve, 0f),
-				FiberAnimation.ScaleTransform(star.transform, Vector3.zero, Vector3.one, v.starScaleCurve, 0f),
+				FiberAnimation.MoveLocalTransform(star.transform, start.localPosition, endPosition, visuals.starMoveCurve, 0f),
+				FiberAnimation.ScaleTransform(star.transform, Vector3.zero, Vector3.one, visuals.starScaleCurve, 0f),
 				FiberAnimation.Animate(
 					0f,
-					v.starColorCurve,
+					visuals.starColorCurve,
 					delegate(float t) { star.Color = Color.Lerp(new Color(0.5f, 0.5f, 0.5f, 0.5f), new Color(1f, 1f, 1f, 0.5f), t); }
 				),
 				FiberAnimation.Animate(
 					0f,
-					v.glowCurve,
+					visuals.glowCurve,
 					delegate(float t) { glow.Alpha = t; }
 				)
 			);
@@ -390,12 +390,12 @@ public class LevelResultView : UIView
 		yield return FiberHelper.RunParallel(enums);
 	}
 	
-	IEnumerator AnimateStars(int num)
+	IEnumerator AnimateStars(int numStars)
 	{
 		SingletonAsset<SoundDatabase>.Instance.getStar.ResetSequential();
-		IEnumerator[] enums = new IEnumerator[num];
+		IEnumerator[] enums = new IEnumerator[numStars];
 		
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < numStars; i++)
 		{
 			// The first star starts at once, the second after starAnimationDuration and the third
 			// after starAnimationDuration2; each delay counts from the same start because all
@@ -500,10 +500,10 @@ public class LevelResultView : UIView
 		{
 			cameraGo = new GameObject("StarCamera");
 			cameraGo.transform.position = ViewCamera.transform.position;
-			Camera c = cameraGo.AddComponent<Camera>();
-			c.CopyFrom(ViewCamera);
-			c.cullingMask = 1 << layer;
-			c.depth = layer;
+			Camera starCamera = cameraGo.AddComponent<Camera>();
+			starCamera.CopyFrom(ViewCamera);
+			starCamera.cullingMask = 1 << layer;
+			starCamera.depth = layer;
 		}
 		
 		for (int i = 0; i < stars.Length; i++)

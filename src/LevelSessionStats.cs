@@ -101,14 +101,14 @@ public class LevelSessionStats
         return total;
     }
 
-    void TurnLogicOnPieceCleared(Piece piece, int i, HitMark arg3, bool arg4)
+    void TurnLogicOnPieceCleared(Piece piece, int i, HitMark hit, bool arg4)
     {
         if (piece is BonusDrop)
         {
             ++BonusDropsCollected;
         }
 
-        if (piece is PowerPiece && arg3.cause == HitCause.Cluster)
+        if (piece is PowerPiece && hit.cause == HitCause.Cluster)
         {
             powerPiecesActivated.IncreaseSafely(piece.GetType(), 1);
         }

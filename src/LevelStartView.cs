@@ -98,11 +98,11 @@ public class LevelStartView : UIView
 		// earliest booster unlocks.
 		if (!anyBoosterAvailable)
 		{
-			BoosterMetaData bnd = GetBoosterUnlockingEarliest();
+			BoosterMetaData metaData = GetBoosterUnlockingEarliest();
 
-			if (bnd != null)
+			if (metaData != null)
 			{
-				int atHumanLevel = SingletonAsset<MapsAndLevelsBundle>.Instance.GetLevelDatabase<MainLevelDatabase>().GetHumanNumber(bnd.UnlockAtLevelIndex);
+				int atHumanLevel = SingletonAsset<MapsAndLevelsBundle>.Instance.GetLevelDatabase<MainLevelDatabase>().GetHumanNumber(metaData.UnlockAtLevelIndex);
 				chooseBoostersLabel.text = string.Format(L.Get("Reach level {0} for boosters"), atHumanLevel);
 			}
 			else
@@ -126,12 +126,12 @@ public class LevelStartView : UIView
 		foreach (UIInstantiator b in boosterButtons)
 		{
 			BoosterButton bb = b.GetInstance<BoosterButton>();
-			BoosterMetaData bnd = Synetro.InventoryManager.Instance.GetMetaData<BoosterMetaData>(bb.BoosterId);
+			BoosterMetaData metaData = Synetro.InventoryManager.Instance.GetMetaData<BoosterMetaData>(bb.BoosterId);
 
 			// Ties keep the earlier button, and the result is null only when there are no buttons.
-			if (earliest == null || bnd.UnlockAtLevelIndex < earliest.UnlockAtLevelIndex)
+			if (earliest == null || metaData.UnlockAtLevelIndex < earliest.UnlockAtLevelIndex)
 			{
-				earliest = bnd;
+				earliest = metaData;
 			}
 		}
 
@@ -168,12 +168,12 @@ public class LevelStartView : UIView
 		btn.BoosterId = boosterId;
 		btn.Disabled = !BoosterManager.Instance.IsBoosterUnlocked(boosterId);
 
-		BBBoosterMetaData bnd = Synetro.InventoryManager.Instance.GetMetaData<BBBoosterMetaData>(boosterId);
+		BBBoosterMetaData metaData = Synetro.InventoryManager.Instance.GetMetaData<BBBoosterMetaData>(boosterId);
 		
 
 		// Boosters that are force-free on the level where they unlock come pre-selected and free,
 		// and their collider is turned off so they can't be deselected.
-		if (bnd.ForcedFreeActivation && input.levelToPlay.LevelCollection is MainLevelDatabase && BoosterManager.Instance.IsBoosterUnlockedAtLevelIndex(boosterId, input.levelToPlay.Index))
+		if (metaData.ForcedFreeActivation && input.levelToPlay.LevelCollection is MainLevelDatabase && BoosterManager.Instance.IsBoosterUnlockedAtLevelIndex(boosterId, input.levelToPlay.Index))
 		{
 			btn.Free = true;
 			btn.Selected = true;

@@ -56,8 +56,8 @@ public class ScoreBar : MonoBehaviour
 		// applies that pose, and clearing the tracks keeps it from playing on.
 		if (levelSession.State == LevelSession.SessionState.GoalReached) {
 			plank.gameObject.SetActive(true);
-			var e = plank.PlayAnimation( 0, "Aftermath_Plank" );
-			e.Time = 1.4333333f;
+			var track = plank.PlayAnimation( 0, "Aftermath_Plank" );
+			track.Time = 1.4333333f;
 			Plank.state.Update( 0 );
 			Plank.state.ClearTracks();
 		}
