@@ -43,12 +43,12 @@ public class BoardEdgeMeshCentered : BoardEdgeRenderer
     }
 
     /// <summary>
-    /// Despite the name, the angle is taken in radians, as Mathf.Sin and Mathf.Cos expect.
+    /// The angle is taken in radians, as Mathf.Sin and Mathf.Cos expect.
     /// </summary>
-    static Vector2 Rotate(Vector2 v, float degrees)
+    static Vector2 Rotate(Vector2 v, float radians)
     {
-        var sin = Mathf.Sin(degrees);
-        var cos = Mathf.Cos(degrees);
+        var sin = Mathf.Sin(radians);
+        var cos = Mathf.Cos(radians);
 
         var tx = v.x;
         var ty = v.y;

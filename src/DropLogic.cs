@@ -66,7 +66,7 @@ public class DropLogic
 		DropState state = new DropState();
 	    SpawnLogic.UpdatePieceCounters(session);
 
-		bool avoidingInfinite = false;
+		bool anyPieceMoved = false;
 		// Keeps collecting passes until a pass moves or spawns nothing; each pass raises
 		// dropIteration so later moves are timed after earlier ones.
 		do
@@ -84,11 +84,11 @@ public class DropLogic
 				}
 			}
 
-			avoidingInfinite = piecesTravelPoins.Count > 0;
+			anyPieceMoved = piecesTravelPoins.Count > 0;
 
 			state.dropIteration++;
 		}
-		while (avoidingInfinite);
+		while (anyPieceMoved);
 
 		if (onPreDropIteration != null)
             onPreDropIteration(iterationIndex);

@@ -67,8 +67,8 @@ public class TutorialStepView : UIView {
     // A fingerIndex of -1 means no finger. Otherwise it indexes boardCells, and only x and y are
     // copied, so the finger keeps its own z.
     if(parameters.tutorialStep.fingerIndex != -1) {
-      Hex finger = parameters.session.TurnLogic.Board.boardCells[parameters.tutorialStep.fingerIndex];
-      Vector3 worldPosition = finger.WorldPosition;
+      Hex fingerCell = parameters.session.TurnLogic.Board.boardCells[parameters.tutorialStep.fingerIndex];
+      Vector3 worldPosition = fingerCell.WorldPosition;
 
       Vector3 fingerPos = this.finger.transform.position;
       fingerPos.x = worldPosition.x;
