@@ -206,9 +206,7 @@ public class SingingBabee : MonoBehaviour {
 
 
 
-        var v = SingletonAsset<CurvesDatabase>.Instance.SingingCurveNoSound.Evaluate(time);
-
-        return v;
+        return SingletonAsset<CurvesDatabase>.Instance.SingingCurveNoSound.Evaluate(time);
 
     }
 

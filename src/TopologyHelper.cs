@@ -188,7 +188,7 @@ public class TopologyHelper
 	public List<Hex> GetCellsSortedByDistance(Hex origin)
 	{
 		Vector2 originPosition = origin.LocalPosition;
-		var returnList = GetSortedHexs(
+		return GetSortedHexs(
 				(Hex a, Hex b) =>
 				{
 					float distSqrToOriginA = Vector2.SqrMagnitude(a.LocalPosition - originPosition);
@@ -196,7 +196,6 @@ public class TopologyHelper
 					return distSqrToOriginA.CompareTo(distSqrToOriginB);
 				}
 		);
-		return returnList;
 	}
 
 	public void AddCellsFromBoard(GameBoard board)

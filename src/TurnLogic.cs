@@ -167,10 +167,9 @@ public class TurnLogic
 		foreach(var module in logicModules)
 			yield return module.ResolveAfterInteraction();
 		
-		var session = Session;
         // The drop is started, not awaited. This fiber ends and re-enables input while pieces are
         // still dropping, which IsResolving covers.
-        DropLogic.Run(session, () => DropCompleted(), PreDropIteration, PostDropIteration);
+        DropLogic.Run(Session, () => DropCompleted(), PreDropIteration, PostDropIteration);
 	}
 
 	/// <summary>
@@ -200,8 +199,7 @@ public class TurnLogic
 		foreach(var module in logicModules)
 			yield return module.ResolveAfterInteraction();
 		
-		var session = Session;
-        DropLogic.Run(session, () => DropCompleted(), PreDropIteration, PostDropIteration);
+        DropLogic.Run(Session, () => DropCompleted(), PreDropIteration, PostDropIteration);
 	}
 
 	/// <summary>

@@ -11,8 +11,6 @@ public class TutorialLogic : TutorialLogicBase
 	/// </summary>
 	protected override IEnumerator WaitForStep(TutorialStep step, bool isFirstStep)
 	{
-		var s = step;
-		
 		// don't let the player do stuff before the tutorial step pops up
 		UICamera.DisableInput();
 		yield return new Fiber.OnExit(UICamera.EnableInput);
@@ -25,7 +23,7 @@ public class TutorialLogic : TutorialLogicBase
 			yield return FiberHelper.Wait(step.delayBeforeShowing);
 
 		// show the step
-		var vs = UIViewManager.Instance.ShowView<TutorialStepView>(new TutorialStepView.TutorialViewParameters {session = Session, tutorialStep = s});
+		var vs = UIViewManager.Instance.ShowView<TutorialStepView>(new TutorialStepView.TutorialViewParameters {session = Session, tutorialStep = step});
 		var view = vs.View as TutorialStepView;
 
 		yield return FiberHelper.Wait(0.3f); // wait for the step animation
@@ -33,7 +31,7 @@ public class TutorialLogic : TutorialLogicBase
 		yield return new Fiber.OnExit(()=> {});
 		
 		// wait for the step to be dismissed, if appropriate
-		switch (s.dismissType)
+		switch (step.dismissType)
 		{
 			case TutorialStep.DismissType.TapToContinue:
 				yield return TapToContinue(view);
@@ -45,7 +43,7 @@ public class TutorialLogic : TutorialLogicBase
 				yield return TapPowerPiece(view);
 				break;
 			case TutorialStep.DismissType.UseBooster:
-				yield return UseBooster(view, s);
+				yield return UseBooster(view, step);
 				break;
 			default:
 				// Other dismiss types return at once and do not close the view here.
