@@ -186,7 +186,7 @@ public class GameBoard : MonoBehaviour, IBoardTileAccess {
 		// Create cells
 		for (var i = 0; i < grid.Count; i++)
 		{
-			var cell = (Hex)Instantiate(cellPrefab);
+			var cell = Instantiate(cellPrefab);
 			cell.transform.parent = this.cellsRoot.transform;
 			var cell2DPos = grid[i];
 			cell.transform.localPosition = new Vector3(cell2DPos.x, cell2DPos.y, 0);

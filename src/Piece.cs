@@ -289,10 +289,10 @@ public class Piece : MonoBehaviour {
 				moveState.src = transform.localPosition;
 				// Teleport: slide one cell height below the source, snap to one cell height above
 				// the target, then fall into it.
-				moveState.dest = (Vector2)tr.source.LocalPosition + Vector2.down * GameBoard.Instance.CellRadius * HexGridUtils.WIDTH_TO_HEIGHT;
+				moveState.dest = tr.source.LocalPosition + Vector2.down * GameBoard.Instance.CellRadius * HexGridUtils.WIDTH_TO_HEIGHT;
 				yield return MoveTowards(moveState);
 				moveState.t = 0;
-				moveState.src = (Vector2)tr.target.LocalPosition + Vector2.up * GameBoard.Instance.CellRadius * HexGridUtils.WIDTH_TO_HEIGHT;
+				moveState.src = tr.target.LocalPosition + Vector2.up * GameBoard.Instance.CellRadius * HexGridUtils.WIDTH_TO_HEIGHT;
 				moveState.dest = tr.target.LocalPosition;
 				transform.localPosition = moveState.src;
 				tr.teleport.PieceExited(this);
