@@ -18,7 +18,7 @@ public class BoardMaskRenderer : BoardEdgeRenderer {
                     if(neighboor == null) {
                         // Off-grid neighbours have no Hex object, so their coordinate is computed
                         // directly on a 9 by 9 grid.
-                        coord = HexGridUtils.GetNeighboorNoConstraint(9, 9, hex.Index, dir);
+                        coord = HexGridUtils.GetNeighboorNoConstraint(GameBoard.MAX_X, GameBoard.MAX_Y, hex.Index, dir);
                     } else {
                         if(edges.IsCellPartOfAnIsland(neighboor))
                             continue;
@@ -49,7 +49,7 @@ public class BoardMaskRenderer : BoardEdgeRenderer {
     }
 
     private void CreateCellMesh(Coord coord, MeshBuilder meshBuilder) {
-        Vector2 center = HexGridUtils.GetGridPosition(GameBoard.Instance.CellRadius, 9, 9, coord, true);
+        Vector2 center = HexGridUtils.GetGridPosition(GameBoard.Instance.CellRadius, GameBoard.MAX_X, GameBoard.MAX_Y, coord, true);
         // Shifted by the bounds centre to match the board's centred local space.
         center -= board.CellBounds.Center;
 

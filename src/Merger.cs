@@ -34,9 +34,9 @@ public class Merger : Piece {
     private void UpdateHitStage(float delay) {
         Merger.Stage stage = null;
         // Any stage other than 2 or 1, including negatives, shows the collectable stage.
-        if(this.HitStage == 2) {
+        if(this.HitStage == STAGE_EMPTY) {
             stage = this.emptyStage;
-        } else if(this.HitStage == 1) {
+        } else if(this.HitStage == STAGE_HALFFUL) {
             stage = this.halfFullStage;
         } else {
             stage = this.collectableStage;
@@ -59,7 +59,7 @@ public class Merger : Piece {
     /// </summary>
     public override bool CollectableForGoal {
         get {
-            return this.HitStage <= 0;
+            return this.HitStage <= STAGE_COLLECTABLE;
         }
     }
 
@@ -70,7 +70,7 @@ public class Merger : Piece {
             this.HitStage--;
             // The hit time delays the visual change until the hit lands.
             this.UpdateHitStage(resolver.Hit.time);
-            if(this.HitStage > 0)
+            if(this.HitStage > STAGE_COLLECTABLE)
                 return;
         }
         base.Hit(resolver);
@@ -79,7 +79,7 @@ public class Merger : Piece {
     public override Clusters.ClusterMergeInfo ClusterMerge(List<global::Hex> cluster) {
         // A cluster of mergers at stage n merges into one merger at stage n - 1; at stage 0
         // nothing is produced.
-        if(this.HitStage > 0) {
+        if(this.HitStage > STAGE_COLLECTABLE) {
             return new Clusters.ClusterMergeInfo {
                 pieceId = PieceId.Create<Merger>((MatchFlag)string.Empty),
                 hitStage = this.HitStage - 1
@@ -105,7 +105,7 @@ public class Merger : Piece {
 
     protected override int DefaultStage {
         get {
-            return 2;
+            return STAGE_EMPTY;
         }
     }
 
@@ -118,7 +118,7 @@ public class Merger : Piece {
         this.HitStage = mergeInfo.hitStage;
         this.UpdateHitStage(0f);
         // Reaching stage 0 or below through a merge removes the merged piece at once.
-        removeNow = (this.HitStage <= 0);
+        removeNow = (this.HitStage <= STAGE_COLLECTABLE);
     }
 
     public override bool Clickable {

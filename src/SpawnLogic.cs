@@ -28,7 +28,7 @@ public class SpawnLogic
 		PieceId result = GetRandomPieceIdToSpawnInner( at, session, out info );
 		// The "?" match flag is resolved to a concrete session colour only for lottery entries.
 		// The default normal piece already has one.
-		if( result.MatchFlag == (MatchFlag)"?" && info != null ) {
+		if( result.MatchFlag == (MatchFlag)GameBoard.RANDOM_COLOR && info != null ) {
 			result = new PieceId( result.TypeName, session.GetRandomColor() );
 		}
 		return result;
@@ -115,7 +115,7 @@ public class SpawnLogic
 
         // For "?" ids, any piece with the same type name counts, whatever its colour. Other ids
         // compare spawn types against the database prefab.
-        if (id.MatchFlag == (MatchFlag)"?")
+        if (id.MatchFlag == (MatchFlag)GameBoard.RANDOM_COLOR)
         {
             foreach (Hex cell in GameBoard.Instance.ActiveCells)
             {
