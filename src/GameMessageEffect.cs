@@ -40,7 +40,7 @@ public class GameMessageEffect : SpawnedEffect
 		if (this.randomRotation)
 		{
 			// Integer Random.Range excludes its maximum, so the tilt is from -10 to 9 degrees.
-			this.animatedRoot.localRotation = Quaternion.Euler(0f, 0f, (float)UnityEngine.Random.Range(-10, 10));
+			this.animatedRoot.localRotation = Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(-10, 10));
 		}
 		if (this.particles != null)
 		{
