@@ -66,7 +66,7 @@ public class DropLogic
 		DropState state = new DropState();
 	    SpawnLogic.UpdatePieceCounters(session);
 
-		bool avoidingInfinite = false;
+		bool anyPieceMoved = false;
 		// Keeps collecting passes until a pass moves or spawns nothing; each pass raises
 		// dropIteration so later moves are timed after earlier ones.
 		do
@@ -84,11 +84,11 @@ public class DropLogic
 				}
 			}
 
-			avoidingInfinite = piecesTravelPoins.Count > 0;
+			anyPieceMoved = piecesTravelPoins.Count > 0;
 
 			state.dropIteration++;
 		}
-		while (avoidingInfinite);
+		while (anyPieceMoved);
 
 		if (onPreDropIteration != null)
             onPreDropIteration(iterationIndex);
@@ -101,10 +101,10 @@ public class DropLogic
 			{
 				// Offsets the new points to start after the last queued point, e.g. a last
 				// atIteration of 3 shifts new points starting at 0 to start at 4.
-				int we = activeDropHistories[p].points.Last().atIteration + 1;
+				int iterationOffset = activeDropHistories[p].points.Last().atIteration + 1;
 				foreach (var point in kv.Value.points)
 				{
-					point.atIteration += we;
+					point.atIteration += iterationOffset;
 					activeDropHistories[p].points.Add(point);
 				}
 			}

@@ -31,16 +31,16 @@ public class GameMessageEffect : SpawnedEffect
 	protected override IEnumerator AnimationLogic(params object[] parameters)
 	{
 		// Both labels get the same text. label2, shadow and particles are optional.
-		string t = parameters[0].ToString();
-		this.label.text = t;
+		string text = parameters[0].ToString();
+		this.label.text = text;
 		if (this.label2 != null)
 		{
-			this.label2.text = t;
+			this.label2.text = text;
 		}
 		if (this.randomRotation)
 		{
 			// Integer Random.Range excludes its maximum, so the tilt is from -10 to 9 degrees.
-			this.animatedRoot.localRotation = Quaternion.Euler(0f, 0f, (float)UnityEngine.Random.Range(-10, 10));
+			this.animatedRoot.localRotation = Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(-10, 10));
 		}
 		if (this.particles != null)
 		{
