@@ -20,16 +20,16 @@ namespace UnityEngine
 
 		internal static Object Clone(Object original, Transform parent, bool worldSpace)
 		{
-			GameObject go = original as GameObject;
-			Component component = original as Component;
-			if (go == null && component == null)
+			GameObject originalGameObject = original as GameObject;
+			Component originalComponent = original as Component;
+			if (originalGameObject == null && originalComponent == null)
 			{
 				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
 				CopyFields(original, copy, new Dictionary<Object, Object>());
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
-			GameObject source = go ?? component.gameObject;
+			GameObject source = originalGameObject ?? originalComponent.gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject root = new GameObject(source.name + "(Clone)", true);
 			root.active = false;
@@ -43,7 +43,7 @@ namespace UnityEngine
 				root.transform.SetParent(parent, worldSpace);
 			if (source.activeSelf)
 				root.SetActive(true);
-			return go != null ? root : map[component];
+			return originalGameObject != null ? root : map[originalComponent];
 		}
 
 		static void Build(GameObject source, GameObject clone, Dictionary<Object, Object> map)

@@ -114,17 +114,17 @@ namespace UnityEngine
 			return scene.ToArray();
 		}
 
-		internal static void ScheduleDestroy(Object obj, float delay)
+		internal static void ScheduleDestroy(Object target, float delay)
 		{
-			pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+			pendingDestroys.Add(new KeyValuePair<Object, float>(target, Time.time + delay));
 		}
 
-		internal static void DestroyNow(Object obj)
+		internal static void DestroyNow(Object target)
 		{
-			if (obj.destroyed)
+			if (target.destroyed)
 				return;
-			GameObject go = obj as GameObject;
-			Component component = obj as Component;
+			GameObject go = target as GameObject;
+			Component component = target as Component;
 			if (go != null)
 			{
 				if (go.transform.parent != null)
@@ -141,7 +141,7 @@ namespace UnityEngine
 				component.destroyed = true;
 			}
 			else
-				obj.destroyed = true;
+				target.destroyed = true;
 		}
 
 		static void DestroyHierarchy(GameObject go)
