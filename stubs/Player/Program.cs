@@ -1,6 +1,6 @@
 // The host: plays the part of Unity's player. It loads the boot scene (a GameObject with BootNormal),
 // then runs frames and reads commands, one a line, from standard input or a file:
-//   wait S | tap NAME | click HANDLER | back | resume | rotate N|auto | open VIEW | screen | quit
+//   wait S | pause S | tap NAME | click HANDLER | back | resume | rotate N|auto | open VIEW | screen | quit
 using System;
 using System.Globalization;
 using System.IO;
@@ -10,23 +10,23 @@ static class Program
 {
 	static int Main(string[] args)
 	{
-		string data = "data";
+		string dataFolder = "data";
 		int seed = 1;
 		TextReader input = Console.In;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data" && i + 1 < args.Length)
-				data = args[++i];
+				dataFolder = args[++i];
 			else if (args[i] == "--seed" && i + 1 < args.Length)
 				seed = int.Parse(args[++i], CultureInfo.InvariantCulture);
 			else
 				input = File.OpenText(args[i]);
 		}
-		EngineHost.Reset(data, seed);
+		EngineHost.Reset(dataFolder, seed);
 		Type boot = typeof(Director).Assembly.GetType("BootNormal");
 		if (boot == null)
 		{
-			Console.Error.WriteLine("The boot component BootNormal is not in the build yet.");
+			Console.Error.WriteLine("The boot component BootNormal is not in the build.");
 			return 2;
 		}
 		new GameObject("Boot").AddComponent(boot);
