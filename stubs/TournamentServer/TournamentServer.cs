@@ -65,10 +65,10 @@ public static class TournamentServer
 	public static bool ClaimPrize()
 	{
 		Tournament tournament = GetStatus();
-		bool claimed = !tournament.Claimed;
+		bool firstClaim = !tournament.Claimed;
 		tournament.Claimed = true;
 		Save(tournament);
-		return claimed;
+		return firstClaim;
 	}
 
 	// The entrants and the sum of their scores, best first; the ranks follow from it.
