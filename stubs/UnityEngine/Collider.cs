@@ -17,8 +17,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 scale = transform.lossyScale;
-				Vector3 worldSize = Vector3.Scale(size, scale);
+				Vector3 worldSize = Vector3.Scale(size, transform.lossyScale);
 				worldSize = new Vector3(Mathf.Abs(worldSize.x), Mathf.Abs(worldSize.y), Mathf.Abs(worldSize.z));
 				return new Bounds(transform.TransformPoint(center), worldSize);
 			}

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Object: a destroyed object compares equal to null, as in Unity.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

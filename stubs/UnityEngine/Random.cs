@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.Random: a seedable xorshift128 generator, so runs repeat.
-using System;
-
 namespace UnityEngine {
 	public static class Random {
 		static uint s0, s1, s2, s3;
