@@ -29,12 +29,12 @@ public class BasicEvent
         this.configVersion = Director.Get<Synetro.ConfigurationManager> ().GetVersion ();
         // "0" is reported as the level database version whenever the database has no asset bundle
         // info.
-        string str = "0";
+        string databaseVersion = "0";
         AssetBundleManagerBase.AssetBundleInfo assetBundleInfo = SingletonAsset<MapsAndLevelsBundle>.Instance.GetLevelDatabase<MainLevelDatabase> ().AssetBundleInfo;
         if (assetBundleInfo != null) {
-            str = assetBundleInfo.Filename;
+            databaseVersion = assetBundleInfo.Filename;
         }
-        this.levelDatabaseVersion = str;
+        this.levelDatabaseVersion = databaseVersion;
         int out_levelIndex = 0;
         int out_currentInUpdateLevel = 0;
         mainLevelDatabase.GetUserProgressValues (out out_levelIndex, out out_currentInUpdateLevel);
