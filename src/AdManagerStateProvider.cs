@@ -13,7 +13,7 @@ class AdManagerStateProvider : DialogViewProvider, FyberManager.IFyberUserSettin
     {
         get
         {
-            return !(bool)RequestControl.isInterstitialEnabled;
+            return !RequestControl.isInterstitialEnabled;
         }
     }
 
