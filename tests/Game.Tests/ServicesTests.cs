@@ -7,7 +7,7 @@ using Synetro;
 using UnityEngine;
 using Xunit;
 
-// Part I: ads, the push prompt, Facebook, the cloud, analytics, reviews, leaderboards and the
+// Ads, the push prompt, Facebook, the cloud, analytics, reviews, leaderboards and the
 // Android platform's back button and rotation.
 public class ServicesTests : LevelTest
 {
