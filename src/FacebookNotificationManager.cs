@@ -23,8 +23,8 @@ public class FacebookNotificationManager
 		{
 			get
 			{
-				// Stored without time zone at second precision. Line 87 writes UtcNow, so the line
-				// 43 difference stays consistent.
+				// Stored without time zone at second precision. ShowResultScreenPopup writes UtcNow, so
+				// the difference in TimeSinceLastShowedLevelResultPopup stays consistent.
 				string lastTime = SynetroPlayerPrefs.GetString("LastShowedFacebookLoginPopupInLevelResultScreen", DateHelper.DefaultTime.ToString("yyyy-MM-dd HH:mm:ss"));
 				return DateTime.ParseExact(lastTime, "yyyy-MM-dd HH:mm:ss", null);
 			}
