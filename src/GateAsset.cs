@@ -1,5 +1,5 @@
 /// <summary>
-/// The levels of a map gate. Only told apart from other collections so far; gate progress is
+/// The levels of a map gate. Only told apart from other collections; gate progress is
 /// kept by the gate feature.
 /// </summary>
 public abstract class GateAsset : LevelDatabase {

@@ -41,7 +41,7 @@ public class MapAvatarController : MonoBehaviour
 
 	/// <summary>
 	/// Places the other players' (friends') avatars around the player's dot. The map has no data
-	/// of other players yet, so there are none to place.
+	/// of other players, so there are none to place.
 	/// </summary>
 	public void UpdateOtherAvatars(int playerDotIndex)
 	{
