@@ -1,5 +1,5 @@
 /// <summary>
-/// The levels of a treasure hunt. Only told apart from other collections so far; the hunt's
+/// The levels of a treasure hunt. Only told apart from other collections; the hunt's
 /// progress is kept by the treasure hunt feature.
 /// </summary>
 public abstract class TreasureHuntCollectionAsset : LevelDatabase {
